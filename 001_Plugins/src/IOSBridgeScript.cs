@@ -1,0 +1,7 @@
+using UnityEngine;
+#if UNITY_IOS
+#endif
+
+public class IOSBridgeScript : MonoBehaviour
+{
+}
