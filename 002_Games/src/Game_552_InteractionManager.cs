@@ -41,7 +41,7 @@ public class Game_552_InteractionManager : InteractionManager
             if (gameControllerInstance.GameData.GameType != GameData.GameCategory.DragDrop)
             {
                 // If players are able to select incorrect options again and again tap' will be kept every time'e.
-                if (!ezc.ChallengeInfoHolder[gameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[sequanceId].TappedOnce && !StaticGameValues.IsChallengeCompleted)
+                if (!challengeControllerInstance.ChallengeInfoHolder[gameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[sequanceId].TappedOnce && !StaticGameValues.IsChallengeCompleted)
                 {
                     // If the mouse pressed effect prefence is set to play in this experience set it to play'
                     if (effectManagerInstance.IsMouseOverEffect)
@@ -53,7 +53,7 @@ public class Game_552_InteractionManager : InteractionManager
                     // If the current experience set is not the drag-drop experience
                     // Call the correct answer or incorrect answer check' With this function' for each challenge
                     // if the exit button is pressed( which has a different challenge sequence ID into experience ) this function does not do anything.
-                    ezc.CheckForCorrectAnswer(sequanceId);
+                    challengeControllerInstance.CheckForCorrectAnswer(sequanceId);
                 }
             }
         }

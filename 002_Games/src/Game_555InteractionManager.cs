@@ -86,12 +86,12 @@ public class Game_555InteractionManager : InteractionManager
             /// <summary>
             /// calculate the distance between the position at which user has pressed in th sprite and the center position of that sprite
             /// </summary>
-            dx = Camera.main.ScreenToWorldPoint(Input.mousePosition).x - transform.position.x;
+            offsetX = Camera.main.ScreenToWorldPoint(Input.mousePosition).x - transform.position.x;
 
             /// <summary>
             /// calculate the distance between the position at which user has pressed in th sprite and the center position of that sprite
             /// </summary>
-            dy = Camera.main.ScreenToWorldPoint(Input.mousePosition).y - transform.position.y;
+            offsetY = Camera.main.ScreenToWorldPoint(Input.mousePosition).y - transform.position.y;
             // Overlaps from an earlier drag are cleared so only targets entered during this drag
             // are considered.
             MultipleObjectList.Clear();
@@ -112,7 +112,7 @@ public class Game_555InteractionManager : InteractionManager
             DragPart();
             StaticGameValues.LastTouchTime = Time.time;
             Vector2 objPos = Camera.main.ScreenToWorldPoint(new Vector2(Input.mousePosition.x, Input.mousePosition.y));
-            transform.position = new Vector3(objPos.x - dx, objPos.y - dy, transform.position.z);
+            transform.position = new Vector3(objPos.x - offsetX, objPos.y - offsetY, transform.position.z);
 
         }
     }

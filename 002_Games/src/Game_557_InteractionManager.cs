@@ -32,7 +32,7 @@ public class Game_557_InteractionManager : InteractionManager
     
     public override void OnMouseUpAsButton()
     {
-        challengeController.JumpToSpecificTime(skipButtonUpTime[count]);
+        challengeControllerInstance.JumpToSpecificTime(skipButtonUpTime[count]);
         OnButtonTouched();
     }
 

@@ -29,14 +29,14 @@ public class Game_558_CardInteractionHandler : InteractionManager
         // Touch time and background audio are updated even when the tap is then ignored.
         StaticGameValues.LastTouchTime = Time.time;
         audioManagerInstance.ManageBgAudioDown();
-        ezc.CanStartWaitForAnswer = false;
+        challengeControllerInstance.CanStartWaitForAnswer = false;
         if (gameObject.activeInHierarchy && gameControllerInstance.GameData.GameType != GameData.GameCategory.DragDrop)
         {
             if (!_challengeController.questionFinished)
             {
                 return;
             }
-            if (!ezc.ChallengeInfoHolder[gameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[sequanceId].TappedOnce && !StaticGameValues.IsChallengeCompleted)
+            if (!challengeControllerInstance.ChallengeInfoHolder[gameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[sequanceId].TappedOnce && !StaticGameValues.IsChallengeCompleted)
             {
                 _challengeController.setWrongAnsCount(0);
                 _interactionManager.OnCardClick(this.gameObject, id);

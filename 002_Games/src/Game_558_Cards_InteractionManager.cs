@@ -146,7 +146,7 @@ public class Game_558_Cards_InteractionManager : InteractionManager
     public IEnumerator OnClickedCard(GameObject card, int cardId)
     {
         // Resets tap flags so the newly chosen challenge's options can be tapped.
-        ezc.ResetInteractionOptionTapValue();
+        challengeControllerInstance.ResetInteractionOptionTapValue();
 
         if (effectManagerInstance.IsMouseOverEffect)
         {
@@ -179,7 +179,7 @@ public class Game_558_Cards_InteractionManager : InteractionManager
         // cardId becomes the 1-based challenge id, so card 3 plays the prompt stored at
         // ChallengeInfoHolder[2].
         gameControllerInstance.CurrentChallengeId = cardId;
-        timeLineControllerInstance.JumpToSpecificTime(ezc.ChallengeInfoHolder[gameControllerInstance.CurrentChallengeId - 1].ChallangeData.ChallangePromptTime);
+        timeLineControllerInstance.JumpToSpecificTime(challengeControllerInstance.ChallengeInfoHolder[gameControllerInstance.CurrentChallengeId - 1].ChallangeData.ChallangePromptTime);
         timeLineControllerInstance.Play();
 
         // Kept in a field so OnCardClick can stop it on the next click.

@@ -19,7 +19,7 @@ public class Game_559_InteractionManager : InteractionManager
     public override void OnMouseUpAsButton()
     {
         
-        ezc.JumpToSpecificTime(game_IGN_24091_ChallengeController.timeArray[tempincrese]);
+        challengeControllerInstance.JumpToSpecificTime(game_IGN_24091_ChallengeController.timeArray[tempincrese]);
         game_IGN_24091_ChallengeController.rewardController.PlayRewardsWithoutAsync(gameObject.transform.position);
         StartCoroutine(VisualEffetManager.MouseOverEffect(gameObject));
         gameObject.GetComponent<CircleCollider2D>().enabled = false;

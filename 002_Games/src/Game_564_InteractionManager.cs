@@ -35,7 +35,7 @@ public class Game_564_InteractionManager : InteractionManager
                 shouldMove = true;
 
                 audioManagerInstance.PlayPickUpAndDropAudio(sequanceId);
-                gameChallengeHolder.TutHandSwitch(false);
+                challengeControllerInstance.TutHandSwitch(false);
                 effectManagerInstance.SetLayerOfOption(gameObject);
                 effectManagerInstance.GetTransformValueOfOption(gameObject);
 
@@ -44,8 +44,8 @@ public class Game_564_InteractionManager : InteractionManager
 
                 // The grab offset is stored so the option keeps its position relative to the
                 // pointer and does not snap its center to it.
-                differenceX = Camera.main.ScreenToWorldPoint(Input.mousePosition).x - transform.position.x;
-                differenceY = Camera.main.ScreenToWorldPoint(Input.mousePosition).y - transform.position.y;
+                offsetX = Camera.main.ScreenToWorldPoint(Input.mousePosition).x - transform.position.x;
+                offsetY = Camera.main.ScreenToWorldPoint(Input.mousePosition).y - transform.position.y;
             }
         }
     }
@@ -58,7 +58,7 @@ public class Game_564_InteractionManager : InteractionManager
             {
                 StaticGameValues.LastTouchTime = Time.time;
                 var curPos = Camera.main.ScreenToWorldPoint(new Vector2(Input.mousePosition.x, Input.mousePosition.y));
-                transform.position = new Vector3(curPos.x - differenceX, curPos.y - differenceY, transform.position.z);
+                transform.position = new Vector3(curPos.x - offsetX, curPos.y - offsetY, transform.position.z);
             }
         }
     }
@@ -95,7 +95,7 @@ public class Game_564_InteractionManager : InteractionManager
                 g564cc.greenButton.GetComponent<ObjPulse>().StopPulsing();
                 // An option already tapped in this challenge, or a challenge already completed, is
                 // ignored; the challenge id is 1-based, hence the minus one.
-                if (!gameChallengeHolder.ChallengeInfoHolder[gameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[sequanceId].TappedOnce
+                if (!challengeControllerInstance.ChallengeInfoHolder[gameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[sequanceId].TappedOnce
                     && !StaticGameValues.IsChallengeCompleted)
                 {
                     if (effectManagerInstance.IsMouseOverEffect)

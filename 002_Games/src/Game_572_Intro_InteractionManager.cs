@@ -72,8 +72,8 @@ public class Game_572_Intro_InteractionManager : InteractionManager
             {
                 gameObject.GetComponent<Animator>().enabled = false;
             }
-            distanceX = Camera.main.ScreenToWorldPoint(Input.mousePosition).x - transform.position.x;
-            distanceY = Camera.main.ScreenToWorldPoint(Input.mousePosition).y - transform.position.y;
+            offsetX = Camera.main.ScreenToWorldPoint(Input.mousePosition).x - transform.position.x;
+            offsetY = Camera.main.ScreenToWorldPoint(Input.mousePosition).y - transform.position.y;
         }
 
     }
@@ -88,7 +88,7 @@ public class Game_572_Intro_InteractionManager : InteractionManager
             StaticGameValues.LastTouchTime = Time.time;
             Vector2 vector2 = Camera.main.ScreenToWorldPoint(new Vector2(Input.mousePosition.x, Input.mousePosition.y));
             // Dragging is vertical only: x and z stay where they are.
-            transform.position = new Vector3(transform.position.x, vector2.y - distanceY, transform.position.z);
+            transform.position = new Vector3(transform.position.x, vector2.y - offsetY, transform.position.z);
         }
     }
     public override async void OnMouseUp()

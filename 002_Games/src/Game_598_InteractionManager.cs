@@ -41,8 +41,8 @@ public class Game_598_InteractionManager : InteractionManager
                 this.gameObject.GetComponent<Animator>().enabled = false;
             }
             // Stores the grab offset so the option does not jump its centre to the pointer.
-            downPosX = Camera.main.ScreenToWorldPoint(Input.mousePosition).x - this.transform.position.x;
-            downPosY = Camera.main.ScreenToWorldPoint(Input.mousePosition).y - this.transform.position.y;
+            offsetX = Camera.main.ScreenToWorldPoint(Input.mousePosition).x - this.transform.position.x;
+            offsetY = Camera.main.ScreenToWorldPoint(Input.mousePosition).y - this.transform.position.y;
             this.gameObject.transform.parent.GetChild(1).gameObject.SetActive(true);
             StartCoroutine(effectManagerInstance.ScaleObject(this.gameObject, 0.1f, 0.7f, 0.7f));
         }

@@ -77,8 +77,8 @@ public class Game_601_InteractionManager : InteractionManager
 
             // The grab offset is kept so the option does not jump to centre itself under the
             // pointer. For example, a press at x 2.3 on an option at x 2.0 stores 0.3.
-            ofsetOfMouseFromGOCenterX = (Camera.main.ScreenToWorldPoint(Input.mousePosition).x - gameObject.transform.position.x);
-            ofsetOfMouseFromGOCenterY = (Camera.main.ScreenToWorldPoint(Input.mousePosition).y - gameObject.transform.position.y);
+            offsetX = (Camera.main.ScreenToWorldPoint(Input.mousePosition).x - gameObject.transform.position.x);
+            offsetY = (Camera.main.ScreenToWorldPoint(Input.mousePosition).y - gameObject.transform.position.y);
 
             // This needs a second child under the option's parent; GetChild(1) throws if that
             // child is missing.

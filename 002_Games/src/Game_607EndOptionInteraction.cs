@@ -43,8 +43,8 @@ public class Game_607EndOptionInteraction : InteractionManager
                 this.gameObject.GetComponent<Animator>().enabled = false;
             }
             // The grab offset keeps the piece from jumping to centre on the cursor.
-            xx = Camera.main.ScreenToWorldPoint(Input.mousePosition).x - this.transform.position.x;
-            yy = Camera.main.ScreenToWorldPoint(Input.mousePosition).y - this.transform.position.y;
+            offsetX = Camera.main.ScreenToWorldPoint(Input.mousePosition).x - this.transform.position.x;
+            offsetY = Camera.main.ScreenToWorldPoint(Input.mousePosition).y - this.transform.position.y;
         }
     }
 
@@ -58,7 +58,7 @@ public class Game_607EndOptionInteraction : InteractionManager
         {
             StaticGameValues.LastTouchTime = Time.time;
             Vector2 newPos = Camera.main.ScreenToWorldPoint(new Vector2(Input.mousePosition.x, Input.mousePosition.y));
-            this.transform.position = new Vector3(newPos.x - xx, newPos.y - yy, this.transform.position.z);
+            this.transform.position = new Vector3(newPos.x - offsetX, newPos.y - offsetY, this.transform.position.z);
             Vector3 position = transform.position;
             // Clamping keeps the piece inside the visible camera area.
             position.x = Mathf.Clamp(position.x, minX, maxX);

@@ -42,8 +42,8 @@ public class Game_609_Intraction_Manager : InteractionManager
             if (this.gameObject.GetComponent<Animator>() != null)
                 this.gameObject.GetComponent<Animator>().enabled = false;
 
-            distanceBetweenObjectAndMouseOnCursorX = Camera.main.ScreenToWorldPoint(Input.mousePosition).x - transform.position.x;
-            distanceBetweenObjectAndMouseOnCursorY = Camera.main.ScreenToWorldPoint(Input.mousePosition).y - transform.position.y;
+            offsetX = Camera.main.ScreenToWorldPoint(Input.mousePosition).x - transform.position.x;
+            offsetY = Camera.main.ScreenToWorldPoint(Input.mousePosition).y - transform.position.y;
         }
     }
 
@@ -60,7 +60,7 @@ public class Game_609_Intraction_Manager : InteractionManager
         {
             StaticGameValues.LastTouchTime = Time.time;
             var mousPos = Camera.main.ScreenToWorldPoint((new Vector2(Input.mousePosition.x, Input.mousePosition.y)));
-            transform.position = new Vector3(mousPos.x - distanceBetweenObjectAndMouseOnCursorX, mousPos.y - distanceBetweenObjectAndMouseOnCursorY, transform.position.z);
+            transform.position = new Vector3(mousPos.x - offsetX, mousPos.y - offsetY, transform.position.z);
             Debug.Log("The Position = " + this.gameObject.transform.position);
         }
     }

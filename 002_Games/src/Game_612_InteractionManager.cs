@@ -42,7 +42,7 @@ public class Game_612_InteractionManager : InteractionManager
             {
                 shouldMove = true;
                 audioManagerInstance.PlayPickUpAndDropAudio(sequanceId);
-                ezc.TutHandSwitch(false);
+                challengeControllerInstance.TutHandSwitch(false);
                 effectManagerInstance.SetLayerOfOption(gameObject);
                 effectManagerInstance.GetTransformValueOfOption(gameObject);
                 if (gameObject.GetComponent<Animator>() != null)
@@ -50,8 +50,8 @@ public class Game_612_InteractionManager : InteractionManager
                     gameObject.GetComponent<Animator>().enabled = false;
                 }
                 // Grab offset keeps the fruit from jumping so its centre sits under the pointer.
-                dx = Camera.main.ScreenToWorldPoint(Input.mousePosition).x - transform.position.x;
-                dy = Camera.main.ScreenToWorldPoint(Input.mousePosition).y - transform.position.y;
+                offsetX = Camera.main.ScreenToWorldPoint(Input.mousePosition).x - transform.position.x;
+                offsetY = Camera.main.ScreenToWorldPoint(Input.mousePosition).y - transform.position.y;
                 // Held fruit is enlarged by 20%, for example scale 1 becomes 1.2.
                 transform.localScale = new Vector3(effectManagerInstance.InitialObjScale.x + (effectManagerInstance.InitialObjScale.x * 0.2f), effectManagerInstance.InitialObjScale.y + (effectManagerInstance.InitialObjScale.y * 0.2f));
             }
@@ -66,7 +66,7 @@ public class Game_612_InteractionManager : InteractionManager
             {
                 StaticGameValues.LastTouchTime = Time.time;
                 Vector2 posValue = Camera.main.ScreenToWorldPoint(new Vector2(Input.mousePosition.x, Input.mousePosition.y));
-                transform.position = new Vector3(posValue.x - dx, posValue.y - dy, transform.position.z);
+                transform.position = new Vector3(posValue.x - offsetX, posValue.y - offsetY, transform.position.z);
             }
         }
     }
@@ -77,7 +77,7 @@ public class Game_612_InteractionManager : InteractionManager
         if (game_612_ChallangeController.FruitDragInteraction && shouldMove && GameType == GameTypes.DragDrop)
         {
             StaticGameValues.LastTouchTime = Time.time;
-            ezc.SetVariablesBeforeAnswerCheck();
+            challengeControllerInstance.SetVariablesBeforeAnswerCheck();
             game_612_ChallangeController.CheckForDDCorrectAnswerNew(gameObject);
             shouldMove = false;
         }

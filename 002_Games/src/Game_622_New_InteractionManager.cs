@@ -79,7 +79,7 @@ public class Game_622_New_InteractionManager : InteractionManager
             shouldMove = true;
 
             audioManagerInstance.PlayPickUpAndDropAudio(sequanceId);
-            tutInfoInstance.TutHandSwitch(false);
+            challengeControllerInstance.TutHandSwitch(false);
             effectManagerInstance.SetLayerOfOption(this.gameObject);
             if (this.gameObject.GetComponent<Animator>() != null)
                 this.gameObject.GetComponent<Animator>().enabled = false;
@@ -116,7 +116,7 @@ public class Game_622_New_InteractionManager : InteractionManager
         if (!StaticGameValues.CanClickGameOptions || !shouldMove || interactioObjType != InteractioObjType.OptionDD)
             return;
         StaticGameValues.LastTouchTime = Time.time;
-        tutInfoInstance.SetVariablesBeforeAnswerCheck();
+        challengeControllerInstance.SetVariablesBeforeAnswerCheck();
         
         // The answer is checked against whatever is colliding at release time; with no target the
         // option goes back home.
@@ -146,7 +146,7 @@ public class Game_622_New_InteractionManager : InteractionManager
             return;
 
         // ChallengeInfoHolder is 1-based by challenge id, hence the -1.
-        if (interactioObjType == InteractioObjType.greenButton && !tutInfoInstance.ChallengeInfoHolder[gameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[sequanceId].TappedOnce && !StaticGameValues.IsChallengeCompleted)
+        if (interactioObjType == InteractioObjType.greenButton && !challengeControllerInstance.ChallengeInfoHolder[gameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[sequanceId].TappedOnce && !StaticGameValues.IsChallengeCompleted)
         {
 
             if (effectManagerInstance.IsMouseOverEffect)
@@ -158,7 +158,7 @@ public class Game_622_New_InteractionManager : InteractionManager
         }
 
         // After three wrong answers, tap options stop responding for this challenge.
-        if (!tutInfoInstance.ChallengeInfoHolder[gameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[sequanceId].TappedOnce && !game_622_ChallenegeController.ChallengeCompleted && interactioObjType== InteractioObjType.OptionOs)
+        if (!challengeControllerInstance.ChallengeInfoHolder[gameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[sequanceId].TappedOnce && !game_622_ChallenegeController.ChallengeCompleted && interactioObjType== InteractioObjType.OptionOs)
         {
             if (game_622_ChallenegeController.WrongAnsGivenCount >= 3)
                 return;
@@ -166,7 +166,7 @@ public class Game_622_New_InteractionManager : InteractionManager
             isObjectClicked = true;
             game_622_ChallenegeController.StopWiggle();
             gameObject.transform.rotation = Quaternion.Euler(new Vector3(0, 0, 0));
-            tutInfoInstance.CheckForCorrectAnswer(sequanceId);   
+            challengeControllerInstance.CheckForCorrectAnswer(sequanceId);   
         }
     }
 

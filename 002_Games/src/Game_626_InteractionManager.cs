@@ -59,8 +59,8 @@ public class Game_626_InteractionManager : InteractionManager
 
             // The offset between the pointer and the pivot keeps the option from snapping its
             // centre to the cursor when grabbed.
-            xOffSet = Camera.main.ScreenToWorldPoint(Input.mousePosition).x - transform.position.x;
-            yOffSet = Camera.main.ScreenToWorldPoint(Input.mousePosition).y - transform.position.y;
+            offsetX = Camera.main.ScreenToWorldPoint(Input.mousePosition).x - transform.position.x;
+            offsetY = Camera.main.ScreenToWorldPoint(Input.mousePosition).y - transform.position.y;
         }
     }
 
@@ -79,7 +79,7 @@ public class Game_626_InteractionManager : InteractionManager
             Vector2 position = Camera.main.ScreenToWorldPoint(new Vector2(Input.mousePosition.x, Input.mousePosition.y));
             // The z value is kept from the transform because the 2D world point returned here
             // carries no depth.
-            transform.position = new Vector3(position.x - xOffSet, position.y - yOffSet, transform.position.z);
+            transform.position = new Vector3(position.x - offsetX, position.y - offsetY, transform.position.z);
         }
     }
 

@@ -13,7 +13,7 @@ public class Game_IGN_24091_InteractionManager : InteractionManager
     {
         // tempincrese is 0 until IncreaseIndex sets it to 1, so timeArray needs at least two
         // entries.
-        eyn.JumpToSpecificTime(game_IGN_24091_ChallengeController.timeArray[tempincrese]);
+        challengeControllerInstance.JumpToSpecificTime(game_IGN_24091_ChallengeController.timeArray[tempincrese]);
         game_IGN_24091_ChallengeController.rewardController.PlayRewardsWithoutAsync(this.gameObject.transform.position);
         base.StartCoroutine(VisualEffetManager.MouseOverEffect(this.gameObject));
         this.gameObject.GetComponent<CircleCollider2D>().enabled = false;

@@ -28,7 +28,7 @@ public class Game_IGN_24099_InteractionManager : InteractionManager
     public override void OnMouseUpAsButton()
     {
         OnButtonTouched();
-        ezc.JumpToSpecificTime(skipButtonUpTime);
+        challengeControllerInstance.JumpToSpecificTime(skipButtonUpTime);
     }
     public void OnButtonTouched()
     {

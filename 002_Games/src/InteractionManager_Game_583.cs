@@ -42,11 +42,11 @@ public class InteractionManager_Game_583 : InteractionManager
                 challengeControllerInstanceNew.SingleCall = true;
                 challengeControllerInstanceNew.NewLastTouchTime = Time.time;
             }
-            ezc.PauseTimeline();
+            challengeControllerInstance.PauseTimeline();
             unHighlightAllObjects(true);
             shouldMove = true;
             audioManagerInstance.PlayPickUpAndDropAudio(sequanceId);
-            ezc.TutHandSwitch(false);
+            challengeControllerInstance.TutHandSwitch(false);
             effectManagerInstance.SetLayerOfOption(gameObject);
             effectManagerInstance.GetTransformValueOfOption(gameObject);
             
@@ -56,8 +56,8 @@ public class InteractionManager_Game_583 : InteractionManager
             }
             
             // The grab offset is stored so the item does not jump to centre under the finger.
-            ezd = Camera.main.ScreenToWorldPoint(Input.mousePosition).x - transform.position.x;
-            eze = Camera.main.ScreenToWorldPoint(Input.mousePosition).y - transform.position.y;
+            offsetX = Camera.main.ScreenToWorldPoint(Input.mousePosition).x - transform.position.x;
+            offsetY = Camera.main.ScreenToWorldPoint(Input.mousePosition).y - transform.position.y;
         }
     }
 
@@ -71,13 +71,13 @@ public class InteractionManager_Game_583 : InteractionManager
         {
             StaticGameValues.LastTouchTime = Time.time;
             var pos = (Vector2)Camera.main.ScreenToWorldPoint(new Vector2(Input.mousePosition.x, Input.mousePosition.y));
-            transform.position = new Vector3(pos.x - ezd, pos.y - eze, transform.position.z);
+            transform.position = new Vector3(pos.x - offsetX, pos.y - offsetY, transform.position.z);
 
             // Targets always come from option 0 of the challenge, so all options are checked
             // against the same target set.
-            for (int i = 0; i < ezc.ChallengeInfoHolder[gameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[0].TargetObjData.Length; i++)
+            for (int i = 0; i < challengeControllerInstance.ChallengeInfoHolder[gameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[0].TargetObjData.Length; i++)
             {
-                TargetObjData data = ezc.ChallengeInfoHolder[gameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[0].TargetObjData[i];
+                TargetObjData data = challengeControllerInstance.ChallengeInfoHolder[gameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[0].TargetObjData[i];
                 if (gameObject.GetComponent<Collider2D>().IsTouching(data.TargetObject.GetComponent<Collider2D>()))
                 {
                     if (!MultipleObjectList.Contains(data))
@@ -153,14 +153,14 @@ public class InteractionManager_Game_583 : InteractionManager
             }
         }
         StaticGameValues.LastTouchTime = Time.time;
-        ezc.SetVariablesBeforeAnswerCheck();
+        challengeControllerInstance.SetVariablesBeforeAnswerCheck();
         if (collidingObj != null)
         {
-            ezc.CheckForDDCorrectAnswer(gameObject, collidingObj, sequanceId);
+            challengeControllerInstance.CheckForDDCorrectAnswer(gameObject, collidingObj, sequanceId);
         }
         else
         {
-            ezc.MoveObjToAPosition(effectManagerInstance.InitialObjPos, gameObject, true);
+            challengeControllerInstance.MoveObjToAPosition(effectManagerInstance.InitialObjPos, gameObject, true);
         }
         // shouldMove is reset after the check so the next press starts a new drag.
         shouldMove = false;
@@ -176,9 +176,9 @@ public class InteractionManager_Game_583 : InteractionManager
         {
             collidingObj = null;
 
-            for (int i = 0; i < ezc.ChallengeInfoHolder[gameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[sequanceId].TargetObjData.Length; i++)
+            for (int i = 0; i < challengeControllerInstance.ChallengeInfoHolder[gameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[sequanceId].TargetObjData.Length; i++)
             {
-                ezc.ChallengeInfoHolder[gameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[sequanceId].TargetObjData[i].TargetObject.transform.GetChild(0)?.gameObject.SetActive(false);
+                challengeControllerInstance.ChallengeInfoHolder[gameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[sequanceId].TargetObjData[i].TargetObject.transform.GetChild(0)?.gameObject.SetActive(false);
             }
         }
         else

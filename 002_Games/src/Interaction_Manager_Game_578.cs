@@ -88,8 +88,8 @@ public class Interaction_Manager_Game_578 : InteractionManager
                 gameObject.GetComponent<Animator>().enabled = false;
             }
             // Keeps the grab offset so the option does not jump its centre to the cursor.
-            detlaXMouseToObjectPos = Camera.main.ScreenToWorldPoint(Input.mousePosition).x - transform.position.x;
-            detlaYMouseToObjectPos = Camera.main.ScreenToWorldPoint(Input.mousePosition).y - transform.position.y;
+            offsetX = Camera.main.ScreenToWorldPoint(Input.mousePosition).x - transform.position.x;
+            offsetY = Camera.main.ScreenToWorldPoint(Input.mousePosition).y - transform.position.y;
 
 
         }
@@ -107,7 +107,7 @@ public class Interaction_Manager_Game_578 : InteractionManager
             StaticGameValues.LastTouchTime = Time.time;
 
             Vector2 mousePos = Camera.main.ScreenToWorldPoint(new Vector2(Input.mousePosition.x, Input.mousePosition.y));
-            transform.position = new Vector3(mousePos.x - detlaXMouseToObjectPos, mousePos.y - detlaYMouseToObjectPos, transform.position.z);
+            transform.position = new Vector3(mousePos.x - offsetX, mousePos.y - offsetY, transform.position.z);
             
             // Re-enables the collider of the slot this option left, unless it is still over that
             // same slot, so other options can be dropped there again.

@@ -33,7 +33,7 @@ namespace GameScripts.OtherScripts.Game_554
             if (shouldMove) return;
             shouldMove = true;
             audioManagerInstance.PlayPickUpAndDropAudio(sequanceId);
-            eyn.TutHandSwitch(false);
+            challengeControllerInstance.TutHandSwitch(false);
             effectManagerInstance.SetLayerOfOption(gameObject);
             effectManagerInstance.GetTransformValueOfOption(gameObject.transform.parent.gameObject);
             if (gameObject.GetComponent<Animator>() != null)
@@ -42,9 +42,9 @@ namespace GameScripts.OtherScripts.Game_554
             }
             // Grab offset between the cursor and the option, in world units, which keeps the
             // option from jumping to the cursor.
-            eyo = Camera.main.ScreenToWorldPoint(Input.mousePosition).x -
+            offsetX = Camera.main.ScreenToWorldPoint(Input.mousePosition).x -
                   this.transform.position.x;
-            eyp = Camera.main.ScreenToWorldPoint(Input.mousePosition).y -
+            offsetY = Camera.main.ScreenToWorldPoint(Input.mousePosition).y -
                   this.transform.position.y;
         }
 
@@ -58,10 +58,10 @@ namespace GameScripts.OtherScripts.Game_554
         {
             // A press shorter than 0.35 s counts as a tap and replays this option's audio from its
             // point on the timeline.
-            if (Time.time - tapTime < 0.35F && !eyn.ChallengeCompleted 
+            if (Time.time - tapTime < 0.35F && !challengeControllerInstance.ChallengeCompleted 
                                             && StaticGameValues.CanClickGameOptions)
             {
-                eyn.PromptOnce = true;
+                challengeControllerInstance.PromptOnce = true;
                 timeLineControllerInstance.Pause();
                 timeLineControllerInstance.JumpToSpecificTime(audioTineOnTimeline);
                 timeLineControllerInstance.Play();

@@ -34,7 +34,7 @@ namespace Games.Game_549.Game_549
             shouldMove = true;
              grabObject = gameObject;
             audioManagerInstance.PlayPickUpAndDropAudio(sequanceId);
-            ezc.TutHandSwitch(false);
+            challengeControllerInstance.TutHandSwitch(false);
 
             effectManagerInstance.SetLayerOfOption(gameObject);
             
@@ -46,10 +46,10 @@ namespace Games.Game_549.Game_549
             
             // Stores the pointer-to-item offset, so the item does not jump to centre under the
             // cursor while dragging.
-            ezd =
+            offsetX =
                 Camera.main.ScreenToWorldPoint(Input.mousePosition).x -
                 transform.position.x;
-            eze =
+            offsetY =
                 Camera.main.ScreenToWorldPoint(Input.mousePosition).y -
                 transform.position.y;
         }
@@ -58,9 +58,9 @@ namespace Games.Game_549.Game_549
             // A release within 0.35 s of pressing counts as a tap, and it replays this item's
             // audio hint from its timeline point. PromptOnce stops the idle prompt from
             // overlapping it.
-            if (Time.time - tapTime < 0.35f && !ezc.ChallengeCompleted && StaticGameValues.CanClickGameOptions)
+            if (Time.time - tapTime < 0.35f && !challengeControllerInstance.ChallengeCompleted && StaticGameValues.CanClickGameOptions)
             {   
-                ezc.PromptOnce = true;
+                challengeControllerInstance.PromptOnce = true;
 
                 timeLineControllerInstance.Pause();
                 timeLineControllerInstance.JumpToSpecificTime(audioTineOnTimeline);

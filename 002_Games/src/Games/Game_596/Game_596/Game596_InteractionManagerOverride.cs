@@ -43,7 +43,7 @@ namespace Games.Game_596.Game_596
             Vector3 objPosition = Camera.main.ScreenToWorldPoint(mousePos);
             // Subtracting the grab offsets keeps the photo from jumping so its centre snaps under
             // the pointer.
-            transform.position = new Vector3(objPosition.x - _diffInXAxis, objPosition.y - _diffInYAxis, transform.position.z);
+            transform.position = new Vector3(objPosition.x - offsetX, objPosition.y - offsetY, transform.position.z);
         }
 
         public override void OnMouseUp()
