@@ -376,6 +376,14 @@ namespace UnityEngine
 
         internal static void Reset()
         {
+            // The scene unloads: OnDisable and OnDestroy go out, as when Unity leaves a scene.
+            foreach (var c in components.ToArray())
+                if (c is MonoBehaviour mb && !mb.destroyed)
+                {
+                    mb.Deactivate();
+                    if (mb.awoken)
+                        Messages.Send(mb, "OnDestroy");
+                }
             foreach (var c in components)
                 c.destroyed = true;
             foreach (var g in objects)

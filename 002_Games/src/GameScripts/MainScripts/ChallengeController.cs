@@ -311,6 +311,10 @@ public class ChallengeController : MonoBehaviour
             CallChallengeUpdateDelgate(false);
             return;
         }
+        // Controllers that only read wrongSelectedOnce count on this: a penalised wrong pick keeps
+        // the challenge from counting as successful.
+        if (uniGameControllerInstance.GameData.ExperianceSet != GameData.ExperianceGroup.GuidedPractice || CurrentChallenge.GuidedPracticeData.IncorrectAnswerHasPenlty)
+            wrongSelectedOnce = true;
         if (effectManagerInstance.ShouldWrongAnswerShowBack)
         {
             foreach (OptionDataContainer option in CurrentChallenge.OptionInfoHolder)
@@ -628,7 +632,6 @@ public class ChallengeController : MonoBehaviour
     public void QuestionAnswerResult(int challengeId, string result = "", string option = "")
     {
         challengeRecords.Add(new LocalDB.ChallengeRecord { GameName = GetType().Name, ChallengeId = challengeId, Result = result, Option = option });
-        Debug.Log("Answer: challenge " + challengeId + ", result '" + result + "', option '" + option + "'");
     }
 
     /// <summary>Adds the records of the challenge to the localDB, with its start and end times.</summary>

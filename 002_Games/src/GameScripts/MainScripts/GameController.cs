@@ -79,7 +79,6 @@ public class GameController : MonoBehaviour
             return;
         }
         CurrentChallengeId++;
-        Debug.Log("Challenge " + CurrentChallengeId + " of " + StaticGameValues.ChallengeCount);
         OnUpdateChallengeData?.Invoke();
     }
 
@@ -114,6 +113,5 @@ public class GameController : MonoBehaviour
         IsGameFinished = true;
         StaticGameValues.CanClickGameOptions = false;
         timeLineManager.Pause();
-        Debug.Log("Game finished: " + SuccessfullCompleteChallenges + " of " + StaticGameValues.ChallengeCount + " challenges completed successfully");
     }
 }

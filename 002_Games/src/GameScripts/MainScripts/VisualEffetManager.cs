@@ -145,9 +145,10 @@ public class VisualEffetManager : MonoBehaviour
         initialObjRotation = obj.transform.rotation;
     }
 
-    /// <summary>Puts back the scale and rotation stored at pick-up.</summary>
+    /// <summary>Puts back the position, scale and rotation stored at pick-up.</summary>
     public void SetInitialTransformValueOfOption(GameObject obj)
     {
+        obj.transform.position = initialObjPos;
         obj.transform.localScale = initialObjScale;
         obj.transform.rotation = initialObjRotation;
     }

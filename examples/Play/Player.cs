@@ -1,0 +1,182 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.StandIn;
+
+/// <summary>
+/// The player's part: in each challenge one wrong option, then the right ones, by pointer or by keys, while the
+/// records the game saves and its changes of challenge are printed.
+/// </summary>
+public class Player
+{
+    public class Result
+    {
+        public bool Finished;
+        public int Successes;
+        public int Challenges;
+        public List<LocalDB.ChallengeRecord> Records = new List<LocalDB.ChallengeRecord>();
+    }
+
+    readonly Scene scene;
+    readonly bool keyboard;
+    readonly TextWriter output;
+    readonly Dictionary<GameObject, int> tries = new Dictionary<GameObject, int>();
+    int challengeId = -1;
+    bool wrongGiven;
+    int recordsSeen;
+
+    Player(Scene scene, bool keyboard, TextWriter output)
+    {
+        this.scene = scene;
+        this.keyboard = keyboard;
+        this.output = output;
+    }
+
+    public static Result Play(string gameClass, bool keyboard, TextWriter output, float maxSeconds = 600, Action<GameSetup> adjust = null)
+    {
+        Scene scene = Start(gameClass, keyboard, adjust);
+        int before = LocalDB.Records.Count;
+        var player = new Player(scene, keyboard, output) { recordsSeen = before };
+        player.Run(maxSeconds);
+        var gc = player.scene.GameController;
+        var result = new Result
+        {
+            Finished = gc.IsGameFinished,
+            Successes = gc.SuccessfullCompleteChallenges,
+            Challenges = StaticGameValues.ChallengeCount,
+            Records = LocalDB.Records.Skip(before).ToList(),
+        };
+        output.WriteLine(result.Finished
+            ? $"Game over: {result.Successes} of {result.Challenges} challenges successful"
+            : $"Game stopped at {Time.time:0.00} s in challenge {gc.CurrentChallengeId}: it did not end");
+        return result;
+    }
+
+    /// <summary>A new process's start: a clean loop and static state, the game's scene laid out.</summary>
+    public static Scene Start(string gameClass, bool keyboard, Action<GameSetup> adjust = null)
+    {
+        Host.Reset();
+        StaticGameValuesSnapshot.Restore();
+        LocalDB.Load();
+        return Scene.Build(gameClass, keyboard, adjust);
+    }
+
+    void Run(float maxSeconds)
+    {
+        float idleSince = 0;
+        while (!scene.GameController.IsGameFinished && Time.time < maxSeconds)
+        {
+            Host.Step();
+            Report();
+            if (!StaticGameValues.CanClickGameOptions || !scene.TimeLine.isTimelinePaused || Time.time - idleSince < 0.3f)
+                continue;
+            var option = NextOption();
+            if (option == null)
+                continue;
+            tries[option.InteractionObject] = tries.TryGetValue(option.InteractionObject, out int n) ? n + 1 : 1;
+            wrongGiven |= !option.InteractionOptionData.IsCorrect;
+            Answer(option);
+            idleSince = Time.time;
+        }
+        Report();
+    }
+
+    void Report()
+    {
+        var records = LocalDB.Records;
+        for (; recordsSeen < records.Count; recordsSeen++)
+        {
+            var r = records[recordsSeen];
+            string result = r.Result == "1" ? "correct" : r.Result == "0" ? "wrong" : "skipped";
+            output.WriteLine($"Recorded: challenge {r.ChallengeId} {result}" + (string.IsNullOrEmpty(r.Option) ? "" : $" (option {r.Option})"));
+        }
+        int id = scene.GameController.CurrentChallengeId;
+        if (id != challengeId)
+        {
+            challengeId = id;
+            wrongGiven = false;
+            if (id > 0)
+                output.WriteLine($"Challenge {id} of {StaticGameValues.ChallengeCount}");
+        }
+    }
+
+    /// <summary>First a wrong option, then the correct ones, each while it can still take input.</summary>
+    OptionDataContainer NextOption()
+    {
+        int id = scene.GameController.CurrentChallengeId;
+        if (id < 1 || id > scene.Controller.ChallengeInfoHolder.Count)
+            return null;
+        var usable = scene.Controller.ChallengeInfoHolder[id - 1].OptionInfoHolder
+            .Where(o => o.InteractionObject.activeInHierarchy && o.InteractionObject.GetComponent<Collider2D>().enabled
+                        && (!tries.TryGetValue(o.InteractionObject, out int n) || n < 2))
+            .ToList();
+        var pick = wrongGiven ? null : usable.FirstOrDefault(o => !o.InteractionOptionData.IsCorrect);
+        pick = pick ?? usable.Where(o => o.InteractionOptionData.IsCorrect).OrderBy(o => tries.ContainsKey(o.InteractionObject)).FirstOrDefault();
+        return pick;
+    }
+
+    void Answer(OptionDataContainer data)
+    {
+        var option = data.InteractionObject;
+        Vector2 from = option.transform.position;
+        output.WriteLine($"Picks option {data.InteractionOptionData.OptionId + 1} ({(data.InteractionOptionData.IsCorrect ? "right" : "wrong")})");
+        if (!scene.Setup.DragDrop)
+        {
+            if (keyboard)
+                KeyTo(option, KeyCode.Return);
+            else
+                Host.Tap(from);
+            return;
+        }
+        var target = data.TargetObjData.FirstOrDefault(t => t.IsCorrectTarget)?.TargetObject
+                     ?? data.TargetObjData.FirstOrDefault()?.TargetObject;
+        Vector2 to = target != null ? (Vector2)target.transform.position : from + new Vector2(0, 3);
+        if (keyboard)
+        {
+            KeyTo(option, KeyCode.Return);
+            DragByAxes(option, to);
+            Host.PressKey(KeyCode.Return);
+            Host.Step();
+            return;
+        }
+        Host.PointerDown(from);
+        Host.Step();
+        for (int i = 1; i <= 10; i++)
+        {
+            Host.PointerMove(Vector2.Lerp(from, to, i / 10f));
+            Host.Step();
+        }
+        Host.PointerUp();
+        Host.Step();
+    }
+
+    /// <summary>Tab until the option is highlighted, then the key.</summary>
+    void KeyTo(GameObject option, KeyCode key)
+    {
+        for (int i = 0; i < 40 && Highlighted() != option; i++)
+        {
+            Host.PressKey(KeyCode.Tab);
+            Host.Step();
+        }
+        Host.PressKey(key);
+        Host.Step();
+    }
+
+    GameObject Highlighted() => (GameObject)typeof(KeyboardAccessibilityManagerGenericScript)
+        .GetField("tempHighlightedObject", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(scene.Keyboard);
+
+    void DragByAxes(GameObject option, Vector2 to)
+    {
+        for (int i = 0; i < 500 && Vector2.Distance(option.transform.position, to) > 0.1f; i++)
+        {
+            Vector2 d = to - (Vector2)option.transform.position;
+            Host.SetAxis("Horizontal", Mathf.Clamp(d.x * 10, -1, 1));
+            Host.SetAxis("Vertical", Mathf.Clamp(d.y * 10, -1, 1));
+            Host.Step();
+        }
+        Host.SetAxis("Horizontal", 0);
+        Host.SetAxis("Vertical", 0);
+    }
+}

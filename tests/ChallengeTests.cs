@@ -1,0 +1,71 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+public class ChallengeTests : IDisposable
+{
+    readonly string data = Directory.CreateTempSubdirectory("games-").FullName;
+
+    public ChallengeTests() => Host.PersistentDataPath = data;
+
+    public void Dispose() => Directory.Delete(data, true);
+
+    static string Saved() => File.ReadAllText(LocalDB.FilePath);
+
+    [Fact]
+    public void TapGamePlaysToItsEndAndSavesItsRecords()
+    {
+        var result = Player.Play("GP_Game_514_ChallengeController", false, TextWriter.Null);
+
+        Assert.True(result.Finished);
+        LocalDB.Load();
+        var saved = LocalDB.Records;
+        Assert.Equal(new[] { "1:1", "2:0", "2:1", "3:0", "3:1" }, saved.Select(r => r.ChallengeId + ":" + r.Result));
+        Assert.Contains("GP_Game_514_ChallengeController", Saved());
+        // Challenge 1 answers itself; the wrong picks in 2 and 3 keep them from counting.
+        Assert.Equal(1, result.Successes);
+    }
+
+    [Fact]
+    public void DragDropGamePlaysToItsEndAndSavesItsRecords()
+    {
+        var result = Player.Play("Game_598_ChallangeController", false, TextWriter.Null);
+
+        Assert.True(result.Finished);
+        LocalDB.Load();
+        Assert.Equal(3 * 5, LocalDB.Records.Count);
+        Assert.All(LocalDB.Records.Where(r => r.Option == "1"), r => Assert.Equal("0", r.Result));
+        Assert.All(LocalDB.Records.Where(r => r.Option != "1"), r => Assert.Equal("1", r.Result));
+        Assert.Equal(0, result.Successes);
+    }
+
+    [Fact]
+    public void TutorialChallengeIsNotRecordedAndLaterIdsShiftDown()
+    {
+        var result = Player.Play("Game_598_ChallangeController", false, TextWriter.Null, adjust: s => s.Tutorial = true);
+
+        Assert.True(result.Finished);
+        Assert.Equal(new[] { 1, 2 }, result.Records.Select(r => r.ChallengeId).Distinct());
+    }
+
+    [Fact]
+    public void ThirdWrongAnswerSkipsTheChallenge()
+    {
+        var scene = Player.Start("GP_Game_514_ChallengeController", false, s => s.Wrong = 3);
+        var gc = scene.GameController;
+        Assert.True(Host.RunUntil(() => gc.CurrentChallengeId == 2 && StaticGameValues.CanClickGameOptions, 60));
+        var options = scene.Controller.ChallengeInfoHolder[1].OptionInfoHolder;
+        for (int i = 0; i < 3; i++)
+        {
+            Host.Tap(options[i].InteractionObject.transform.position);
+            Assert.True(Host.RunUntil(() => StaticGameValues.CanClickGameOptions || gc.CurrentChallengeId == 3, 30));
+        }
+        Assert.True(Host.RunUntil(() => gc.CurrentChallengeId == 3, 30));
+
+        var records = LocalDB.Records.Where(r => r.ChallengeId == 2).Select(r => r.Result).ToArray();
+        Assert.Equal(new[] { "0", "0", "0", "" }, records);
+    }
+}
