@@ -5,8 +5,11 @@ using UnityEngine;
 
 public class CacheManagerWegGL
 {
+    // .NET marshals no generic delegate to native code, so the callback has a type of its own.
+    private delegate void StorageEstimateCallback(int usage);
+
     [DllImport("__Internal")]
-    private static extern void JsGetStorageEstimate(System.Action<int> callback);
+    private static extern void JsGetStorageEstimate(StorageEstimateCallback callback);
 
     public static void GetStorageEstimate()
     {
