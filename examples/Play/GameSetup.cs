@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
+using IgniteAccessibilityOptions.ClosedCaptioning;
+using UnityEngine;
 
 /// <summary>
 /// What a game's scene holds beyond the common layout: how many challenges, options and correct options, and
@@ -16,10 +18,16 @@ public partial class GameSetup
     public int Blanks = 10;
     public bool DragDrop;
     public bool Tutorial;
+    /// <summary>The options' InteractionManager type where the game's own subclass sits on other objects.</summary>
+    public Type Interaction;
     /// <summary>Fields of the game's controller that its scene sets.</summary>
     public readonly Dictionary<string, object> Fields = new Dictionary<string, object>();
     /// <summary>Game-specific scene content laid after the common layout.</summary>
     public Action<Scene> Dress;
+    /// <summary>Objects besides the options that the player taps once each, when input first opens in a challenge: one a challenge.</summary>
+    public readonly List<UnityEngine.GameObject> Extras = new List<UnityEngine.GameObject>();
+    /// <summary>An object besides the options (a done button) that the player taps once a challenge when no option is left.</summary>
+    public UnityEngine.GameObject Finish;
 
     public static GameSetup For(Type controller, string id)
     {
@@ -35,11 +43,43 @@ public partial class GameSetup
                 setup.Correct = 4;
                 setup.Dress = s => s.AddTo<Game_598_AnimalInteraction>(((IEnumerable<CalculationBox>)Scene.Get(s.Controller, "calculationBox")).SelectMany(b => b.Animals));
                 break;
+            case "622":
+                // A tap on the book's letter page plays its prompt with captions.
+                setup.Dress = s =>
+                {
+                    Scene.Set(s.Make("Extractor", typeof(Game_622_new_SRTController)).GetComponent<Game_622_new_SRTController>(), "extraAudiosText",
+                        Enumerable.Range(1, 5).Select(i => Scene.Caption("letter" + i, "Letter " + i, "Tap the page")).ToList());
+                    var page = s.Tappable(s.Make("LetterPage", typeof(BoxCollider2D), typeof(Game_622_New_BookInteraction)), new Vector2(-6, 2));
+                    var book = page.GetComponent<Game_622_New_BookInteraction>();
+                    Scene.Set(book, "objectType", Game_622_New_BookInteraction.ObjectType.letterPage);
+                    Scene.Set(book, "promptAudio", Enumerable.Range(1, 5).Select(i => Scene.Clip("letter" + i, 1)).ToArray());
+                    var bookAnimator = s.Make("Book", typeof(Animator)).GetComponent<Animator>();
+                    bookAnimator.SetTrigger("Book_P1");
+                    Scene.Set(book, "bookANimator", bookAnimator);
+                    s.Make("Captions", typeof(SRTRenderer));
+                };
+                break;
+            case "630":
+                // A tap on a fish plays its voice with captions.
+                setup.Dress = s =>
+                {
+                    var fish = (List<FishData>)Scene.Get(s.Controller, "FishObjects");
+                    for (int i = 0; i < fish.Count; i++)
+                    {
+                        fish[i].FishAudioClip = Scene.Clip("fish" + i, 1);
+                        fish[i].FishObject.AddComponent<Game_630_FishInteraction>();
+                    }
+                    s.Tappable(fish[0].FishObject, new Vector2(-6, 2));
+                    Scene.Set(s.Controller, "extraAudiosText", fish.Select((f, i) => Scene.Caption("fish" + i, "Fish " + (i + 1) + " says hello", "Blub")).ToList());
+                    s.Make("Captions", typeof(Game_630_SrtRenderer));
+                };
+                break;
         }
         setup.ConfigureA(id);
         setup.ConfigureB(id);
         setup.ConfigureC(id);
         setup.ConfigureD(id);
+        setup.ConfigureKeys(id);
         return setup;
     }
 
@@ -48,6 +88,7 @@ public partial class GameSetup
     partial void ConfigureB(string id);
     partial void ConfigureC(string id);
     partial void ConfigureD(string id);
+    partial void ConfigureKeys(string id);
 
     public static string GameId(string name) => Regex.Match(name, @"\d{3,5}").Value;
 

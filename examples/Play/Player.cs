@@ -26,6 +26,8 @@ public class Player
     int challengeId = -1;
     bool wrongGiven;
     int recordsSeen;
+    int extrasTapped;
+    int extraChallenge = -1, finishChallenge = -1;
 
     Player(Scene scene, bool keyboard, TextWriter output)
     {
@@ -72,7 +74,20 @@ public class Player
             Report();
             if (!StaticGameValues.CanClickGameOptions || !scene.TimeLine.isTimelinePaused || Time.time - idleSince < 0.3f)
                 continue;
+            if (extrasTapped < scene.Setup.Extras.Count && extraChallenge != challengeId)
+            {
+                extraChallenge = challengeId;
+                Host.Tap(scene.Setup.Extras[extrasTapped++].transform.position);
+                idleSince = Time.time + 1.5f;
+                continue;
+            }
             var option = NextOption();
+            if (option == null && scene.Setup.Finish != null && finishChallenge != challengeId)
+            {
+                finishChallenge = challengeId;
+                Host.Tap(scene.Setup.Finish.transform.position);
+                idleSince = Time.time;
+            }
             if (option == null)
                 continue;
             tries[option.InteractionObject] = tries.TryGetValue(option.InteractionObject, out int n) ? n + 1 : 1;
@@ -160,8 +175,11 @@ public class Player
             Host.PressKey(KeyCode.Tab);
             Host.Step();
         }
+        if (Highlighted() != option) output.WriteLine("DBG not reached " + option.name + " hl=" + Highlighted()?.name + " can=" + StaticGameValues.CanClickGameOptions + " act=" + option.activeInHierarchy + " col=" + option.GetComponent<Collider2D>().isActiveAndEnabled + " tcid=" + Scene.Get(scene.Keyboard, "tempchallengeID"));
+        var before = Highlighted();
         Host.PressKey(key);
         Host.Step();
+        output.WriteLine("DBG enter " + option.name + " hl=" + before?.name + "->" + Highlighted()?.name + " can=" + StaticGameValues.CanClickGameOptions + " t=" + Time.time + " tag=" + option.tag + " drag=" + Scene.Get(scene.Keyboard, "initDrag") + " arr=" + Scene.Get(scene.Keyboard, "_activeObjArray"));
     }
 
     GameObject Highlighted() => (GameObject)typeof(KeyboardAccessibilityManagerGenericScript)

@@ -31,6 +31,14 @@ namespace UnityEngine
                 p.Set = f.SetValue;
                 info.Properties.Add(p);
             }
+            // As Unity's serializer, a read object has no null list, array or serializable class field.
+            var filled = Fields(info.Type).Where(f => f.FieldType.IsArray || f.FieldType.IsDefined(typeof(SerializableAttribute)) && f.FieldType.IsClass && f.FieldType != typeof(string)).ToArray();
+            if (filled.Length > 0)
+                info.OnDeserializing = obj =>
+                {
+                    foreach (var f in filled.Where(f => f.GetValue(obj) == null))
+                        f.SetValue(obj, f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0) : Activator.CreateInstance(f.FieldType, true));
+                };
             if (!info.Type.IsValueType && info.Type.GetConstructor(Type.EmptyTypes) == null)
                 info.CreateObject = () => RuntimeHelpers.GetUninitializedObject(info.Type);
         }

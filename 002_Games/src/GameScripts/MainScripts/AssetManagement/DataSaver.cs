@@ -15,11 +15,11 @@ namespace Ignite.AssetManagement
             File.WriteAllText(DataPath(fileName), JsonUtility.ToJson(data));
         }
 
-        // Nothing saved yet gives default (null).
+        // Nothing saved yet gives an empty T, as JsonUtility reads it from an empty object.
         public static T LoadData<T>(string fileName)
         {
             string path = DataPath(fileName);
-            return File.Exists(path) ? JsonUtility.FromJson<T>(File.ReadAllText(path)) : default;
+            return JsonUtility.FromJson<T>(File.Exists(path) ? File.ReadAllText(path) : "{}");
         }
 
         private static string DataPath(string fileName)

@@ -1,0 +1,89 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Ignite.AssetManagement;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+public class MediaTests : IDisposable
+{
+    readonly string data = Directory.CreateTempSubdirectory("games-").FullName;
+
+    public MediaTests()
+    {
+        Host.PersistentDataPath = data;
+        Host.Reset();
+    }
+
+    public void Dispose() => Directory.Delete(data, true);
+
+    [Fact]
+    public void CaptionsParseFromFilesAndOneThatFailsIsSkipped()
+    {
+        var extractor = new GameObject("Captions").AddComponent<Game_624_SRT_Extractor>();
+        extractor.ExtraAudiosText = new List<TextAsset> { Scene.Caption("a", "One"), new TextAsset("not json"), Scene.Caption("c", "Two", "Three") };
+
+        extractor.ParseExtraOneShotAudios();
+
+        Assert.Equal(new[] { "One", "Two|Three" }, extractor.ExtraAudioToPlayParsedSRT.Select(p => string.Join("|", p.subtitles.Select(s => s.text))));
+    }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void CaptionTimerHandsBackToGameplayWhenItEndsAndNotWhenCancelled(bool cancel)
+    {
+        Player.Start("Game_630ChallangeController", false);
+        Host.Step();
+        var renderer = UnityEngine.Object.FindObjectOfType<Game_630_SrtRenderer>();
+        var caption = JsonUtility.FromJson<IgniteAccessibilityOptions.ClosedCaptioning.SRTParser>(Scene.Caption("fish", "Blub").text);
+        StaticGameValues.LastTouchTime = -1;
+
+        renderer.RenderSrtFromCode(caption, Scene.Clip("fish", 0.4f), null);
+        Host.Run(0.2f);
+        renderer._isTextBasedCaptionCancelled = cancel;
+        Host.Run(0.4f);
+
+        // Handing back restarts the idle clock; a cancelled caption leaves it alone.
+        Assert.Equal(cancel, StaticGameValues.LastTouchTime < 0);
+    }
+
+    [Fact]
+    public void UseLogReplacesByNameSortsByLoadTimeDeletesTheLeastUsedCacheAndSurvivesSaveAndLoad()
+    {
+        var log = new AddressableUseLog();
+        log.LoadAddressableUseLog();
+        foreach (var (name, month) in new[] { ("Game_601", 3), ("Game_598", 1), ("Game_601", 2), ("Game_630", 4) })
+        {
+            var adding = log.AddInAddressableLoadLog(new AddressableLoadData { name = name, lastLoadTime = new DateTime(2026, month, 1) });
+            // The sort runs on a pool thread and comes back in a later frame.
+            Assert.True(SpinWait.SpinUntil(() => { Host.Step(); return adding.IsCompleted; }, 5000));
+        }
+        Assert.Equal(new[] { "Game_598", "Game_601", "Game_630" }, log.loadLog.loadlog.Select(e => e.name));
+
+        string cache = Path.Combine(data, "DownloadCache", "Game_598");
+        Directory.CreateDirectory(cache);
+        log.DeleteLeastUsedGames();
+        Assert.False(Directory.Exists(cache));
+
+        log.SaveLogToDisk();
+        var again = new AddressableUseLog();
+        again.LoadAddressableUseLog();
+        Assert.Equal(new[] { "Game_601", "Game_630" }, again.loadLog.loadlog.Select(e => e.name));
+    }
+
+    [Fact]
+    public void StorageEstimateSetsBothFlags()
+    {
+        AddressablesManager.Instance.isBelow10GB = false;
+        AddressablesManager.Instance.finishedCallbackFunction = false;
+
+        CacheManagerWegGL.GetStorageEstimate();
+
+        Assert.True(AddressablesManager.Instance.isBelow10GB);
+        Assert.True(AddressablesManager.Instance.finishedCallbackFunction);
+    }
+}
