@@ -79,6 +79,9 @@ public partial class GameSetup
         setup.ConfigureB(id);
         setup.ConfigureC(id);
         setup.ConfigureD(id);
+        setup.ConfigureE(id);
+        setup.ConfigureF(id);
+        setup.ConfigureG(id);
         setup.ConfigureKeys(id);
         return setup;
     }
@@ -88,6 +91,9 @@ public partial class GameSetup
     partial void ConfigureB(string id);
     partial void ConfigureC(string id);
     partial void ConfigureD(string id);
+    partial void ConfigureE(string id);
+    partial void ConfigureF(string id);
+    partial void ConfigureG(string id);
     partial void ConfigureKeys(string id);
 
     public static string GameId(string name) => Regex.Match(name, @"\d{3,5}").Value;

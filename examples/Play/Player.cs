@@ -16,7 +16,19 @@ public class Player
         public bool Finished;
         public int Successes;
         public int Challenges;
+        /// <summary>The game's own count (StaticGameValues.ChallengeCount), which some games set to their number of items.</summary>
+        public int GameChallenges;
         public List<LocalDB.ChallengeRecord> Records = new List<LocalDB.ChallengeRecord>();
+
+        /// <summary>Every challenge has a record: the scene's challenges, or the game's own count of them.</summary>
+        public bool EachChallengeRecorded
+        {
+            get
+            {
+                var ids = Records.Select(r => r.ChallengeId).Distinct().OrderBy(i => i).ToList();
+                return ids.SequenceEqual(Enumerable.Range(1, Challenges)) || ids.SequenceEqual(Enumerable.Range(1, GameChallenges));
+            }
+        }
     }
 
     readonly Scene scene;
@@ -47,11 +59,13 @@ public class Player
         {
             Finished = gc.IsGameFinished,
             Successes = gc.SuccessfullCompleteChallenges,
-            Challenges = StaticGameValues.ChallengeCount,
+            // The challenges that are recorded: a tutorial first challenge is not.
+            Challenges = scene.Controller.ChallengeInfoHolder.Count - (gc.GameData.IsFirstOppTutorial ? 1 : 0),
+            GameChallenges = StaticGameValues.ChallengeCount - (gc.GameData.IsFirstOppTutorial ? 1 : 0),
             Records = LocalDB.Records.Skip(before).ToList(),
         };
         output.WriteLine(result.Finished
-            ? $"Game over: {result.Successes} of {result.Challenges} challenges successful"
+            ? $"Game over: {result.Successes} of {StaticGameValues.ChallengeCount} challenges successful"
             : $"Game stopped at {Time.time:0.00} s in challenge {gc.CurrentChallengeId}: it did not end");
         return result;
     }
@@ -72,6 +86,9 @@ public class Player
         {
             Host.Step();
             Report();
+            // A done button answered by closing input may be tapped again once input reopens.
+            if (!StaticGameValues.CanClickGameOptions)
+                finishChallenge = -1;
             if (!StaticGameValues.CanClickGameOptions || !scene.TimeLine.isTimelinePaused || Time.time - idleSince < 0.3f)
                 continue;
             if (extrasTapped < scene.Setup.Extras.Count && extraChallenge != challengeId)
@@ -82,7 +99,7 @@ public class Player
                 continue;
             }
             var option = NextOption();
-            if (option == null && scene.Setup.Finish != null && finishChallenge != challengeId)
+            if (option == null && scene.Setup.Finish != null && finishChallenge != challengeId && scene.Setup.Finish.GetComponent<Collider2D>()?.enabled != false)
             {
                 finishChallenge = challengeId;
                 Host.Tap(scene.Setup.Finish.transform.position);
@@ -137,7 +154,8 @@ public class Player
         var option = data.InteractionObject;
         Vector2 from = option.transform.position;
         output.WriteLine($"Picks option {data.InteractionOptionData.OptionId + 1} ({(data.InteractionOptionData.IsCorrect ? "right" : "wrong")})");
-        if (!scene.Setup.DragDrop)
+        // A drag game's tapped options (tag GameOptionsOS) are tapped.
+        if (!scene.Setup.DragDrop || option.tag == "GameOptionsOS")
         {
             if (keyboard)
                 KeyTo(option, KeyCode.Return);
@@ -175,11 +193,8 @@ public class Player
             Host.PressKey(KeyCode.Tab);
             Host.Step();
         }
-        if (Highlighted() != option) output.WriteLine("DBG not reached " + option.name + " hl=" + Highlighted()?.name + " can=" + StaticGameValues.CanClickGameOptions + " act=" + option.activeInHierarchy + " col=" + option.GetComponent<Collider2D>().isActiveAndEnabled + " tcid=" + Scene.Get(scene.Keyboard, "tempchallengeID"));
-        var before = Highlighted();
         Host.PressKey(key);
         Host.Step();
-        output.WriteLine("DBG enter " + option.name + " hl=" + before?.name + "->" + Highlighted()?.name + " can=" + StaticGameValues.CanClickGameOptions + " t=" + Time.time + " tag=" + option.tag + " drag=" + Scene.Get(scene.Keyboard, "initDrag") + " arr=" + Scene.Get(scene.Keyboard, "_activeObjArray"));
     }
 
     GameObject Highlighted() => (GameObject)typeof(KeyboardAccessibilityManagerGenericScript)

@@ -70,8 +70,9 @@ public class KeyboardAccessibilityManagerGenericScript : IterationScript
 
     private void Update()
     {
-        // While an option is held the arrows belong to the drag axes, so the highlight stays.
-        if (!initDrag)
+        // While an option is held the arrows belong to the drag axes, so the highlight stays; once a
+        // challenge change has dropped the highlight, nothing is held any more.
+        if (!initDrag || tempHighlightedObject == null)
         {
             if (Input.GetKeyDown(KeyCode.Tab))
             {

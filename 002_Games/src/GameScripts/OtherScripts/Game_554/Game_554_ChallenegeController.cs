@@ -94,7 +94,7 @@ namespace GameScripts.OtherScripts.Game_554
                     else
                     {
                         if(wrongAnswerFlag == false)
-                            QuestionAnswerResult(sequenceId, "1", (sequenceId + 1).ToString());
+                            QuestionAnswerResult(sequenceId + 1, "1", (sequenceId + 1).ToString());
                     }
                 }
                 else
@@ -111,7 +111,7 @@ namespace GameScripts.OtherScripts.Game_554
                     else
                     {
                         if(wrongAnswerFlag == false)
-                            QuestionAnswerResult(sequenceId, "0", (sequenceId + 1).ToString());
+                            QuestionAnswerResult(sequenceId + 1, "0", (sequenceId + 1).ToString());
                     }
                 }
 
@@ -183,7 +183,7 @@ namespace GameScripts.OtherScripts.Game_554
                             if (targetObj)
                             {
                                 wrongAnswerFlag = true;
-                                QuestionAnswerResult(sequenceId, "", "");
+                                QuestionAnswerResult(sequenceId + 1, "", "");
                                 // Recursive drop of the correct option with wrongAnswerFlag set,
                                 // so the placement skips answer recording, the success count and
                                 // the celebration. The method returns at once, so the reset at the

@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+/// <summary>Keyboard scene content: what a game's scene gives the parts that keys reach.</summary>
+public partial class GameSetup
+{
+    partial void ConfigureKeys(string id)
+    {
+        var earlier = Dress;
+        switch (id)
+        {
+            case "549":
+            case "554":
+                // A keyboard pick-up is also a tap, which replays the item's hint: the prompt's segment.
+                Dress = s =>
+                {
+                    earlier?.Invoke(s);
+                    foreach (var info in s.Controller.ChallengeInfoHolder)
+                        foreach (var option in info.OptionInfoHolder)
+                            Scene.Set(option.InteractionObject.GetComponent<InteractionManager>(), "audioTineOnTimeline", (double)info.ChallangeData.ChallangePromptTime);
+                };
+                break;
+            case "555":
+                // Each target's sprite holds its glow and, second, the small star a right drop lights.
+                Dress = s =>
+                {
+                    earlier?.Invoke(s);
+                    foreach (var target in s.Targets)
+                        for (var sprite = target.transform.GetChild(0); sprite.childCount < 2;)
+                            new GameObject("Star").AddComponent<SpriteRenderer>().transform.parent = sprite;
+                };
+                break;
+        }
+    }
+}
