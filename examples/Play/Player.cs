@@ -94,7 +94,7 @@ public class Player
             if (extrasTapped < scene.Setup.Extras.Count && extraChallenge != challengeId)
             {
                 extraChallenge = challengeId;
-                Host.Tap(scene.Setup.Extras[extrasTapped++].transform.position);
+                Press(scene.Setup.Extras[extrasTapped++]);
                 idleSince = Time.time + 1.5f;
                 continue;
             }
@@ -102,7 +102,7 @@ public class Player
             if (option == null && scene.Setup.Finish != null && finishChallenge != challengeId && scene.Setup.Finish.GetComponent<Collider2D>()?.enabled != false)
             {
                 finishChallenge = challengeId;
-                Host.Tap(scene.Setup.Finish.transform.position);
+                Press(scene.Setup.Finish);
                 idleSince = Time.time;
             }
             if (option == null)
@@ -157,10 +157,7 @@ public class Player
         // A drag game's tapped options (tag GameOptionsOS) are tapped.
         if (!scene.Setup.DragDrop || option.tag == "GameOptionsOS")
         {
-            if (keyboard)
-                KeyTo(option, KeyCode.Return);
-            else
-                Host.Tap(from);
+            Press(option);
             return;
         }
         var target = data.TargetObjData.FirstOrDefault(t => t.IsCorrectTarget)?.TargetObject
@@ -183,6 +180,15 @@ public class Player
         }
         Host.PointerUp();
         Host.Step();
+    }
+
+    /// <summary>A tap, or by keys: Tab to the object, then Enter.</summary>
+    void Press(GameObject go)
+    {
+        if (keyboard)
+            KeyTo(go, KeyCode.Return);
+        else
+            Host.Tap(go.transform.position);
     }
 
     /// <summary>Tab until the option is highlighted, then the key.</summary>

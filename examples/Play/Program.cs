@@ -13,7 +13,14 @@ public static class Program
             Console.WriteLine("usage: Play <game class> [--keyboard]");
             return 2;
         }
-        var result = Player.Play(args[0], args.Contains("--keyboard"), Console.Out);
-        return result.Finished ? 0 : 1;
+        try
+        {
+            return Player.Play(args[0], args.Contains("--keyboard"), Console.Out).Finished ? 0 : 1;
+        }
+        catch (ArgumentException e)
+        {
+            Console.WriteLine(e.Message);
+            return 2;
+        }
     }
 }

@@ -31,6 +31,41 @@ public partial class GameSetup
                             new GameObject("Star").AddComponent<SpriteRenderer>().transform.parent = sprite;
                 };
                 break;
+            case "558":
+                // The cards are tapped options of the game's own InteractionManager.
+                Dress = s =>
+                {
+                    earlier?.Invoke(s);
+                    foreach (var card in s.Setup.Extras)
+                        card.tag = "GameOptionsOS";
+                };
+                break;
+            case "607":
+                // The green button is the keyboard script's tapped option (GameOptionsOS).
+                Dress = s =>
+                {
+                    earlier?.Invoke(s);
+                    s.Setup.Finish.tag = "GameOptionsOS";
+                };
+                break;
+            case "605":
+            case "622":
+            case "630":
+                // The counting objects, the letter page and the fish are extra options with a script of their own.
+                Dress = s =>
+                {
+                    earlier?.Invoke(s);
+                    foreach (var extra in s.Setup.Extras)
+                    {
+                        extra.tag = "ExtraOptionsOS";
+                        // The border the highlight draws is sized from the object's sprite.
+                        if (extra.GetComponent<SpriteRenderer>() == null)
+                            extra.AddComponent<SpriteRenderer>().sprite = new Sprite();
+                    }
+                    if (s.Keyboard != null)
+                        Scene.Set(s.Keyboard, "isAnyColliderObjHasDiffScript", true);
+                };
+                break;
         }
     }
 }
