@@ -126,15 +126,9 @@ public class ChallengeController : MonoBehaviour
 
     #region Challenge flow
 
-    // A new challenge is current: its data is reset and it starts. A controller destroyed
-    // without OnDisable (the stand-in's Host.Reset) leaves the static event here.
+    // A new challenge is current: its data is reset and it starts.
     private void OnChallengeDataUpdated()
     {
-        if (this == null)
-        {
-            GameController.OnUpdateChallengeData -= OnChallengeDataUpdated;
-            return;
-        }
         UpdateChallengeData();
         StartChallenge();
     }
