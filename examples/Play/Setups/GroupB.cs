@@ -88,12 +88,14 @@ public partial class GameSetup
                     var manager = s.Make("Cards", typeof(Game_558_Cards_InteractionManager)).GetComponent<Game_558_Cards_InteractionManager>();
                     manager.cardSprites = cards.Select(c => c.GetComponent<SpriteRenderer>()).ToArray();
                     Scene.Set(manager, "timeLineControllerInstance", s.TimeLine);
-                    if (s.Keyboard != null)
-                        return;
-                    // The keyboard order of the card board: the six cards, the host (6), ..., the stop button (9).
-                    s.LayKeyboard(s.Controller.GetType());
-                    var board = cards.Concat(s.Root.transform.Cast<Transform>().Where(t => t.tag == "Host" || t.tag == "Avatar").Select(t => t.gameObject)).ToList();
-                    board.Add(board[6]);
+                    // One keyboard list serves every round (list 1): the six cards, the host (6), the avatars,
+                    // the stop button (9), then every round's options.
+                    if (s.Keyboard == null)
+                        s.LayKeyboard(s.Controller.GetType());
+                    var stop = s.Make("StopButton", typeof(BoxCollider2D), typeof(SpriteRenderer));
+                    stop.tag = "StopButton";
+                    var board = cards.Concat(s.Root.transform.Cast<Transform>().Where(t => t.tag == "Host" || t.tag == "Avatar").Select(t => t.gameObject)).Append(stop)
+                        .Concat(s.Controller.ChallengeInfoHolder.SelectMany(c => c.OptionInfoHolder).Select(o => o.InteractionObject)).ToList();
                     var list = new ChallengeIteration();
                     list.iteration.AddRange(board.Select(b => new Option { currentOption = b, leftSideOption = b, rightSideOption = b }));
                     s.Keyboard.currentChallenge.RemoveRange(1, s.Keyboard.currentChallenge.Count - 2);
