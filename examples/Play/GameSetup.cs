@@ -59,6 +59,10 @@ public partial class GameSetup
                     s.Make("Captions", typeof(SRTRenderer));
                 };
                 break;
+            case "626":
+                // The closed book's cover pulses until the intro ends.
+                setup.Dress = s => ((GameObject)Scene.Get(s.Controller, "bookCover")).AddComponent<ObjPulse>();
+                break;
             case "630":
                 // A tap on a fish plays its voice with captions.
                 setup.Dress = s =>
@@ -101,6 +105,8 @@ public partial class GameSetup
     /// <summary>The game's own subclass of a framework base, found by the game id in its name.</summary>
     public static Type Sibling(string id, Type baseType)
     {
+        if (id == "")
+            return null;
         return Scene.Games.GetTypes()
             .Where(t => baseType.IsAssignableFrom(t) && t != baseType && GameId(t.Name) == id)
             .OrderBy(t => t.Name.Length)

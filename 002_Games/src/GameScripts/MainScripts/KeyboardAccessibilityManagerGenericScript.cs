@@ -97,7 +97,9 @@ public class KeyboardAccessibilityManagerGenericScript : IterationScript
             UpdateLastTouchTime();
             SubmitOptionHighlighted();
         }
-        ToCheckObjectDrag();
+        // Only a highlighted object can be held and moved.
+        if (tempHighlightedObject != null)
+            ToCheckObjectDrag();
     }
 
     /// <summary>
