@@ -549,7 +549,7 @@ public class Game_609_Challenge_Controller : ChallengeController
             yield return null;
         }
              
-        timeLineControllerInstance.JumpToSpecificTime(time);
+        JumpToSpecificTime(time);
     }
      
 

@@ -87,6 +87,8 @@ public partial class GameSetup
         setup.ConfigureF(id);
         setup.ConfigureG(id);
         setup.ConfigureKeys(id);
+        setup.ConfigureEnd(id);
+        setup.ConfigurePhases(id);
         return setup;
     }
 
@@ -99,6 +101,8 @@ public partial class GameSetup
     partial void ConfigureF(string id);
     partial void ConfigureG(string id);
     partial void ConfigureKeys(string id);
+    partial void ConfigureEnd(string id);
+    partial void ConfigurePhases(string id);
 
     public static string GameId(string name) => Regex.Match(name, @"\d{3,5}").Value;
 

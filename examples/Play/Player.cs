@@ -89,6 +89,20 @@ public class Player
             // A done button answered by closing input may be tapped again once input reopens.
             if (!StaticGameValues.CanClickGameOptions)
                 finishChallenge = -1;
+            // A phase of the game's own (objects dragged or tapped once each), whenever its moment comes.
+            var move = Time.time - idleSince >= 0.3f ? scene.Setup.Moves.FirstOrDefault(m => m.When()) : null;
+            if (move != null)
+            {
+                scene.Setup.Moves.Remove(move);
+                tries[move.Item] = 2;
+                output.WriteLine((move.To == null ? "Taps " : "Drags ") + move.Item.name);
+                if (move.To == null)
+                    Press(move.Item);
+                else
+                    Drag(move.Item, move.To());
+                idleSince = Time.time;
+                continue;
+            }
             if (!StaticGameValues.CanClickGameOptions || !scene.TimeLine.isTimelinePaused || Time.time - idleSince < 0.3f)
                 continue;
             if (extrasTapped < scene.Setup.Extras.Count && extraChallenge != challengeId)
@@ -162,7 +176,13 @@ public class Player
         }
         var target = data.TargetObjData.FirstOrDefault(t => t.IsCorrectTarget)?.TargetObject
                      ?? data.TargetObjData.FirstOrDefault()?.TargetObject;
-        Vector2 to = target != null ? (Vector2)target.transform.position : from + new Vector2(0, 3);
+        Drag(option, target != null ? (Vector2)target.transform.position : from + new Vector2(0, 3));
+    }
+
+    /// <summary>Press, move and release; by keys: Enter, the axes, Enter.</summary>
+    void Drag(GameObject option, Vector2 to)
+    {
+        Vector2 from = option.transform.position;
         if (keyboard)
         {
             KeyTo(option, KeyCode.Return);
