@@ -38,7 +38,19 @@ public partial class GameSetup
         };
         switch (id)
         {
-            case "514": setup.Fields["tutorialId"] = setup.Wrong; break;
+            // Challenge 1 answers tutorialId by itself: the right option.
+            case "508":
+            case "514":
+            case "518":
+            case "525":
+            case "542": setup.Fields["tutorialId"] = setup.Wrong; break;
+            case "504":
+            case "507":
+            case "532":
+            case "540":
+            case "545": setup.Dress = Frames; break;
+            // Challenge 1 answers its option 0 itself (the demo), so that one is the right one.
+            case "538": setup.Dress = DemoFirst; break;
             case "598":
                 setup.Correct = 4;
                 setup.Dress = s => s.AddTo<Game_598_AnimalInteraction>(((IEnumerable<CalculationBox>)Scene.Get(s.Controller, "calculationBox")).SelectMany(b => b.Animals));
@@ -90,6 +102,41 @@ public partial class GameSetup
         setup.ConfigureEnd(id);
         setup.ConfigurePhases(id);
         return setup;
+    }
+
+    // Scene content several games share.
+    static IEnumerable<OptionDataContainer> Options(Scene s) => s.Controller.ChallengeInfoHolder.SelectMany(c => c.OptionInfoHolder);
+
+    /// <summary>Each option fades as its picture and its frame (OverrideFadingSprites[1], recoloured per challenge).</summary>
+    static void Frames(Scene s)
+    {
+        foreach (var o in Options(s))
+            o.InteractionOptionData.OverrideFadingSprites = new[] { o.InteractionObject, o.InteractionObject.transform.GetChild(0).gameObject };
+    }
+
+    /// <summary>The demo challenge's first option is its right one.</summary>
+    static void DemoFirst(Scene s) => s.Controller.ChallengeInfoHolder[0].OptionInfoHolder.Reverse();
+
+    /// <summary>A drop on a wrong target plays the challenge's wrong-answer segment.</summary>
+    static void WrongDropSegments(Scene s)
+    {
+        foreach (var info in s.Controller.ChallengeInfoHolder)
+        {
+            float wrongTime = info.OptionInfoHolder.First(o => !o.InteractionOptionData.IsCorrect).InteractionOptionData.InteractionTimeOnTimeline;
+            foreach (var target in info.OptionInfoHolder.SelectMany(o => o.TargetObjData).Where(t => !t.IsCorrectTarget))
+                target.TargetObjIntTime = wrongTime;
+        }
+    }
+
+    /// <summary>Gives the object at least count children, each with a sprite.</summary>
+    static void Children(GameObject go, int count)
+    {
+        while (go.transform.childCount < count)
+        {
+            var child = new GameObject("Child" + go.transform.childCount);
+            child.transform.parent = go.transform;
+            child.AddComponent<SpriteRenderer>().sprite = new Sprite();
+        }
     }
 
     // Each group of games lays its own scene content in a file of its own under Setups/.

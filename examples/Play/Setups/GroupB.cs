@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-/// <summary>Scene content of games 508, 520, 532, 545, 549, 558, 575, 607 and 24091.</summary>
+/// <summary>Scene content of games 520, 549, 558, 575, 607 and 24091.</summary>
 public partial class GameSetup
 {
     partial void ConfigureB(string id)
@@ -44,7 +44,6 @@ public partial class GameSetup
                             targets[c].TargetObjects[o.InteractionOptionData.OptionId].name = o.InteractionObject.name + "Target";
                 };
                 break;
-            case "508": Fields["tutorialId"] = Wrong; break;
             case "575":
                 // The game's own InteractionManager is the intro's drag piece; the options are plain.
                 Interaction = typeof(InteractionManager);
@@ -55,7 +54,7 @@ public partial class GameSetup
                 Interaction = typeof(InteractionManager); Wrong = 2;
                 Dress = s =>
                 {
-                    foreach (var o in s.Controller.ChallengeInfoHolder.SelectMany(c => c.OptionInfoHolder))
+                    foreach (var o in Options(s))
                         s.Make("Glass", typeof(SpriteRenderer)).transform.parent = o.InteractionObject.transform;
                 };
                 break;
@@ -95,25 +94,14 @@ public partial class GameSetup
                     var stop = s.Make("StopButton", typeof(BoxCollider2D), typeof(SpriteRenderer));
                     stop.tag = "StopButton";
                     var board = cards.Concat(s.Root.transform.Cast<Transform>().Where(t => t.tag == "Host" || t.tag == "Avatar").Select(t => t.gameObject)).Append(stop)
-                        .Concat(s.Controller.ChallengeInfoHolder.SelectMany(c => c.OptionInfoHolder).Select(o => o.InteractionObject)).ToList();
+                        .Concat(Options(s).Select(o => o.InteractionObject)).ToList();
                     var list = new ChallengeIteration();
                     list.iteration.AddRange(board.Select(b => new Option { currentOption = b, leftSideOption = b, rightSideOption = b }));
                     s.Keyboard.currentChallenge.RemoveRange(1, s.Keyboard.currentChallenge.Count - 2);
                     s.Keyboard.currentChallenge.Insert(1, list);
                 };
                 break;
-            case "532":
-            case "545":
-                Dress = s => FramesB(s);
-                break;
         }
-    }
-
-    /// <summary>Each option fades as its sprite and its frame (index 1, recoloured on a right answer).</summary>
-    static void FramesB(Scene s)
-    {
-        foreach (var o in s.Controller.ChallengeInfoHolder.SelectMany(c => c.OptionInfoHolder))
-            o.InteractionOptionData.OverrideFadingSprites = new[] { o.InteractionObject, o.InteractionObject.transform.GetChild(0).gameObject };
     }
 
     /// <summary>Gives each child of the object a T.</summary>

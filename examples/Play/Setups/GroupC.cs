@@ -2,16 +2,13 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-/// <summary>Scene content of games 525, 538, 559, 576, 577, 596, 612 and 24099.</summary>
+/// <summary>Scene content of games 559, 576, 577, 596, 612 and 24099.</summary>
 public partial class GameSetup
 {
     partial void ConfigureC(string id)
     {
         switch (id)
         {
-            case "525": Fields["tutorialId"] = Wrong; break;
-            // Challenge 1 answers its option 0 itself (the demo), so that one is the right one.
-            case "538": Dress = s => s.Controller.ChallengeInfoHolder[0].OptionInfoHolder.Reverse(); break;
             case "559":
                 // The game's InteractionManager sits on extra tap objects; the options take the plain one.
                 // Its three options, each with a glass (child 1), sit under a group whose child 1 holds the star.
@@ -19,7 +16,7 @@ public partial class GameSetup
                 Wrong = 2;
                 Dress = s =>
                 {
-                    foreach (var option in s.Controller.ChallengeInfoHolder.SelectMany(c => c.OptionInfoHolder))
+                    foreach (var option in Options(s))
                     {
                         var group = s.Make("Group");
                         option.InteractionObject.transform.parent.parent = group.transform;
@@ -33,18 +30,13 @@ public partial class GameSetup
             case "576":
                 // Challenge index 2 takes four cards; a wrong card's target plays the wrong feedback.
                 Correct = 4;
-                Dress = s =>
-                {
-                    foreach (var option in s.Controller.ChallengeInfoHolder.SelectMany(c => c.OptionInfoHolder).Where(o => !o.InteractionOptionData.IsCorrect))
-                        foreach (var target in option.TargetObjData)
-                            target.TargetObjIntTime = option.InteractionOptionData.InteractionTimeOnTimeline;
-                };
+                Dress = WrongDropSegments;
                 break;
             // A correct option lights child 2 of its slot.
             case "577":
                 Dress = s =>
                 {
-                    foreach (var option in s.Controller.ChallengeInfoHolder.SelectMany(c => c.OptionInfoHolder))
+                    foreach (var option in Options(s))
                         s.Make("Glow", typeof(SpriteRenderer)).transform.parent = option.InteractionObject.transform.parent;
                 };
                 break;

@@ -5,18 +5,13 @@ using IgniteAccessibilityOptions.ClosedCaptioning;
 using UnityEngine;
 using UnityEngine.Rendering;
 
-/// <summary>Scene content of games 504, 513, 526, 540, 554, 564, 592 and 624.</summary>
+/// <summary>Scene content of games 513, 526, 554, 564, 592 and 624.</summary>
 public partial class GameSetup
 {
     partial void ConfigureD(string id)
     {
         switch (id)
         {
-            case "504":
-            case "540":
-                // Each card fades as its picture and its frame (OverrideFadingSprites[1]).
-                Dress = s => ForOptionsD(s, o => o.InteractionOptionData.OverrideFadingSprites = new[] { o.InteractionObject, o.InteractionObject.transform.GetChild(0).gameObject });
-                break;
             case "513":
                 // Challenge 1 is a demo that answers option 0 itself; each card has a picture per
                 // challenge (child c-1) and a highlight (child 3).
@@ -24,14 +19,15 @@ public partial class GameSetup
                 Challenges = 4;
                 Dress = s =>
                 {
-                    DemoFirstD(s);
-                    ForOptionsD(s, o => AddChildrenD(o.InteractionObject, 5));
+                    DemoFirst(s);
+                    foreach (var o in Options(s))
+                        Children(o.InteractionObject, 5);
                 };
                 break;
             case "526":
                 Tutorial = true;
                 Challenges = 4;
-                Dress = DemoFirstD;
+                Dress = DemoFirst;
                 break;
             case "554":
                 // One challenge: six pictures sorted into two groups of three drop zones; three are
@@ -67,7 +63,7 @@ public partial class GameSetup
                 Dress = Dress564;
                 break;
             case "592":
-                Dress = WrongDropSegmentsD;
+                Dress = WrongDropSegments;
                 break;
             case "624":
                 // Three options (the choices clip wiggles each); the game's own interactions are
@@ -76,36 +72,6 @@ public partial class GameSetup
                 Interaction = typeof(InteractionManager);
                 Dress = Dress624;
                 break;
-        }
-    }
-
-    static void ForOptionsD(Scene s, System.Action<OptionDataContainer> act)
-    {
-        foreach (var option in s.Controller.ChallengeInfoHolder.SelectMany(c => c.OptionInfoHolder))
-            act(option);
-    }
-
-    static void AddChildrenD(GameObject go, int count)
-    {
-        while (go.transform.childCount < count)
-        {
-            var child = new GameObject("Child" + go.transform.childCount);
-            child.transform.parent = go.transform;
-            child.AddComponent<SpriteRenderer>().sprite = new Sprite();
-        }
-    }
-
-    /// <summary>The demo challenge's first option is its right one.</summary>
-    static void DemoFirstD(Scene s) => s.Controller.ChallengeInfoHolder[0].OptionInfoHolder.Reverse();
-
-    /// <summary>A drop on a wrong target plays the challenge's wrong-answer segment.</summary>
-    static void WrongDropSegmentsD(Scene s)
-    {
-        foreach (var info in s.Controller.ChallengeInfoHolder)
-        {
-            float wrongTime = info.OptionInfoHolder.First(o => !o.InteractionOptionData.IsCorrect).InteractionOptionData.InteractionTimeOnTimeline;
-            foreach (var target in info.OptionInfoHolder.SelectMany(o => o.TargetObjData).Where(t => !t.IsCorrectTarget))
-                target.TargetObjIntTime = wrongTime;
         }
     }
 
@@ -134,7 +100,7 @@ public partial class GameSetup
             var last = info.OptionInfoHolder.Last();
             var button = last.InteractionObject;
             button.transform.parent.position = new Vector3(3 * items.Count, -3, 0);
-            AddChildrenD(button, 2);
+            Children(button, 2);
             last.TargetObjData = new[] { new TargetObjData { TargetObject = button, SpriteObject = button, IsCorrectTarget = true, TargetObjIntTime = last.InteractionOptionData.InteractionTimeOnTimeline + 3 } };
             s.Director.AddSignal(last.InteractionOptionData.InteractionTimeOnTimeline + 3.5, () => controller.IncorrectAnswerFinished());
             carriers.Add(new BoolCarrier

@@ -48,7 +48,7 @@ public partial class GameSetup
                 break;
             case "610":
                 // Each option's slot wiggles by its own Animator.
-                Dress = s => s.AddTo<Animator>(s.Controller.ChallengeInfoHolder.SelectMany(c => c.OptionInfoHolder).Select(o => o.InteractionObject.transform.parent.gameObject));
+                Dress = s => s.AddTo<Animator>(Options(s).Select(o => o.InteractionObject.transform.parent.gameObject));
                 break;
             case "611":
                 // Game_611_wiggleShells are the scene's shells; the options are plain.
