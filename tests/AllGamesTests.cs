@@ -20,5 +20,6 @@ public class AllGamesTests
 
         Assert.True(result.Finished, game + " did not end");
         Assert.True(result.EachChallengeRecorded, string.Join(",", result.Records.Select(r => r.ChallengeId)));
+        Assert.Empty(result.OnlySkipped);
     }
 }

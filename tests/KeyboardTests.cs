@@ -21,6 +21,7 @@ public class KeyboardTests
 
         Assert.True(result.Finished, game + " did not end");
         Assert.True(result.EachChallengeRecorded, string.Join(",", result.Records.Select(r => r.ChallengeId)));
+        Assert.Empty(result.OnlySkipped);
     }
 
     static GameObject Highlighted(Scene scene) => (GameObject)Scene.Get(scene.Keyboard, "tempHighlightedObject");

@@ -71,10 +71,6 @@ public partial class GameSetup
                     s.Make("Captions", typeof(SRTRenderer));
                 };
                 break;
-            case "626":
-                // The closed book's cover pulses until the intro ends.
-                setup.Dress = s => ((GameObject)Scene.Get(s.Controller, "bookCover")).AddComponent<ObjPulse>();
-                break;
             case "630":
                 // A tap on a fish plays its voice with captions.
                 setup.Dress = s =>

@@ -29,6 +29,9 @@ public class Player
                 return ids.SequenceEqual(Enumerable.Range(1, Challenges)) || ids.SequenceEqual(Enumerable.Range(1, GameChallenges));
             }
         }
+
+        /// <summary>Challenges whose only records are skips: the picks never reached the game's answer check.</summary>
+        public IEnumerable<int> OnlySkipped => Records.GroupBy(r => r.ChallengeId).Where(g => g.All(r => r.Result == "")).Select(g => g.Key);
     }
 
     readonly Scene scene;
@@ -168,8 +171,8 @@ public class Player
         var option = data.InteractionObject;
         Vector2 from = option.transform.position;
         output.WriteLine($"Picks option {data.InteractionOptionData.OptionId + 1} ({(data.InteractionOptionData.IsCorrect ? "right" : "wrong")})");
-        // A drag game's tapped options (tag GameOptionsOS) are tapped.
-        if (!scene.Setup.DragDrop || option.tag == "GameOptionsOS")
+        // Options tagged GameOptionsDD are dragged; a drag game's tapped options (tag GameOptionsOS) are tapped.
+        if (option.tag != "GameOptionsDD" && (!scene.Setup.DragDrop || option.tag == "GameOptionsOS"))
         {
             Press(option);
             return;

@@ -1,8 +1,9 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-/// <summary>Scene content of games 578 (Challenge_Controller_Game_578) and 603.</summary>
+/// <summary>Scene content of games 578 (Challenge_Controller_Game_578), 579, 603 and 626.</summary>
 public partial class GameSetup
 {
     partial void ConfigureG(string id)
@@ -101,6 +102,102 @@ public partial class GameSetup
                     s.Director.AddSignal(data.ChallangeStartTime + 17.5, cc.GreenBtnPromptFinished);
                 };
                 break;
+            case "579":
+                // Options are tapped. Challenge 1 is the tutorial (the hand shows it, it records nothing): its one option
+                // is the umbrella, dragged to the alien's hand; the umbrella's slot sits in a holder the scene animates.
+                DragDrop = false;
+                Tutorial = true;
+                Challenges = 4;
+                Dress = s =>
+                {
+                    earlier?.Invoke(s);
+                    var first = s.Controller.ChallengeInfoHolder[0];
+                    first.OptionInfoHolder[0].InteractionObject.transform.parent.gameObject.SetActive(false);
+                    first.OptionInfoHolder.RemoveAt(0);
+                    var umbrella = first.OptionInfoHolder[0];
+                    var item = umbrella.InteractionObject;
+                    item.name = "Umbrella";
+                    umbrella.InteractionOptionData.OptionId = 0;
+                    DragPiece(item);
+                    item.transform.parent.parent = s.Make("UmbrellaHolder", typeof(Animator)).transform;
+                    Scene.Set(s.Controller, "umbrellaOption", item);
+                    var hand = Place(s, "AlienHand", new Vector2(6, 4));
+                    umbrella.TargetObjData = new[] { new TargetObjData { TargetObject = hand, SpriteObject = hand.transform.GetChild(0).gameObject, IsCorrectTarget = true } };
+                };
+                break;
+            case "626":
+                // Five rounds of tapped options; in round 4 the two pieces are dragged into two places, and the green
+                // button (live after the prompt that follows the first full board) checks their order: one wrong order,
+                // then the right one. In the intro the closed book's cover pulses and a tap on it opens the book.
+                DragDrop = false;
+                Challenges = 5;
+                Dress = s =>
+                {
+                    earlier?.Invoke(s);
+                    var cc = (Game_626_ChallengeController)s.Controller;
+                    var book = s.Make("Book_Cover", typeof(BoxCollider2D), typeof(SpriteRenderer), typeof(ObjPulse), typeof(Game_626_InteractionManager));
+                    book.tag = "ExtraOptionsOS";
+                    Scene.Place(book, new Vector2(-6, 2));
+                    Scene.Set(cc, "bookCover", book);
+                    Scene.Set(cc, "closedBookCollider", book.GetComponent<Collider2D>());
+                    s.Director.AddSignal(0.2, cc.BookIsInteractable);
+                    Moves.Add(new Move { Item = book, When = () => cc.canInteractWithBook });
+
+                    var round = cc.ChallengeInfoHolder[3];
+                    var places = Enumerable.Range(0, 2).Select(i => Place(s, "C4_Place" + i, new Vector2(300 + 3 * i, 3))).ToList();
+                    cc.opp4Tracker = places.Select(p => new Opp4Tracker()).ToList();
+                    Scene.Set(cc, "correctAnsId", new[] { 0, 1 });
+                    cc.initialPositionsForopp4 = round.OptionInfoHolder.Select(o => s.Make("Home" + o.InteractionOptionData.OptionId)).ToArray();
+                    foreach (var home in cc.initialPositionsForopp4)
+                        Scene.Place(home, round.OptionInfoHolder[Array.IndexOf(cc.initialPositionsForopp4, home)].InteractionObject.transform.position);
+                    foreach (var o in round.OptionInfoHolder)
+                    {
+                        DragPiece(o.InteractionObject);
+                        o.TargetObjData = places.Select((p, i) => new TargetObjData { TargetObject = p, SpriteObject = p.transform.GetChild(0).gameObject, IsCorrectTarget = i == o.InteractionOptionData.OptionId }).ToArray();
+                    }
+                    var check = round.OptionInfoHolder[1];
+                    check.TargetObjData[0].TargetObjIntTime = round.OptionInfoHolder[0].InteractionOptionData.InteractionTimeOnTimeline;
+                    var button = Place(s, "GreenButton", new Vector2(-6, 0));
+                    button.AddComponent<GreenButtonManager>().SequanceId = 1;
+                    button.tag = "ExtraOptionsOS";
+                    button.GetComponent<Collider2D>().enabled = false;
+                    cc.greenButton = button;
+                    s.Director.AddSignal(round.ChallangeData.ChallangeFailedPromptTime + 0.2, cc.GreenButdtonIsActive);
+
+                    Move previous = null;
+                    foreach (var (piece, place) in new[] { (0, 1), (1, 0), (-1, 0), (0, 0), (1, 1), (-1, 0) })
+                    {
+                        var item = piece < 0 ? button : round.OptionInfoHolder[piece].InteractionObject;
+                        var after = previous;
+                        var move = new Move { Item = item, To = piece < 0 ? null : (Func<Vector2>)(() => places[place].transform.position) };
+                        move.When = () => !Moves.Contains(after) && s.GameController.CurrentChallengeId == 4 && StaticGameValues.CanClickGameOptions && s.TimeLine.isTimelinePaused && Usable(item);
+                        Moves.Add(previous = move);
+                    }
+                    if (s.Keyboard != null)
+                    {
+                        Scene.Set(s.Keyboard, "isAnyColliderObjHasDiffScript", true);
+                        s.Keyboard.currentChallenge[0] = Iteration(s.Keyboard.currentChallenge[0].iteration.Select(o => o.currentOption).Append(book));
+                        s.Keyboard.currentChallenge[4] = Iteration(round.OptionInfoHolder.Select(o => o.InteractionObject).Append(button));
+                    }
+                };
+                break;
         }
+    }
+
+    /// <summary>An option the player drags (the game's own InteractionManager set to its DragDrop type, value 1).</summary>
+    static void DragPiece(GameObject item)
+    {
+        item.tag = "GameOptionsDD";
+        var im = item.GetComponent<InteractionManager>();
+        Scene.Set(im, "optionType", Enum.ToObject(Scene.Get(im, "optionType").GetType(), 1));
+    }
+
+    /// <summary>A place to drop on: a collider with a sprite and its marker (child 0).</summary>
+    static GameObject Place(Scene s, string name, Vector2 at)
+    {
+        var go = s.Make(name, typeof(BoxCollider2D), typeof(SpriteRenderer));
+        new GameObject("Marker").AddComponent<SpriteRenderer>().transform.parent = go.transform;
+        Scene.Place(go, at);
+        return go;
     }
 }
