@@ -98,11 +98,7 @@ public class Player
             {
                 scene.Setup.Moves.Remove(move);
                 tries[move.Item] = 2;
-                output.WriteLine((move.To == null ? "Taps " : "Drags ") + move.Item.name);
-                if (move.To == null)
-                    Press(move.Item);
-                else
-                    Drag(move.Item, move.To());
+                Use(move.Item, move.To);
                 idleSince = Time.time;
                 continue;
             }
@@ -111,7 +107,7 @@ public class Player
             if (extrasTapped < scene.Setup.Extras.Count && extraChallenge != challengeId)
             {
                 extraChallenge = challengeId;
-                Press(scene.Setup.Extras[extrasTapped++]);
+                Use(scene.Setup.Extras[extrasTapped++], null);
                 idleSince = Time.time + 1.5f;
                 continue;
             }
@@ -180,6 +176,44 @@ public class Player
         var target = data.TargetObjData.FirstOrDefault(t => t.IsCorrectTarget)?.TargetObject
                      ?? data.TargetObjData.FirstOrDefault()?.TargetObject;
         Drag(option, target != null ? (Vector2)target.transform.position : from + new Vector2(0, 3));
+    }
+
+    /// <summary>
+    /// A tap (to null) or a drag of one of the scene's own objects, then what a player would see or hear change
+    /// within 0.3 s: timeline jumps, sounds, animation triggers, the object wiggling or stopping, its collider
+    /// turned off, the reward shown.
+    /// </summary>
+    void Use(GameObject item, Func<Vector2> to)
+    {
+        var seen = new List<string>();
+        Action<string> notice = what => seen.Add(what);
+        var collider = item.GetComponent<Collider2D>();
+        bool colliderOn = collider != null && collider.enabled;
+        Quaternion rotation = item.transform.rotation;
+        var reward = (GameObject)Scene.Get(UnityEngine.Object.FindObjectOfType<RewardController>(), "rewardEffect");
+        bool rewardShown = reward.activeSelf;
+        Vector3 rewardAt = reward.transform.position;
+        Host.Noticed += notice;
+        if (to == null)
+            Press(item);
+        else
+            Drag(item, to());
+        bool turned = false;
+        for (int i = 0; i < 15; i++)
+        {
+            Host.Step();
+            turned |= item.transform.rotation != rotation;
+        }
+        Host.Noticed -= notice;
+        if (turned)
+            seen.Add("it wiggles");
+        else if (rotation != Quaternion.identity && item.transform.rotation == Quaternion.identity)
+            seen.Add("it stops");
+        if (colliderOn && !collider.enabled)
+            seen.Add("its collider off");
+        if (reward.activeSelf && (!rewardShown || reward.transform.position != rewardAt))
+            seen.Add("reward");
+        output.WriteLine((to == null ? "Taps " : "Drags ") + item.name + (seen.Count > 0 ? ": " + string.Join(", ", seen.Distinct()) : ""));
     }
 
     /// <summary>Press, move and release; by keys: Enter, the axes, Enter.</summary>

@@ -24,8 +24,12 @@ namespace UnityEngine
             }
         }
 
-        public void SetTrigger(string name) => lastTrigger = name;
-        public void SetTrigger(int id) => lastTrigger = hashes.TryGetValue(id, out var n) ? n : id.ToString();
+        public void SetTrigger(string name)
+        {
+            lastTrigger = name;
+            StandIn.Host.Notice("animation " + name);
+        }
+        public void SetTrigger(int id) => SetTrigger(hashes.TryGetValue(id, out var n) ? n : id.ToString());
         public void ResetTrigger(string name)
         {
             if (lastTrigger == name)

@@ -28,10 +28,12 @@ namespace UnityEngine
         {
             playing = true;
             paused = false;
+            StandIn.Host.Notice("sound " + (string.IsNullOrEmpty(clip?.name) ? gameObject.name : clip.name));
             endTime = World.time + (clip != null ? clip.length : 0f);
         }
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
         {
+            StandIn.Host.Notice("sound " + (string.IsNullOrEmpty(clip?.name) ? gameObject.name : clip.name));
             if (clip != null)
                 oneShotEnd = System.Math.Max(oneShotEnd, World.time + clip.length);
         }

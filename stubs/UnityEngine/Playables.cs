@@ -21,6 +21,7 @@ namespace UnityEngine.Playables
             get => now;
             set
             {
+                StandIn.Host.Notice($"timeline {now:0.0} s -> {value:0.0} s");
                 now = value;
                 inclusive = true;
                 jumps++;

@@ -413,6 +413,10 @@ namespace UnityEngine.StandIn
     {
         public static string PersistentDataPath { get => World.persistentDataPath; set => World.persistentDataPath = value; }
 
+        /// <summary>What a player would see or hear happen: a timeline jump, a sound, an animation trigger.</summary>
+        public static event Action<string> Noticed;
+        internal static void Notice(string what) => Noticed?.Invoke(what);
+
         /// <summary>Destroys every object at once (no messages), zeroes time, clears input, queues, timers and coroutines, installs the loop's SynchronizationContext.</summary>
         public static void Reset() => World.Reset();
 
