@@ -97,6 +97,10 @@ public partial class GameSetup
         setup.ConfigureKeys(id);
         setup.ConfigureEnd(id);
         setup.ConfigurePhases(id);
+        setup.ConfigureHandlersA(id);
+        setup.ConfigureHandlersB(id);
+        setup.ConfigureHandlersC(id);
+        setup.ConfigureStop(id);
         return setup;
     }
 
@@ -146,6 +150,10 @@ public partial class GameSetup
     partial void ConfigureKeys(string id);
     partial void ConfigureEnd(string id);
     partial void ConfigurePhases(string id);
+    partial void ConfigureHandlersA(string id);
+    partial void ConfigureHandlersB(string id);
+    partial void ConfigureHandlersC(string id);
+    partial void ConfigureStop(string id);
 
     public static string GameId(string name) => Regex.Match(name, @"\d{3,5}").Value;
 
