@@ -6,10 +6,10 @@ using Xunit;
 
 public class AllGamesTests
 {
-    /// <summary>Every game: each controller, and games 548 and 556 by their id, as they have none of their own.</summary>
+    /// <summary>Every game: each controller.</summary>
     public static IEnumerable<object[]> Games() =>
         Scene.Games.GetTypes().Where(t => t.IsSubclassOf(typeof(ChallengeController))).Select(t => t.Name)
-            .Concat(new[] { "Game_548", "Game_556" }).OrderBy(n => n).Select(n => new object[] { n });
+            .OrderBy(n => n).Select(n => new object[] { n });
 
     [Theory]
     [MemberData(nameof(Games))]

@@ -11,7 +11,7 @@ public class KeyboardTests
 
     /// <summary>Every game with a keyboard script.</summary>
     public static IEnumerable<object[]> Games() =>
-        AllGamesTests.Games().Where(g => GameSetup.Sibling(GameSetup.GameId((string)g[0]), typeof(KeyboardAccessibilityManagerGenericScript)) != null);
+        AllGamesTests.Games().Where(g => GameSetup.KeyboardScript(GameSetup.GameId((string)g[0])) != null);
 
     [Theory]
     [MemberData(nameof(Games))]
@@ -55,6 +55,19 @@ public class KeyboardTests
         Assert.False(kb.FunctionForIteration(host));
         Press(KeyCode.Tab);
         Assert.Same(option, Highlighted(scene));
+    }
+
+    [Fact]
+    public void Game520HighlightsThroughItsOwnBorder()
+    {
+        var scene = Player.Start("GP_Game_520_ChallengeController", true);
+        Assert.True(Host.RunUntil(() => StaticGameValues.CanClickGameOptions && scene.TimeLine.isTimelinePaused, 60));
+        Press(KeyCode.Tab);
+        var option = Highlighted(scene);
+
+        // 520's border draws ten sorting orders above the sprite, the plain one at the sprite's order.
+        Assert.Equal(option.GetComponent<SpriteRenderer>().sortingOrder + 10, option.GetComponent<LineRenderer>().sortingOrder);
+        Assert.True(option.GetComponent<LineRenderer>().enabled);
     }
 
     [Fact]

@@ -157,6 +157,13 @@ public partial class GameSetup
 
     public static string GameId(string name) => Regex.Match(name, @"\d{3,5}").Value;
 
+    /// <summary>
+    /// The game's keyboard script: its own, or for games IGN_24091 and IGN_24099 the scripts filed as 548 and 556,
+    /// whose only game-specific lines call these games' InteractionManagers.
+    /// </summary>
+    public static Type KeyboardScript(string id) =>
+        Sibling(id == "24091" ? "548" : id == "24099" ? "556" : id, typeof(KeyboardAccessibilityManagerGenericScript));
+
     /// <summary>The game's own subclass of a framework base, found by the game id in its name.</summary>
     public static Type Sibling(string id, Type baseType)
     {

@@ -50,12 +50,27 @@ public partial class GameSetup
                 break;
             case "24091":
                 // Three options, each with its glass overlay (child 1); the game's own InteractionManager
-                // is on the scene's hidden finds, not on the options.
+                // is on the scene's two hidden finds (ExtraOptionsOS), one tapped in each of the first two
+                // challenges: the first plays the timeline's "one found" part (timeArray[0]), which moves the
+                // other find on to the "all found" part (timeArray[1]); each part ends back at the question.
                 Interaction = typeof(InteractionManager); Wrong = 2;
                 Dress = s =>
                 {
                     foreach (var o in Options(s))
                         s.Make("Glass", typeof(SpriteRenderer)).transform.parent = o.InteractionObject.transform;
+                    var cc = (Game_IGN_24091_ChallengeController)s.Controller;
+                    var finds = Enumerable.Range(0, 2).Select(i => s.Make("HiddenFind" + i, typeof(CircleCollider2D), typeof(SpriteRenderer), typeof(Game_IGN_24091_InteractionManager))).ToList();
+                    for (int i = 0; i < finds.Count; i++)
+                    {
+                        finds[i].tag = "ExtraOptionsOS";
+                        s.Tappable(finds[i], new Vector2(-6, 2 - 3 * i));
+                    }
+                    cc.timeArray = new[] { 5f, 10f };
+                    s.Director.AddSignal(5.2, () => finds.ForEach(f => f.GetComponent<Game_IGN_24091_InteractionManager>().IncreaseIndex()));
+                    foreach (float t in cc.timeArray)
+                        s.Director.AddSignal(t + 0.5, cc.PromptFinished);
+                    if (s.Keyboard != null)
+                        Scene.Set(s.Keyboard, "isAnyColliderObjHasDiffScript", true);
                 };
                 break;
             case "607":

@@ -91,9 +91,22 @@ public partial class GameSetup
                 };
                 break;
             case "24099":
-                // The game's InteractionManager is a skip button; the controller pulses an option.
+                // The game's InteractionManager is the intro's skip button (ExtraOptionsOS): a tap shows the
+                // reward, turns its collider off and jumps to the intro's end; the controller pulses an option.
                 Interaction = typeof(InteractionManager);
-                Dress = s => s.AddTo<PulseAnimation>(new[] { s.Controller.gameObject });
+                Dress = s =>
+                {
+                    s.AddTo<PulseAnimation>(new[] { s.Controller.gameObject });
+                    var button = s.Make("SkipButton", typeof(BoxCollider2D), typeof(SpriteRenderer), typeof(Game_IGN_24099_InteractionManager));
+                    button.tag = "ExtraOptionsOS";
+                    Scene.Place(button, new Vector2(-6, 2));
+                    var im = button.GetComponent<Game_IGN_24099_InteractionManager>();
+                    Scene.Set(im, "interactionButtonCollider", button.GetComponent<Collider2D>());
+                    Scene.Set(im, "skipButtonUpTime", 0.9);
+                    Moves.Add(new Move { Item = button, When = () => s.GameController.CurrentChallengeId == 0 && s.Director.state == UnityEngine.Playables.PlayState.Playing });
+                    if (s.Keyboard != null)
+                        s.Keyboard.currentChallenge[0] = Iteration(s.Keyboard.currentChallenge[0].iteration.Select(o => o.currentOption).Append(button));
+                };
                 break;
         }
     }
