@@ -199,10 +199,12 @@ public class Player
         else
             Drag(item, to());
         bool turned = false;
+        // Turning after the use is a wiggle; a rotation the use itself reset is a stop.
+        Quaternion used = item.transform.rotation;
         for (int i = 0; i < 15; i++)
         {
             Host.Step();
-            turned |= item.transform.rotation != rotation;
+            turned |= item.transform.rotation != used;
         }
         Host.Noticed -= notice;
         if (turned)
