@@ -89,6 +89,21 @@ public class Player
         {
             Host.Step();
             Report();
+            // Once a run where the scene asks: the stop button pressed and pressed again, or the game left idle.
+            if (scene.Setup.StopWhen?.Invoke() == true)
+            {
+                scene.Setup.StopWhen = null;
+                StopAndResume();
+                idleSince = Time.time + 1;
+                continue;
+            }
+            if (scene.Setup.IdleWhen?.Invoke() == true)
+            {
+                scene.Setup.IdleWhen = null;
+                Idle();
+                idleSince = Time.time + 1;
+                continue;
+            }
             // A done button answered by closing input may be tapped again once input reopens.
             if (!StaticGameValues.CanClickGameOptions)
                 finishChallenge = -1;
@@ -247,7 +262,69 @@ public class Player
         if (keyboard)
             KeyTo(go, KeyCode.Return);
         else
+        {
             Host.Tap(go.transform.position);
+            // A UI button takes the click through the scene's EventSystem.
+            go.GetComponent<UnityEngine.UI.Button>()?.onClick.Invoke();
+        }
+    }
+
+    /// <summary>The stop button pressed while a voice plays, a wait, and pressed again: what stood still between.</summary>
+    void StopAndResume()
+    {
+        var voices = Playing();
+        bool stopped = false, resumed = false;
+        Action onStop = () => stopped = true, onResume = () => resumed = true;
+        StopButtonController.stopButtonGamePauseDelegate += onStop;
+        StopButtonController.stopButtonGameResumeDelegate += onResume;
+        Press(scene.StopButton);
+        Host.Step();
+        output.WriteLine((stopped ? "Stops" : "Taps StopButton") + Sounds(voices, false));
+        Host.Run(2);
+        Press(scene.StopButton);
+        Host.Step();
+        output.WriteLine((resumed ? "Resumes" : "Taps StopButton") + Sounds(voices, true));
+        StopButtonController.stopButtonGamePauseDelegate -= onStop;
+        StopButtonController.stopButtonGameResumeDelegate -= onResume;
+    }
+
+    /// <summary>No input until the game's idle watch pauses it, then a touch (by keys, Tab).</summary>
+    void Idle()
+    {
+        bool paused = false, resumed = false;
+        Action onPause = () => paused = true, onResume = () => resumed = true;
+        GameInactivityController.gamePauseDelegate += onPause;
+        GameInactivityController.gameResumeDelegate += onResume;
+        output.WriteLine("Leaves the game without input");
+        float from = Time.time;
+        var voices = Playing();
+        for (int i = 0; i < 5000 && !paused; i++)
+        {
+            voices = Playing();
+            Host.Step();
+            Report();
+        }
+        output.WriteLine((paused ? $"Idle pause after {Time.time - from:0.0} s" : "No idle pause") + Sounds(voices, false));
+        Host.Run(0.5f);
+        if (keyboard)
+        {
+            Host.PressKey(KeyCode.Tab);
+            Host.Step();
+        }
+        else
+            Host.Tap(new Vector2(0, 10));
+        output.WriteLine((resumed ? "Touch resumes the game" : "Touch") + Sounds(voices, true));
+        GameInactivityController.gamePauseDelegate -= onPause;
+        GameInactivityController.gameResumeDelegate -= onResume;
+    }
+
+    static List<AudioSource> Playing() => UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(a => a.isPlaying).ToList();
+
+    /// <summary>Of the sources that were playing, those paused now, or those playing on.</summary>
+    static string Sounds(List<AudioSource> voices, bool playing)
+    {
+        var names = voices.Where(a => a.isPlaying == playing).Select(a => "sound " + a.clip?.name + (playing ? " plays on" : " paused")).ToList();
+        return names.Count > 0 ? ": " + string.Join(", ", names) : "";
     }
 
     /// <summary>Tab until the option is highlighted, then the key.</summary>

@@ -106,8 +106,7 @@ public partial class GameSetup
                     // the stop button (9), then every round's options.
                     if (s.Keyboard == null)
                         s.LayKeyboard(s.Controller.GetType());
-                    var stop = s.Make("StopButton", typeof(BoxCollider2D), typeof(SpriteRenderer));
-                    stop.tag = "StopButton";
+                    var stop = s.StopButton;
                     var board = cards.Concat(s.Root.transform.Cast<Transform>().Where(t => t.tag == "Host" || t.tag == "Avatar").Select(t => t.gameObject)).Append(stop)
                         .Concat(Options(s).Select(o => o.InteractionObject)).ToList();
                     var list = new ChallengeIteration();

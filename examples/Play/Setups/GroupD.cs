@@ -124,16 +124,16 @@ public partial class GameSetup
         var controller = s.Controller;
         // The clips the code plays itself, each with its caption file of the same name.
         var texts = new List<TextAsset>();
-        AudioClip Clip(string name, string line)
+        AudioClip Clip(string name, params string[] lines)
         {
             var clip = AudioClip.Create(name, 44100 * 2, 1, 44100, false);
-            texts.Add(new TextAsset("{\"subtitles\":[{\"startTime\":0.0,\"endTime\":1.8,\"text\":\"" + line + "\"}]}") { name = name });
+            texts.Add(Scene.Caption(name, lines));
             return clip;
         }
         int n = controller.ChallengeInfoHolder.Count;
         Scene.Set(controller, "opportunityPrompt", Enumerable.Range(1, n).Select(c => Clip("OpportunityPrompt" + c, "Which book tells about challenge " + c + "?")).ToList());
         Scene.Set(controller, "incorrectAudioClips", Enumerable.Range(1, n).Select(c => Clip("Incorrect" + c, "Not that one. Look again.")).ToList());
-        Scene.Set(controller, "choicesClip", Clip("Choices", "Is it this one, this one or this one?"));
+        Scene.Set(controller, "choicesClip", Clip("Choices", "Is it this one,", "this one", "or this one?"));
         Scene.Set(controller, "tapPrompt", Clip("TapPrompt", "Tap the right one."));
         var holder = s.Make("Captions");
         var extractor = holder.AddComponent<Game_624_SRT_Extractor>();

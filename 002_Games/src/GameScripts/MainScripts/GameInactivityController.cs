@@ -36,6 +36,9 @@ public class GameInactivityController : MonoBehaviour
 
     private void Update()
     {
+        // A touch's end reaches here as a key's does through the keyboard script.
+        if (Input.GetMouseButtonUp(0))
+            TouchEndMethod(new EventParam { touchPosition = Input.mousePosition });
         if (isInactivityActive && !isPaused && Time.time - lastTouchEndTime > inactivityDuration)
         {
             isPaused = true;
