@@ -78,6 +78,7 @@ public partial class GameSetup
                     var fish = (List<FishData>)Scene.Get(s.Controller, "FishObjects");
                     for (int i = 0; i < fish.Count; i++)
                     {
+                        fish[i].FishObject.name = "Fish" + (i + 1);
                         fish[i].FishAudioClip = Scene.Clip("fish" + i, 1);
                         fish[i].FishObject.AddComponent<Game_630_FishInteraction>();
                     }
