@@ -275,9 +275,10 @@ namespace UnityEngine
                 pressedCollider = null;
                 if (pressed != null)
                 {
-                    Messages.SendAll(pressed.go, "OnMouseUp");
+                    // As in Unity, a release over the pressed collider sends OnMouseUpAsButton before OnMouseUp.
                     if (pressed == HitTest(InputState.pointerWorld))
                         Messages.SendAll(pressed.go, "OnMouseUpAsButton");
+                    Messages.SendAll(pressed.go, "OnMouseUp");
                 }
             }
         }
