@@ -105,7 +105,7 @@ public partial class GameSetup
                     Scene.Set(im, "skipButtonUpTime", 0.9);
                     Moves.Add(new Move { Item = button, When = () => s.GameController.CurrentChallengeId == 0 && s.Director.state == UnityEngine.Playables.PlayState.Playing });
                     if (s.Keyboard != null)
-                        s.Keyboard.currentChallenge[0] = Iteration(s.Keyboard.currentChallenge[0].iteration.Select(o => o.currentOption).Append(button));
+                        KeysReach(s, 0, button);
                 };
                 break;
         }

@@ -176,7 +176,7 @@ public partial class GameSetup
                     if (s.Keyboard != null)
                     {
                         Scene.Set(s.Keyboard, "isAnyColliderObjHasDiffScript", true);
-                        s.Keyboard.currentChallenge[0] = Iteration(s.Keyboard.currentChallenge[0].iteration.Select(o => o.currentOption).Append(book));
+                        KeysReach(s, 0, book);
                         s.Keyboard.currentChallenge[4] = Iteration(round.OptionInfoHolder.Select(o => o.InteractionObject).Append(button));
                     }
                 };

@@ -83,10 +83,6 @@ public partial class GameSetup
         }
     }
 
-    /// <summary>Keys reach the object in keyboard list c, after the list's own objects.</summary>
-    static void KeysReach(Scene s, int c, GameObject go) =>
-        s.Keyboard.currentChallenge[c] = Iteration(s.Keyboard.currentChallenge[c].iteration.Select(o => o.currentOption).Append(go));
-
     /// <summary>Two obstacles below the board, their colliders off until the question opens them; the player taps the first.</summary>
     static List<GameObject> Obstacles<T>(Scene s, string tag, System.Func<int, float> hintTime) where T : MonoBehaviour
     {

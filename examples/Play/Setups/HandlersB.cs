@@ -57,7 +57,7 @@ public partial class GameSetup
                     });
                     Moves.Add(new Move { Item = item, To = () => target.transform.position, When = () => s.GameController.CurrentChallengeId == 0 && StaticGameValues.CanClickGameOptions && s.TimeLine.isTimelinePaused && Usable(item) });
                     if (s.Keyboard != null)
-                        s.Keyboard.currentChallenge[0] = Iteration(s.Keyboard.currentChallenge[0].iteration.Select(o => o.currentOption).Append(item));
+                        KeysReach(s, 0, item);
                 };
                 break;
             case "578" when DragDrop:

@@ -26,7 +26,7 @@ public partial class GameSetup
                     if (s.Keyboard != null)
                     {
                         Scene.Set(s.Keyboard, "isAnyColliderObjHasDiffScript", true);
-                        s.Keyboard.currentChallenge[1] = Iteration(s.Keyboard.currentChallenge[1].iteration.Select(o => o.currentOption).Append(gem));
+                        KeysReach(s, 1, gem);
                     }
                 };
                 break;

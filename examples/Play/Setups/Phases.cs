@@ -72,8 +72,7 @@ public partial class GameSetup
                             Scene.Set(fruit.GetComponent<Game_612_InteractionManager>(), "GameType", Game_612_InteractionManager.GameTypes.DragDrop);
                             Moves.Add(new Move { Item = fruit, To = () => (Vector2)fruit.transform.position + new Vector2(0, -3), When = () => cc.FruitDragInteraction && s.TimeLine.isTimelinePaused && Usable(fruit) });
                         }
-                        var list = s.Keyboard.currentChallenge[c + 1];
-                        s.Keyboard.currentChallenge[c + 1] = Iteration(list.iteration.Select(o => o.currentOption).Concat(fruits[c].FruitList));
+                        KeysReach(s, c + 1, fruits[c].FruitList.ToArray());
                         var data = cc.ChallengeInfoHolder[c].ChallangeData;
                         s.Director.AddSignal(data.ChallangeStartTime + 0.5, cc.AcceptFruitInteraction);
                         s.Director.AddSignal(data.ChallangeStartTime + 0.6, cc.FruitSectionPause);
@@ -214,6 +213,10 @@ public partial class GameSetup
         if (s.Keyboard != null)
             s.Keyboard.currentChallenge[s.Keyboard.currentChallenge.Count - 1] = Iteration(objects);
     }
+
+    /// <summary>Keys reach the objects in keyboard list c, after the list's own objects.</summary>
+    static void KeysReach(Scene s, int c, params GameObject[] objects) =>
+        s.Keyboard.currentChallenge[c] = Iteration(s.Keyboard.currentChallenge[c].iteration.Select(o => o.currentOption).Concat(objects));
 
     static ChallengeIteration Iteration(IEnumerable<GameObject> objects)
     {

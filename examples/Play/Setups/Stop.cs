@@ -125,10 +125,9 @@ public partial class GameSetup
         {
             // Keys reach the closed book in the intro, and every book part in the challenges.
             Scene.Set(s.Keyboard, "isAnyColliderObjHasDiffScript", true);
-            var lists = s.Keyboard.currentChallenge;
-            lists[0] = Iteration(lists[0].iteration.Select(o => o.currentOption).Append(closed));
-            for (int c = 1; c < lists.Count - 1; c++)
-                lists[c] = Iteration(lists[c].iteration.Select(o => o.currentOption).Concat(new[] { red, purple, closed, left, right, text }));
+            KeysReach(s, 0, closed);
+            for (int c = 1; c < s.Keyboard.currentChallenge.Count - 1; c++)
+                KeysReach(s, c, red, purple, closed, left, right, text);
         }
         return read;
     }
