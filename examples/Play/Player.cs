@@ -243,6 +243,8 @@ public class Player
             DragByAxes(option, to);
             Host.PressKey(KeyCode.Return);
             Host.Step();
+            // The player lets what the drop set moving settle before the next key, as the game may reset the highlight then.
+            Host.RunUntil(() => !UnityEngine.Object.FindObjectsOfType<TransformAnimation>().Any(t => Scene.Get(t, "moveCoroutine") != null), 3);
             return;
         }
         Host.PointerDown(from);
