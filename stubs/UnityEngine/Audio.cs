@@ -28,15 +28,18 @@ namespace UnityEngine
         {
             playing = true;
             paused = false;
-            StandIn.Host.Notice("sound " + (string.IsNullOrEmpty(clip?.name) ? gameObject.name : clip.name));
+            NoticeSound(clip);
             endTime = World.time + (clip != null ? clip.length : 0f);
         }
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
         {
-            StandIn.Host.Notice("sound " + (string.IsNullOrEmpty(clip?.name) ? gameObject.name : clip.name));
+            NoticeSound(clip);
             if (clip != null)
                 oneShotEnd = System.Math.Max(oneShotEnd, World.time + clip.length);
         }
+        // A sound is named by its clip, or by its source's object where the clip is a blank placeholder.
+        void NoticeSound(AudioClip played) => StandIn.Host.Notice("sound " + (string.IsNullOrEmpty(played?.name) ? gameObject.name : played.name));
+
         public void Stop()
         {
             playing = paused = false;

@@ -164,15 +164,16 @@ public partial class GameSetup
                     cc.greenButton = button;
                     s.Director.AddSignal(round.ChallangeData.ChallangeFailedPromptTime + 0.2, cc.GreenButdtonIsActive);
 
-                    Move previous = null;
-                    foreach (var (piece, place) in new[] { (0, 1), (1, 0), (-1, 0), (0, 0), (1, 1), (-1, 0) })
+                    InOrder(new[] { (0, 1), (1, 0), (-1, 0), (0, 0), (1, 1), (-1, 0) }.Select(step =>
                     {
-                        var item = piece < 0 ? button : round.OptionInfoHolder[piece].InteractionObject;
-                        var after = previous;
-                        var move = new Move { Item = item, To = piece < 0 ? null : (Func<Vector2>)(() => places[place].transform.position) };
-                        move.When = () => !Moves.Contains(after) && s.GameController.CurrentChallengeId == 4 && StaticGameValues.CanClickGameOptions && s.TimeLine.isTimelinePaused && Usable(item);
-                        Moves.Add(previous = move);
-                    }
+                        var item = step.Item1 < 0 ? button : round.OptionInfoHolder[step.Item1].InteractionObject;
+                        return new Move
+                        {
+                            Item = item,
+                            To = step.Item1 < 0 ? null : (Func<Vector2>)(() => places[step.Item2].transform.position),
+                            When = () => s.GameController.CurrentChallengeId == 4 && StaticGameValues.CanClickGameOptions && s.TimeLine.isTimelinePaused && Usable(item),
+                        };
+                    }));
                     if (s.Keyboard != null)
                     {
                         Scene.Set(s.Keyboard, "isAnyColliderObjHasDiffScript", true);

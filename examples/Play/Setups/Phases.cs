@@ -205,6 +205,19 @@ public partial class GameSetup
         }
     }
 
+    /// <summary>Adds moves that run one after another: each waits until the one before it has run.</summary>
+    void InOrder(IEnumerable<Move> moves)
+    {
+        Move previous = null;
+        foreach (var move in moves)
+        {
+            var after = previous;
+            var when = move.When;
+            move.When = () => !Moves.Contains(after) && when();
+            Moves.Add(previous = move);
+        }
+    }
+
     static bool Usable(GameObject go) => go.activeInHierarchy && go.GetComponent<Collider2D>().enabled;
 
     /// <summary>Keys reach the end's objects: the end list (the last) holds them.</summary>

@@ -110,17 +110,12 @@ public partial class GameSetup
 
         // The intro's closed book, then in challenge 1 each part once, when the book takes a tap.
         s.Setup.Moves.Add(new Move { Item = closed, When = () => cc.IntroBookInteractionBool && s.TimeLine.isTimelinePaused });
-        Move previous = null;
-        foreach (var part in new[] { red, closed, right, left, text })
+        s.Setup.InOrder(new[] { red, closed, right, left, text }.Select(part => new Move
         {
-            var after = previous;
-            s.Setup.Moves.Add(previous = new Move
-            {
-                Item = part,
-                When = () => !s.Setup.Moves.Contains(after) && s.GameController.CurrentChallengeId == 1 && StaticGameValues.CanClickGameOptions
-                             && s.TimeLine.isTimelinePaused && !cc.BookTransitionRegionActive && Usable(part),
-            });
-        }
+            Item = part,
+            When = () => s.GameController.CurrentChallengeId == 1 && StaticGameValues.CanClickGameOptions
+                         && s.TimeLine.isTimelinePaused && !cc.BookTransitionRegionActive && Usable(part),
+        }));
         if (s.Keyboard != null)
         {
             // Keys reach the closed book in the intro, and every book part in the challenges.
