@@ -52,6 +52,21 @@ public class ChallengeTests : IDisposable
     }
 
     [Fact]
+    public void BriefTapOnAnObstacleReplaysThePrompt()
+    {
+        var scene = Player.Start("Game_554_ChallenegeController", false);
+        var obstacle = UnityEngine.Object.FindObjectOfType<Game_554_ObstacleManager>().gameObject;
+        Assert.True(Host.RunUntil(() => StaticGameValues.CanClickGameOptions && scene.TimeLine.isTimelinePaused && obstacle.GetComponent<Collider2D>().enabled, 60));
+        double prompt = scene.Controller.ChallengeInfoHolder[0].ChallangeData.ChallangePromptTime;
+        Assert.NotInRange(scene.Director.time, prompt - 1, prompt + 1);
+
+        Host.Tap(obstacle.transform.position);
+
+        // Game 554's obstacle reads its tap in OnMouseUpAsButton, which the engine sends before OnMouseUp.
+        Assert.InRange(scene.Director.time, prompt, prompt + 0.1);
+    }
+
+    [Fact]
     public void ThirdWrongAnswerSkipsTheChallenge()
     {
         var scene = Player.Start("GP_Game_514_ChallengeController", false, s => s.Wrong = 3);

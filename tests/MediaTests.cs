@@ -51,6 +51,42 @@ public class MediaTests : IDisposable
         Assert.Equal(cancel, StaticGameValues.LastTouchTime < 0);
     }
 
+    /// <summary>What the start prints in a run by pointer, the game's own log ([CC] lines) among it.</summary>
+    static List<string> Played(string game)
+    {
+        var log = new StringWriter();
+        var old = Console.Out;
+        Console.SetOut(log);
+        try { Player.Play(game, false, log, 200); }
+        finally { Console.SetOut(old); }
+        return log.ToString().Split(Environment.NewLine).ToList();
+    }
+
+    [Fact]
+    public void StopButtonHoldsTheVoiceAndItsCaptionUntilPressedAgain()
+    {
+        var lines = Played("Game_630ChallangeController");
+
+        // Pressed while the first fish speaks; its next caption line, due 0.5 s on, waits the 2 s for the second press.
+        int stop = lines.IndexOf("Stops: sound fish0 paused");
+        Assert.True(stop >= 0, string.Join("\n", lines));
+        Assert.Equal(new[] { "Resumes: sound fish0 plays on", "[CC] Blub" }, lines.Skip(stop + 1).Take(2));
+    }
+
+    [Fact]
+    public void IdleGamePausesItsVoiceAndCaptionUntilATouchEnds()
+    {
+        var lines = Played("Game_624_ChallangeController");
+
+        int idle = lines.FindIndex(l => l.StartsWith("Idle pause after") && l.EndsWith(": sound Choices paused"));
+        Assert.True(idle >= 0, string.Join("\n", lines));
+        // The caption line due next waits for the touch.
+        int touch = lines.IndexOf("Touch resumes the game: sound Choices plays on");
+        int caption = lines.FindIndex(idle, l => l.StartsWith("[CC]"));
+        Assert.True(idle < touch && touch < caption, string.Join("\n", lines));
+        Assert.Equal("[CC] this one", lines[caption]);
+    }
+
     [Fact]
     public void UseLogReplacesByNameSortsByLoadTimeDeletesTheLeastUsedCacheAndSurvivesSaveAndLoad()
     {
