@@ -21,7 +21,7 @@ public class Animal_Interaction_Manager_Game_578 : MonoBehaviour {
         {
             sound.Play();
         }
-        else if (objName == "Chicken_01_P" || objName == "Chicken_02_P " || objName == "Chicken_03_P ") //닭에게
+        else if (objName == "Chicken_01_P" || objName == "Chicken_02_P" || objName == "Chicken_02_P " || objName == "Chicken_03_P" || objName == "Chicken_03_P ") //닭에게
         {
             gameObject.GetComponent<Animator>().SetTrigger(Hop);
             sound.Play();
