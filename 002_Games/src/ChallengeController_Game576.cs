@@ -272,7 +272,7 @@ public class ChallengeController_Game576 : ChallengeController
             // Only challenge indexes 2 and 3 count a drop on no target as a wrong try.
             if (uniGameControllerInstance.CurrentChallengeId - 1 == 2 || uniGameControllerInstance.CurrentChallengeId - 1 == 3) // allowing only for 2 and 3
             {
-                if (ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[sequenceId].TargetObjData[idCounter].TargetObjIntTime != 0)
+                if (ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[sequenceId].TargetObjData[collidingObjectID].TargetObjIntTime != 0)
                 {
                     wrongSelectedOnce = true;
                     wrongAnsGivenCount++;
@@ -293,7 +293,7 @@ public class ChallengeController_Game576 : ChallengeController
                     }
                     else
                     {
-                        JumpToSpecificTime(ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[sequenceId].TargetObjData[idCounter].TargetObjIntTime);
+                        JumpToSpecificTime(ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[sequenceId].TargetObjData[collidingObjectID].TargetObjIntTime);
                     }
                   
                 }
