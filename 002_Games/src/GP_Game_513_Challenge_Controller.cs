@@ -56,7 +56,7 @@ public class GP_Game_513_Challenge_Controller : ChallengeController
             }
         }
 
-        if (uniGameControllerInstance.CurrentChallengeId != 1)
+        if (!uniGameControllerInstance.GameData.IsFirstOppTutorial || uniGameControllerInstance.CurrentChallengeId != 1)
         {
             timeLineControllerInstance.Pause();
 
@@ -103,7 +103,7 @@ public class GP_Game_513_Challenge_Controller : ChallengeController
                 
             
             if (uniGameControllerInstance.GameData.TouchIncorrectOptionsMultipleTimes)
-                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = false;
+                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = true;
             
             if (++correctAnsGivenForCurrentChallenge >= uniGameControllerInstance.GameData.TotalCorrectOptionsInEachChallenge)
             { 
@@ -189,7 +189,17 @@ public class GP_Game_513_Challenge_Controller : ChallengeController
             CallOptionVisibilityDelegate();
             await WaitForSecondAsync(effectManagerInstance.FadeSpeed);
             uniGameControllerInstance.SuccessfullCompleteChallenges++;
-            QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId, "", "");
+            if (uniGameControllerInstance.GameData.IsFirstOppTutorial)
+            {
+                if (uniGameControllerInstance.CurrentChallengeId != 1)
+                {
+                    QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId - 1, "", "");
+                }
+            }
+            else
+            {
+                QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId, "", "");
+            }
             timeoutActionMap[uniGameControllerInstance.GameData.TimeoutType]();
         }
         else
