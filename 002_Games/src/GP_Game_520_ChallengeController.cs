@@ -13,8 +13,8 @@ using Cysharp.Threading.Tasks;
 public class GP_Game_520_ChallengeController : ChallengeController
 {    
     /// <summary>
-    /// Advances by one each time the first challenge's question finishes, so that stage answers
-    /// itself in option order without a tap.
+    /// Advances by one each time the first challenge's question finishes in a tutorial game, so
+    /// that stage answers itself in option order without a tap.
     /// </summary>
     private int demoAnswerID;
 
@@ -144,10 +144,10 @@ public class GP_Game_520_ChallengeController : ChallengeController
             else { PromptFinished(); return; }
         }
 
-        // Challenges 2 and 3 pause and wait for a tap. Challenge 1 feeds the next option
+        // Challenges pause and wait for a tap. Challenge 1 of a tutorial game feeds the next option
         // automatically, so the option list must hold at least as many items as the question
         // finishes.
-        if (uniGameControllerInstance.CurrentChallengeId != 1)
+        if (!uniGameControllerInstance.GameData.IsFirstOppTutorial || uniGameControllerInstance.CurrentChallengeId != 1)
         {
             timeLineControllerInstance.Pause();
             StaticGameValues.CanClickGameOptions = true;
@@ -215,7 +215,7 @@ public class GP_Game_520_ChallengeController : ChallengeController
             if (uniGameControllerInstance.CurrentChallengeId == 3)
                 givenAnswers.Add((currentOptionData.InteractionObject));
 
-            if (uniGameControllerInstance.CurrentChallengeId != 1 )
+            if (!uniGameControllerInstance.GameData.IsFirstOppTutorial || uniGameControllerInstance.CurrentChallengeId != 1 )
             {
                 await WaitForSecondAsync(0.3f);
                 // Each option flies to the target whose name contains the option's name; if no
@@ -351,7 +351,7 @@ public class GP_Game_520_ChallengeController : ChallengeController
             }
         }
 
-        if (uniGameControllerInstance.CurrentChallengeId != 1)
+        if (!uniGameControllerInstance.GameData.IsFirstOppTutorial || uniGameControllerInstance.CurrentChallengeId != 1)
         {
             timeLineControllerInstance.Pause();
             await WaitForSecondAsync(0.1f);
@@ -375,7 +375,7 @@ public class GP_Game_520_ChallengeController : ChallengeController
                 await WaitForSecondAsync(2f);
                 uniGameControllerInstance.SuccessfullCompleteChallenges++;
 
-                QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId, "", "");
+                QuestionAnswerResult(uniGameControllerInstance.GameData.IsFirstOppTutorial ? uniGameControllerInstance.CurrentChallengeId - 1 : uniGameControllerInstance.CurrentChallengeId, "", "");
                 
                 timeoutActionMap[uniGameControllerInstance.GameData.TimeoutType].Invoke();
             }
