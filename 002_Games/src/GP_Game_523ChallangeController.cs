@@ -46,8 +46,8 @@ public class GP_Game_523ChallangeController : ChallengeController
 
     public override void QuestionFinished()
     {
-        // Challenge 1 skips waiting for input and auto-answers with option 0.
-        if(uniGameControllerInstance.CurrentChallengeId != 1)
+        // Challenge 1 of a tutorial game skips waiting for input and auto-answers with option 0.
+        if(!uniGameControllerInstance.GameData.IsFirstOppTutorial || uniGameControllerInstance.CurrentChallengeId != 1)
         {
             GameData gameData = uniGameControllerInstance.GameData;
             audioManagerInstance.ManageBgAudioUp();
@@ -115,7 +115,7 @@ public class GP_Game_523ChallangeController : ChallengeController
             }
             if (uniGameControllerInstance.GameData.TouchIncorrectOptionsMultipleTimes)
             {
-                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = false;
+                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = true;
             }
             //Check for challenge completion
             if (++correctAnsGivenForCurrentChallenge >= uniGameControllerInstance.GameData.TotalCorrectOptionsInEachChallenge)
