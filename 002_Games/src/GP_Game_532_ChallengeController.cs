@@ -108,7 +108,7 @@ public class GP_Game_532_ChallengeController : ChallengeController
                 QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId, "1", (itemSeqId + 1).ToString());            
 
             if (uniGameControllerInstance.GameData.TouchIncorrectOptionsMultipleTimes)            
-                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = false;
+                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = true;
 
             correctAnsGivenForCurrentChallenge++;
 
@@ -166,9 +166,9 @@ public class GP_Game_532_ChallengeController : ChallengeController
                 wrongAnsGivenCount++;
             }
                 
-            // This condition is always true, so every wrong pick adds one more, and a penalised
-            // pick adds two in total.
-            if (uniGameControllerInstance.GameData.ExperianceSet != GameData.ExperianceGroup.GuidedPractice || uniGameControllerInstance.GameData.ExperianceSet == GameData.ExperianceGroup.GuidedPractice )                
+            // GuidedPractice without a penalty still adds one to the wrong count, so every wrong
+            // pick adds exactly one.
+            if (uniGameControllerInstance.GameData.ExperianceSet == GameData.ExperianceGroup.GuidedPractice && !challengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].GuidedPracticeData.IncorrectAnswerHasPenlty)                
                 wrongAnsGivenCount++;
         }
 
@@ -190,8 +190,7 @@ public class GP_Game_532_ChallengeController : ChallengeController
 
         await WaitForSecondAsync(.1f);
 
-        // The check is for equality with 3. With double counting, the count can move from 2 to 4
-        // and then never trigger the skip.
+        // The check is for equality with 3, reached as each wrong pick adds one.
         if (uniGameControllerInstance.GameData.ShouldSkipAfter3WrongAns && wrongAnsGivenCount == 3)
         {
             if (effectManagerInstance.ShouldWrongAnswerShowBack)
