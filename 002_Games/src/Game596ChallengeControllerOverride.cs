@@ -145,12 +145,22 @@ public class Game596_ChallengeControllerOverride : ChallengeController {
                     StartCoroutine(effectManagerInstance.FadeSprite(sprite1, 0.35f, 0f));
                 }
                 await WaitForSecondAsync(0.1f);
-                QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId, "", "");
+                if (uniGameControllerInstance.GameData.IsFirstOppTutorial == false) {
+                    QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId, "", "");
+                }
+                else if (uniGameControllerInstance.CurrentChallengeId != 1) {
+                    QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId - 1, "", "");
+                }
                 JumpToSpecificTime(ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].ChallangeData.ChallangeSkiptTime);
                 return;
             }
 
-            QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId, "0", (sequenceId + 1).ToString());
+            if (uniGameControllerInstance.GameData.IsFirstOppTutorial == false) {
+                QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId, "0", (sequenceId + 1).ToString());
+            }
+            else if (uniGameControllerInstance.CurrentChallengeId != 1) {
+                QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId - 1, "0", (sequenceId + 1).ToString());
+            }
             
             await WaitForSecondAsync(0.5f);
            
