@@ -315,8 +315,9 @@ public class Game_555ChallengeController : ChallengeController
             }
 
             // TempSmallStarObject is set only by a move-to-target drop or auto-complete, so it
-            // must have been assigned before this point.
-            StartCoroutine(effectManagerInstance.FadeSprite(TempSmallStarObject.GetComponent<SpriteRenderer>(), 0.35f, 0));
+            // may still be unset here when correct options do not move to the target.
+            if (TempSmallStarObject)
+                StartCoroutine(effectManagerInstance.FadeSprite(TempSmallStarObject.GetComponent<SpriteRenderer>(), 0.35f, 0));
             // Waits for the 0.35 s star fade and some extra time before leaving the challenge.
             await WaitForSecondAsync(0.8f);
             if (!uniGameControllerInstance.GameData.IsSpecialAnimAfterChallenge)
