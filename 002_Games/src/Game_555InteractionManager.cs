@@ -17,9 +17,10 @@ public class Game_555InteractionManager : InteractionManager
     /// <param name="collision">Colloder that is attached with gameObject that have this script attached to</param>
     protected override void OnTriggerStay2D(Collider2D collision)
     {
-        // Updated every physics step while overlapping, so after the drop the last reported
-        // collider is the drop target unless DragPart overrides it.
-        collidingObj = collision.gameObject;
+        // Updated every physics step while overlapping and no target is tracked; once targets are
+        // tracked, DragPart chooses the drop target.
+        if (MultipleObjectList.Count == 0)
+            collidingObj = collision.gameObject;
     }
 
     /// <summary>
