@@ -44,9 +44,10 @@ public class Game_558_Cards_InteractionManager : InteractionManager
     }
 
     /// <summary>
-    /// Cards are treated as rows of pairs: 0-1, 2-3 and 4-5. Each block overwrites leftSideOption,
-    /// so the value left after the call comes from the last block: cardSprites[1] when the third
-    /// row completes on this call, else cardSprites[3]. The row flags are never reset.
+    /// Cards are treated as rows of pairs: 0-1, 2-3 and 4-5. Each block may overwrite leftSideOption,
+    /// so the value left after the call comes from the last block that assigns: cardSprites[1] when the third
+    /// row completes on this call, else cardSprites[3] while card 3 is still visible; a hidden card left there gives
+    /// way to the first card still shown. The row flags are never reset.
     /// </summary>
     private void CheckAndReplaceHostSprite()
     {
@@ -77,9 +78,23 @@ public class Game_558_Cards_InteractionManager : InteractionManager
             _game_558_KeyboardAccessibility.currentChallenge[1].iteration[6].leftSideOption = cardSprites[1].gameObject;
             isThirdRowComplete = true;
         }
-        else
+        else if (cardSprites[3].gameObject.activeInHierarchy)
         {
             _game_558_KeyboardAccessibility.currentChallenge[1].iteration[6].leftSideOption = cardSprites[3].gameObject;
+        }
+
+        // The blocks above can still leave a hidden card (5 or 1); fall back to the first card still shown.
+        GameObject hostLeft = _game_558_KeyboardAccessibility.currentChallenge[1].iteration[6].leftSideOption;
+        if (hostLeft != null && !hostLeft.activeInHierarchy)
+        {
+            foreach (int k in new[] { 3, 5, 1, 2, 4, 0 })
+            {
+                if (cardSprites[k].gameObject.activeInHierarchy)
+                {
+                    _game_558_KeyboardAccessibility.currentChallenge[1].iteration[6].leftSideOption = cardSprites[k].gameObject;
+                    break;
+                }
+            }
         }
         #endregion
     }
@@ -87,7 +102,7 @@ public class Game_558_Cards_InteractionManager : InteractionManager
     /// <summary>
     /// Top neighbour becomes the first still-visible card in the order 5, 2, 3, 0, 1 once card 4 is
     /// hidden. The bottom checks run from most hidden cards to fewest, so when several match, the
-    /// last assignment wins.
+    /// first matching check wins.
     /// </summary>
     private void CheckAndReplaceStopTopAndDownObject()
     {
@@ -122,22 +137,22 @@ public class Game_558_Cards_InteractionManager : InteractionManager
             _game_558_KeyboardAccessibility.currentChallenge[1].iteration[9].bottomSideOption = cardSprites[5].gameObject;
         }
 
-        if (!cardSprites[3].gameObject.activeInHierarchy && !cardSprites[0].gameObject.activeInHierarchy && !cardSprites[1].gameObject.activeInHierarchy && !cardSprites[2].gameObject.activeInHierarchy)
+        else if (!cardSprites[3].gameObject.activeInHierarchy && !cardSprites[0].gameObject.activeInHierarchy && !cardSprites[1].gameObject.activeInHierarchy && !cardSprites[2].gameObject.activeInHierarchy)
         {
             _game_558_KeyboardAccessibility.currentChallenge[1].iteration[9].bottomSideOption = cardSprites[4].gameObject;
         }
 
-        if (!cardSprites[2].gameObject.activeInHierarchy && !cardSprites[0].gameObject.activeInHierarchy && !cardSprites[1].gameObject.activeInHierarchy)
+        else if (!cardSprites[2].gameObject.activeInHierarchy && !cardSprites[0].gameObject.activeInHierarchy && !cardSprites[1].gameObject.activeInHierarchy)
         {
             _game_558_KeyboardAccessibility.currentChallenge[1].iteration[9].bottomSideOption = cardSprites[3].gameObject;
         }
 
-        if (!cardSprites[1].gameObject.activeInHierarchy && !cardSprites[0].gameObject.activeInHierarchy)
+        else if (!cardSprites[1].gameObject.activeInHierarchy && !cardSprites[0].gameObject.activeInHierarchy)
         {
             _game_558_KeyboardAccessibility.currentChallenge[1].iteration[9].bottomSideOption = cardSprites[2].gameObject;
         }
 
-        if (!cardSprites[0].gameObject.activeInHierarchy)
+        else if (!cardSprites[0].gameObject.activeInHierarchy)
         {
             _game_558_KeyboardAccessibility.currentChallenge[1].iteration[9].bottomSideOption = cardSprites[1].gameObject;
         }
