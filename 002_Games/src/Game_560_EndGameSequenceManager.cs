@@ -43,12 +43,13 @@ public class Game_560_EndGameSequenceManager : MonoBehaviour
     {
         sfxAudioSource.PlayOneShot(ballShootAudio);
 
-        foreach (var ballAnimation in ballAnimations)
+        foreach (var ballAnimation in new List<KeyValuePair<GameObject, bool>>(ballAnimations))
         {
             if (!ballAnimation.Value)
             {
                 ballAnimation.Key.GetComponent<Game_560_EndGame_Ball_Interaction>().PlayUnplayedKickAnim();
                 ballAnimation.Key.GetComponent<Collider2D>().enabled = false;
+                ballAnimations[ballAnimation.Key] = true;
             }
         }
     }
