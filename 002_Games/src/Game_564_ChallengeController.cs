@@ -43,7 +43,7 @@ public class Game_564_ChallengeController : ChallengeController
 		// missing, and in that case no prompt or timeout fires.
 		if (uniGameControllerInstance?.CurrentChallengeId > 0 && !challengeCompleted && canStartWaitForAnswer)
 		{
-			if (Time.time - StaticGameValues.LastTouchTime > uniGameControllerInstance?.GameData?.FirstPromptDuration)
+			if (!PromptOnce && Time.time - StaticGameValues.LastTouchTime > uniGameControllerInstance?.GameData?.FirstPromptDuration)
 			{
 				StaticGameValues.LastTouchTime = Time.time;
 				SetVariablesForPromptTime();
@@ -557,7 +557,17 @@ public class Game_564_ChallengeController : ChallengeController
 		ResetEachChildHaveObjCount();
 		isChallengeTimeOut = true;
 		// A skip is reported with empty result and option values, the same as a timeout.
-		QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId, "", "");
+		if (uniGameControllerInstance.GameData.IsFirstOppTutorial)
+		{
+			if (uniGameControllerInstance.CurrentChallengeId != 1)
+			{
+				QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId - 1, "", "");
+			}
+		}
+		else
+		{
+			QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId, "", "");
+		}
 
 		SetVariablesForSkipTime();
 		FadeOutObjectsForSkip();
