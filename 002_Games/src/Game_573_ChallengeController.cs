@@ -53,6 +53,7 @@ public class Game_573_ChallengeController : ChallengeController
             // The avatar must be switched before the animation call, because activeAvatar is
             // expected to refer to the newly active one.
             uniGameControllerInstance.SwitchAvatar(isCorrect);
+            audioManagerInstance?.PlaySfxAudios(true);
             activeAvatar?.GetComponent<AvatarController>()?.PlayAnimation("celebration");
             // A correct option is set to 1.1 times its base size, regardless of its current scale.
             tempContainerData.InteractionObject.transform.localScale = new Vector3(1.1f, 1.1f, 1.1f);
@@ -77,7 +78,7 @@ public class Game_573_ChallengeController : ChallengeController
 
             if (uniGameControllerInstance.GameData.TouchIncorrectOptionsMultipleTimes)
             {
-                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = false;
+                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = true;
             }
 
             // A challenge completes only once TotalCorrectOptionsInEachChallenge correct taps are
