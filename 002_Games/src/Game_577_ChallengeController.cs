@@ -39,11 +39,10 @@ public class Game_577_ChallengeController : ChallengeController
             }
             else
                 QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId, "1", (itemSeqId + 1).ToString());
-            // Clearing TappedOnce lets the same option be tapped again when the game data allows
-            // repeat touches.
+            // Keeping TappedOnce set stops the same right option from being counted again.
             if (uniGameControllerInstance.GameData.TouchIncorrectOptionsMultipleTimes)
             {
-                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = false;
+                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = true;
             }
             correctAnsGivenForCurrentChallenge++;
             // Using >= rather than == still completes the challenge if extra correct taps get
@@ -72,6 +71,7 @@ public class Game_577_ChallengeController : ChallengeController
             if (uniGameControllerInstance.GameData.ExperianceSet == GameData.ExperianceGroup.EntryExit)
             {
                 challengeCompleted = true;
+                ManageOptionColliderActivation(false);
                 audioManagerInstance?.PlaySfxAudios(true);
                 uniGameControllerInstance.SwitchAvatar(true);
                 activeAvatar?.GetComponent<AvatarController>()?.PlayAnimation("celebration");
@@ -123,7 +123,7 @@ public class Game_577_ChallengeController : ChallengeController
     {
         // Once enough right answers are in, the remaining options are faded: wrong ones in normal
         // groups, every unpicked one in EntryExit.
-        if (correctAnsGivenForCurrentChallenge >= uniGameControllerInstance.GameData.TotalCorrectOptionsInEachChallenge)
+        if (correctAnsGivenForCurrentChallenge >= uniGameControllerInstance.GameData.TotalCorrectOptionsInEachChallenge || challengeCompleted)
         {
             if (uniGameControllerInstance.GameData.ExperianceSet != GameData.ExperianceGroup.EntryExit)
             {
