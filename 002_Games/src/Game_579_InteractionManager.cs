@@ -64,6 +64,17 @@ public class Game_579_InteractionManager : InteractionManager
     }
     public override void OnMouseUp()
     {
+        // A drag that was started before input got locked is still ended, without an answer check.
+        if (!StaticGameValues.CanClickGameOptions && shouldMove && optionType == OptionType.DragDrop)
+        {
+            if (gameObject == game_579_ChallengeController.Umbrella && gameObject.transform.parent.parent.GetComponent<Animator>() != null)
+            {
+                gameObject.transform.parent.parent.GetComponent<Animator>().enabled = true;
+            }
+            shouldMove = false;
+            return;
+        }
+
         // A release ends a drag only if OnMouseDown actually started one.
         if (!StaticGameValues.CanClickGameOptions || !shouldMove || optionType != OptionType.DragDrop)
         {
