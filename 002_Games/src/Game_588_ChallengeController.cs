@@ -42,7 +42,7 @@ public class Game_588_ChallengeController : ChallengeController
         {
             // After FirstPromptDuration without a touch the prompt plays and LastTouchTime is
             // reset, so the next check measures from the prompt.
-            if (Time.time - StaticGameValues.LastTouchTime > uniGameControllerInstance?.GameData?.FirstPromptDuration)
+            if (!PromptOnce && Time.time - StaticGameValues.LastTouchTime > uniGameControllerInstance?.GameData?.FirstPromptDuration)
             {
                 StaticGameValues.LastTouchTime = Time.time;
                 SetVariablesForPromptTime();
@@ -94,7 +94,7 @@ public class Game_588_ChallengeController : ChallengeController
                 QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId, "1", (itemSeqId + 1).ToString());
             if (uniGameControllerInstance.GameData.TouchIncorrectOptionsMultipleTimes)
             {
-                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = false;
+                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = true;
             }
             correctAnsGivenForCurrentChallenge++;
             if (correctAnsGivenForCurrentChallenge >= uniGameControllerInstance.GameData.TotalCorrectOptionsInEachChallenge)
@@ -181,13 +181,19 @@ public class Game_588_ChallengeController : ChallengeController
                 }
                 CallOptionVisibilityDelegate();
                 await WaitForSecondAsync(effectManagerInstance.FadeSpeed);
-                // After the three-wrong skip this game also marks a timeout, logs it under the raw
-                // challenge id without the tutorial shift, and ends the skip at once.
+                // After the three-wrong skip this game also marks a timeout, logs it under the same
+                // challenge id as other results, and ends the skip at once.
                 SkipAfter3WrongAns();
 
                 // Challange timeout
                 isChallengeTimeOut = true;
-                QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId);
+                if (uniGameControllerInstance.GameData.IsFirstOppTutorial)
+                {
+                    if (uniGameControllerInstance.CurrentChallengeId != 1)
+                        QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId - 1);
+                }
+                else
+                    QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId);
                 SetVariablesForSkipTime();
                 CallOptionVisibilityDelegate();
                 SkipAnimFinished();
