@@ -241,6 +241,7 @@ public class Game_598_ChallangeController : ChallengeController
 				else {
 					if (ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[sequenceId].TargetObjData[interactingObjIndex].SpriteObject) {
 						ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[sequenceId].TargetObjData[interactingObjIndex].SpriteObject.GetComponent<SpriteRenderer>().sprite = optionObj.GetComponent<SpriteRenderer>().sprite;
+						ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[sequenceId].TargetObjData[interactingObjIndex].SpriteObject.SetActive(true);
 						StartCoroutine(effectManagerInstance.FadeSprite(ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[sequenceId].TargetObjData[interactingObjIndex].SpriteObject.GetComponent<SpriteRenderer>(), 0f, 1f));
 					}
 					CorrectAnsReactionAfterDrag(optionObj, sequenceId);
@@ -268,7 +269,12 @@ public class Game_598_ChallangeController : ChallengeController
 				if (wrongAnsGivenCount > 2) {
 					isChallengeTimeOut = true;
 					StaticGameValues.CanClickGameOptions = false;
-					QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId, "", "");
+					if (!uniGameControllerInstance.GameData.IsFirstOppTutorial) {
+						QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId, "", "");
+					}
+					else if (uniGameControllerInstance.CurrentChallengeId != 1) {
+						QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId - 1, "", "");
+					}
 					StopWiggleCoroutine();
 					for (int i = 0; i < NumberSpriteRenderer.Count; i++) {
 						StartCoroutine(effectManagerInstance.FadeSprite(NumberSpriteRenderer[i], 0.25f,0.3f));
