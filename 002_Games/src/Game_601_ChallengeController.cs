@@ -288,6 +288,7 @@ public class Game_601_ChallengeController : ChallengeController
                     if (ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[sequenceId].TargetObjData[interactingObjIndex].SpriteObject)
                     {
                         ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[sequenceId].TargetObjData[interactingObjIndex].SpriteObject.GetComponent<SpriteRenderer>().sprite = optionObj.GetComponent<SpriteRenderer>().sprite;
+                        ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[sequenceId].TargetObjData[interactingObjIndex].SpriteObject.SetActive(true);
                         StartCoroutine(effectManagerInstance.FadeSprite(ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[sequenceId].TargetObjData[interactingObjIndex].SpriteObject.GetComponent<SpriteRenderer>(), 0f, 1f));
                     }
                     CorrectAnsReactionAfterDrag(optionObj, sequenceId);
@@ -328,7 +329,17 @@ public class Game_601_ChallengeController : ChallengeController
                     {
                         // An empty result string records an auto-filled answer, as opposed to "1"
                         // for correct or "0" for wrong.
-                        QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId, "", "");
+                        if (uniGameControllerInstance.GameData.IsFirstOppTutorial)
+                        {
+                            if (uniGameControllerInstance.CurrentChallengeId != 1)
+                            {
+                                QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId - 1, "", "");
+                            }
+                        }
+                        else
+                        {
+                            QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId, "", "");
+                        }
                         overallWrongCount++;
                         wrongAnsGivenCount = 0;
                         for (int i = 0; i < challengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder.Count; i++)
@@ -467,7 +478,17 @@ public class Game_601_ChallengeController : ChallengeController
                         // from arriving during the skip sequence.
                         isChallengeTimeOut = true;
                         StaticGameValues.CanClickGameOptions = false;
-                        QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId, "", "");
+                        if (uniGameControllerInstance.GameData.IsFirstOppTutorial)
+                        {
+                            if (uniGameControllerInstance.CurrentChallengeId != 1)
+                            {
+                                QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId - 1, "", "");
+                            }
+                        }
+                        else
+                        {
+                            QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId, "", "");
+                        }
                         StopWiggleCoroutine();
                         PauseTimeline();
                         await WaitForSecondAsync(1f);
