@@ -99,6 +99,12 @@ public class Game_601_InteractionManager : InteractionManager
         // mid-drag, would be judged as an answer.
         if (!StaticGameValues.CanClickGameOptions || !shouldMove|| gameControllerInstance.GameData.GameType != GameData.GameCategory.DragDrop)
         {
+            // A drag cut short by locked input still ends: the option goes home, input stays locked.
+            if (shouldMove && gameControllerInstance.GameData.GameType == GameData.GameCategory.DragDrop)
+            {
+                challengeControllerInstanceNew.MoveObjToAPositionNew((Vector2)effectManagerInstance.InitialObjPos, gameObject, false);
+            }
+            shouldMove = false;
             return;
         }
 
