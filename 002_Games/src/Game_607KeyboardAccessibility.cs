@@ -40,7 +40,11 @@ public class Game_607KeyboardAccessibility : KeyboardAccessibilityManagerGeneric
                             break;
                         case "ExtraOptionsOS":
                             UnHighlightSelectedSprite(tempHighlightedObject);
-                            FunctionForIteration(tempHighlightedObject);
+                            // A usable answer item with a script of its own gets the tap that a pointer gives it.
+                            if (!FunctionForIteration(tempHighlightedObject) && isAnyColliderObjHasDiffScript)
+                            {
+                                tempHighlightedObject.SendMessage("OnMouseUpAsButton", SendMessageOptions.DontRequireReceiver);
+                            }
                             tempIndex = -1;
                             tempHighlightedObject = null;
                             break;
