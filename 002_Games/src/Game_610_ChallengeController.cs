@@ -108,7 +108,7 @@ public class Game_610_ChallengeController : ChallengeController
 
             if (uniGameControllerInstance.GameData.TouchIncorrectOptionsMultipleTimes)
             {
-                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId-1].OptionInfoHolder[itemSeqId].TappedOnce = false;
+                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId-1].OptionInfoHolder[itemSeqId].TappedOnce = true;
             }
             
             
@@ -382,14 +382,15 @@ public class Game_610_ChallengeController : ChallengeController
     
     /// <summary>
     /// Rotates z between -6 and +6 degrees. PingPong over 12 at 60 degrees per second gives one
-    /// full swing about every 0.4 s. A cycle is counted only when the angle lands within 0.01 of
-    /// +6, which is frame-dependent. With infiniteLoop the count never increases, so the caller has
+    /// full swing about every 0.4 s. A cycle is counted each time the swing passes +6, whatever
+    /// the frame rate. With infiniteLoop the count never increases, so the caller has
     /// to stop it.
     /// </summary>
     public IEnumerator WiggleGems(GameObject obj, bool infiniteLoop, int numCycles)
     {
        
         int cyclesCompleted = 0;
+        int lastPeak = Mathf.FloorToInt((Time.time * rotationSpeed + 12f) / 24f);
         
         while (cyclesCompleted < numCycles)
         {
@@ -401,9 +402,11 @@ public class Game_610_ChallengeController : ChallengeController
 
             yield return null;
 
-            if (Mathf.Abs(rotationAngle - 6) < 0.01f && !infiniteLoop)
+            int peak = Mathf.FloorToInt((Time.time * rotationSpeed + 12f) / 24f);
+            if (peak > lastPeak && !infiniteLoop)
             {
-                cyclesCompleted += 1;
+                cyclesCompleted += peak - lastPeak;
+                lastPeak = peak;
             }
             
         }
