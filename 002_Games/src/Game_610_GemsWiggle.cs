@@ -44,6 +44,7 @@ public class Game_610_GemsWiggle : MonoBehaviour
             StopCoroutine(wiggleCoroutine);
             gameObject.transform.rotation = Quaternion.identity;
             wiggleCoroutine = null;
+            firstTap = false;
         }
         
     }
