@@ -10,6 +10,8 @@ public class Game_611_wiggleShells : InteractionManager
 {
     private game_611_ChallengeController game_611_ChallengeController;
     private bool isWiggling;
+    private Coroutine wiggleRoutine;
+    private Quaternion restRotation;
     private void OnEnable()
     {
         // Subscribed here and removed in OnDisable so a disabled shell gets no stop events. The
@@ -41,7 +43,8 @@ public class Game_611_wiggleShells : InteractionManager
         {
             isWiggling = true;
             // Started with infinite wiggle, so it keeps going until isWiggling is cleared.
-            StartCoroutine(WiggleOptionForGame_611(gameObject.transform, 0.4f, 2, true));
+            restRotation = gameObject.transform.rotation;
+            wiggleRoutine = StartCoroutine(WiggleOptionForGame_611(gameObject.transform, 0.4f, 2, true));
 
         }
         else
@@ -52,9 +55,14 @@ public class Game_611_wiggleShells : InteractionManager
     public void StopWiggle()
     {
         isWiggling = false;
-        // Stopping by name only matches coroutines started by name; this one is started by
-        // reference, so the loop ends through the isWiggling check.
-        StopCoroutine("WiggleOptionForGame_611");
+        // The coroutine is started by reference, so it is stopped by that reference and the shell
+        // is put back to the rotation it had before wiggling.
+        if (wiggleRoutine != null)
+        {
+            StopCoroutine(wiggleRoutine);
+            wiggleRoutine = null;
+            gameObject.transform.rotation = restRotation;
+        }
     }
     IEnumerator WiggleOptionForGame_611(Transform optionTransform, float _wiggleDuration = 0.4f, int wiggleCycle = 2, bool infinteWiggle = false)
     {
