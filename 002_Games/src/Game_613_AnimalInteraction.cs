@@ -12,6 +12,7 @@ public class Game_613_AnimalInteraction : MonoBehaviour
 
     Coroutine lastCoroutine;
     Transform initialTransform;
+    Quaternion initialRotation;
 
     public Coroutine LastCoroutine { get => lastCoroutine; set => lastCoroutine = value; }
 
@@ -27,8 +28,8 @@ public class Game_613_AnimalInteraction : MonoBehaviour
         {
             if (!firstTap)
             {
-                // This stores the child's Transform itself, not a copy of its rotation.
                 initialTransform = gameObject.transform.GetChild(0).gameObject.transform;
+                initialRotation = initialTransform.rotation;
                 lastCoroutine = StartCoroutine(challengeControllerInstanceNew.WiggleOption(gameObject.transform.GetChild(0).gameObject, true, 2));
                 firstTap = true;
             }
@@ -36,14 +37,14 @@ public class Game_613_AnimalInteraction : MonoBehaviour
             {
                 // Only reached after a first tap, so lastCoroutine has been set.
                 StopCoroutine(lastCoroutine);
-                gameObject.transform.GetChild(0).gameObject.transform.rotation = initialTransform.rotation;
+                gameObject.transform.GetChild(0).gameObject.transform.rotation = initialRotation;
 
                 firstTap = false;
             }
         }
     }
     /// <summary>
-    /// Stops any wiggle and resets the toggle. Needs a previous tap, because initialTransform is
+    /// Stops any wiggle and resets the toggle. Needs a previous tap, because initialRotation is
     /// only assigned on the first tap.
     /// </summary>
     public void ResetRotation()
@@ -53,6 +54,6 @@ public class Game_613_AnimalInteraction : MonoBehaviour
             StopCoroutine(LastCoroutine);
         }
         firstTap = false;
-        gameObject.transform.GetChild(0).gameObject.transform.rotation = initialTransform.rotation;
+        gameObject.transform.GetChild(0).gameObject.transform.rotation = initialRotation;
     }
 }
