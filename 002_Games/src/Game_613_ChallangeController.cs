@@ -335,7 +335,14 @@ public class Game_613_ChallangeController : ChallengeController
                     StaticGameValues.CanClickGameOptions = false; //added here to stop option clicking while fade
                     // Empty answer fields record the challenge as skipped, not as a particular
                     // option choice.
-                    QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId, "", "");
+                    if (!uniGameControllerInstance.GameData.IsFirstOppTutorial)
+                    {
+                        QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId, "", "");
+                    }
+                    else if (uniGameControllerInstance.CurrentChallengeId != 1)
+                    {
+                        QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId - 1, "", "");
+                    }
                     StopWiggleCoroutine(); // to stop rotating obj
                     for (int i = 0; i < NumberSpriteRenderer.Count; i++)
                     {
