@@ -86,7 +86,7 @@ public class Game_618_ChallangeController : ChallengeController
 
             if (uniGameControllerInstance.GameData.TouchIncorrectOptionsMultipleTimes)
             {
-                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = false;
+                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = true;
             }
             //if no of correct ans is equal to 
             if (++correctAnsGivenForCurrentChallenge >= uniGameControllerInstance.GameData.TotalCorrectOptionsInEachChallenge)
@@ -198,7 +198,17 @@ public class Game_618_ChallangeController : ChallengeController
             //make the opt visibility false and call skip time function
             CallOptionVisibilityDelegate();
             await WaitForSecondAsync(effectManagerInstance.FadeSpeed);
-            QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId, "", "");
+            if (uniGameControllerInstance.GameData.IsFirstOppTutorial)
+            {
+                if (uniGameControllerInstance.CurrentChallengeId != 1)
+                {
+                    QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId - 1, "", "");
+                }
+            }
+            else
+            {
+                QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId, "", "");
+            }
             timeoutActionMap[uniGameControllerInstance.GameData.TimeoutType].Invoke();
         }
         else
