@@ -292,7 +292,7 @@ public class Game_624_ChallangeController : ChallengeController
             }
             if (uniGameControllerInstance.GameData.TouchIncorrectOptionsMultipleTimes)
             {
-                challengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = false;
+                challengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = true;
             }
 
             correctAnsGivenForCurrentChallenge += 1;
@@ -1114,7 +1114,7 @@ public class Game_624_ChallangeController : ChallengeController
     public void StopAudioPlaying()
     {
         // Pause and resume share this flag with the prompt waits. Waits that are already running
-        // keep the value they started with.
+        // read it on every frame and hold while it is false.
         audioCoroutineIsPlaying = false;
         audioManagerInstance.AltCharacterAudioSource.GetComponent<AudioSource>().Pause();
     }
@@ -1136,12 +1136,15 @@ public class Game_624_ChallangeController : ChallengeController
         // shrinks every scripted prompt wait.
         float Timer = Time.time;
         float waitTill = Time.time + TimeSec;
-        // The isRunning flag is a copy taken when the coroutine starts, so the loop checks that
-        // snapshot on every frame. If it was false at the call, the wait is skipped and only the
-        // trailing 0.01 s delay remains. If it was true, the loop runs until Time.time reaches the
-        // deadline.
-        while ((isRunning) && (Timer < waitTill))
+        // The shared audioCoroutineIsPlaying flag is read on every frame. While it is false, the
+        // deadline moves forward by the frame time, so the wait holds during a pause. The loop
+        // runs until Time.time reaches the deadline.
+        while (Timer < waitTill)
         {
+            if (!audioCoroutineIsPlaying)
+            {
+                waitTill += Time.deltaTime;
+            }
             Timer = Time.time;
             Debug.Log(string.Format("Timer For Time {0} :- ", TimeSec) + Timer);
             yield return new WaitForEndOfFrame();
