@@ -284,7 +284,7 @@ public class Game_626_ChallengeController : ChallengeController
             }
 
             if (uniGameControllerInstance.GameData.TouchIncorrectOptionsMultipleTimes)
-                challengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = false;
+                challengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = true;
 
             correctAnsGivenForCurrentChallenge += 1;
 
@@ -334,9 +334,8 @@ public class Game_626_ChallengeController : ChallengeController
             }
             else if (uniGameControllerInstance.CurrentChallengeId == 4)
             {
-                // Challenge 4 records a wrong order with result "1" and answer value 1, unlike the
-                // "0" used elsewhere.
-                QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId, "1", 1.ToString());
+                // Challenge 4 records a wrong order with result "0" and a fixed answer value of 1.
+                QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId, "0", 1.ToString());
             }
             else
             {
