@@ -57,11 +57,8 @@ public class Game_IGN_24099_ChallengeController : ChallengeController
                 QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId, "1", (itemSeqId + 1).ToString());
             }
 
-            // Clearing TappedOnce lets the same option be tapped again.
-            if (uniGameControllerInstance.GameData.TouchIncorrectOptionsMultipleTimes)
-            {
-                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = false;
-            }
+            // A correct option is counted once: TappedOnce stays set, so a second tap on it is ignored.
+            ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = true;
 
             // Pre-increment counts this answer before comparing: with
             // TotalCorrectOptionsInEachChallenge = 2, the second correct tap completes the
