@@ -492,7 +492,8 @@ namespace Games.Game_549.Game_549.AccessibilityManager
 
         void InteractWithSettingButton()
         {
-            // More than one of these checks can match the same object; each runs independently.
+            // The gear toggle ends handling; more than one of the later checks can match the same
+            // object, and each runs independently.
             if (this.selectedGameObject && this.selectedGameObject.transform.parent.GetComponent<GearController>())
             {
                 if (this.playGame)
@@ -508,6 +509,7 @@ namespace Games.Game_549.Game_549.AccessibilityManager
                     UnHighlightSelectedSprite(this.selectedGameObject);
                 }
 
+                return;
             }
 
             // Volume buttons are found through their grandparent, so they must sit two levels
