@@ -33,6 +33,10 @@ namespace Ignite.AssetManagement
 		public void LoadAddressableUseLog()
 		{
 			loadLog = DataSaver.LoadData<GameLoadLog>(logFileName);
+			if (loadLog != null && loadLog.loadlog != null)
+			{
+				SetDateTimeFromStrings();
+			}
 		}
 
 		private void SetDateTimeFromStrings()
@@ -68,8 +72,9 @@ namespace Ignite.AssetManagement
 			{
 				Settings.DebugLog(Settings.EnableDebug, "|| Exception handled" + ex.ToString());
 			}
-			// Sorting runs on a thread-pool thread while callers may still be reading the list.
-			await Task.Run(() => { SortAddressableLoadLog(); });
+			// Sorting runs on the caller's thread so the list is not touched concurrently.
+			SortAddressableLoadLog();
+			await Task.CompletedTask;
 		}
 
 		public void SortAddressableLoadLog()
