@@ -20,6 +20,13 @@ public class InteractionManager_Game_583 : InteractionManager
 
     protected override void OnTriggerStay2D(Collider2D collision)
     {
+        // Only a target of the challenge (its highlight is child 0) can be the drop target; while
+        // several are touched, the nearest one chosen in OnMouseDrag is kept.
+        if (gameControllerInstance.CurrentChallengeId < 1 || MultipleObjectList.Count > 1 || collision.transform.childCount == 0
+            || !challengeControllerInstance.ChallengeInfoHolder[gameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[0].TargetObjData.Any(data => data.TargetObject == collision.gameObject))
+        {
+            return;
+        }
         collidingObj = collision.gameObject;
         // Child 0 of each target is its highlight object.
         tempobj = collidingObj.transform.GetChild(0).gameObject;
