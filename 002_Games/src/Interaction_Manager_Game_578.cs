@@ -121,9 +121,8 @@ public class Interaction_Manager_Game_578 : InteractionManager
                 
             }
 
-            // The loop bound reads challenge index 4 while the body reads the current challenge,
-            // so the current challenge must have at least as many targets.
-            for (int j = 0; j < controllerInstance.ChallengeInfoHolder[4].OptionInfoHolder[0].TargetObjData.Length; j++)
+            // The loop bound and the body both read the current challenge's targets.
+            for (int j = 0; j < controllerInstance.ChallengeInfoHolder[gameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[0].TargetObjData.Length; j++)
             {
                 TargetObjData tempObject = controllerInstance.ChallengeInfoHolder[gameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[0].TargetObjData[j];
                 if (GetComponent<BoxCollider2D>().IsTouching(tempObject.TargetObject.GetComponent<BoxCollider2D>()))//incase of touch
@@ -248,6 +247,25 @@ public class Interaction_Manager_Game_578 : InteractionManager
                             
                             setPos = false;
                             controllerInstance.MoveObjToAPositionNew(controllerInstance.initialPositionObjects[sequanceId], gameObject, true);
+                            foreach (Challenge_Controller_Game_578.DraggedObjectData obj in controllerInstance.draggedObjectDataList)
+                            {
+                                if (obj.optionobj == gameObject)
+                                {
+                                    obj.name.GetComponent<BoxCollider2D>().enabled = true;
+                                    controllerInstance.draggedObjectDataList.Remove(obj);
+                                    if (controllerInstance.draggedObjectDataList.Count == 4)
+                                    {
+                                        controllerInstance.JumpToGreenBtn();
+                                    }
+                                    else
+                                    {
+                                        controllerInstance.greenbtn.SetActive(false);
+                                        controllerInstance.greenbtn.GetComponent<Collider2D>().enabled = false;
+                                        controllerInstance.isgreenbtnpromt = false;
+                                    }
+                                    break;
+                                }
+                            }
                         }
 
 
@@ -391,8 +409,8 @@ public class Interaction_Manager_Game_578 : InteractionManager
 
             }
 
-            // This shares the challenge-index-4 bound assumption of the mouse version.
-            for (int j = 0; j < controllerInstance.ChallengeInfoHolder[4].OptionInfoHolder[0].TargetObjData.Length; j++)
+            // This shares the current-challenge loop bound of the mouse version.
+            for (int j = 0; j < controllerInstance.ChallengeInfoHolder[gameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[0].TargetObjData.Length; j++)
             {
                 TargetObjData tempObject = controllerInstance.ChallengeInfoHolder[gameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[0].TargetObjData[j];
                 if (GetComponent<BoxCollider2D>().IsTouching(tempObject.TargetObject.GetComponent<BoxCollider2D>()))//incase of touch
