@@ -160,10 +160,10 @@ public class Override_GP_Game_504_ChallengeController : ChallengeController
                 QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId, "1", (itemSeqId + 1).ToString());
             }
 
-            // Clearing TappedOnce lets the same card be tapped again.
+            // Keeping TappedOnce set stops the same right card from being counted again.
             if (uniGameControllerInstance.GameData.TouchIncorrectOptionsMultipleTimes)
             {
-                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = false;
+                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = true;
             }
 
             correctAnsGivenForCurrentChallenge += 1;
@@ -249,7 +249,7 @@ public class Override_GP_Game_504_ChallengeController : ChallengeController
 
             }
 
-            if ((uniGameControllerInstance.GameData.ExperianceSet != GameData.ExperianceGroup.GuidedPractice) || (uniGameControllerInstance.GameData.ExperianceSet == GameData.ExperianceGroup.GuidedPractice))
+            if (uniGameControllerInstance.GameData.ExperianceSet == GameData.ExperianceGroup.GuidedPractice && !challengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].GuidedPracticeData.IncorrectAnswerHasPenlty)
             {
                 wrongAnsGivenCount += 1;
             }
@@ -395,7 +395,7 @@ public class Override_GP_Game_504_ChallengeController : ChallengeController
         {
 
             StopCoroutine(optionCoroutine);
-            WigglingObj.transform.localRotation = UnityEngine.Quaternion.identity;
+            if (WigglingObj != null) WigglingObj.transform.localRotation = UnityEngine.Quaternion.identity;
             optionCoroutine = null;
             WigglingObj = null;
         }
@@ -494,7 +494,7 @@ public class Override_GP_Game_504_ChallengeController : ChallengeController
     /// </summary>
     public void SwitchFrames(int currentchallengeId, Sprite sprite)
     {
-        for (int i = 0; i < challengeInfoHolder[currentchallengeId].OptionInfoHolder.Count; i++)
+        for (int i = 0; i < challengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder.Count; i++)
         {
             challengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[i].InteractionOptionData.OverrideFadingSprites[1].GetComponent<SpriteRenderer>().sprite = sprite;
         }
