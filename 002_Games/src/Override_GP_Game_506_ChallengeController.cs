@@ -1,15 +1,16 @@
 using UnityEngine;
 
 /// <summary>
-/// Guided-practice round controller in which round 1 answers itself as a demo, round 2 keeps
-/// hinting with a looping wiggle, and each card's child 0 holds a per-round background.
+/// Guided-practice round controller in which round 1 of a tutorial game answers itself as a
+/// demo, round 2 keeps hinting with a looping wiggle, and each card's child 0 holds a per-round
+/// background.
 /// </summary>
 public class Override_GP_Game_506_ChallengeController : ChallengeController
 {
 
     /// <summary>
-    /// This is the option index auto-answered in round 1. It is never assigned here, so it keeps
-    /// its default of 0.
+    /// This is the option index auto-answered in round 1 of a tutorial game. It is never assigned
+    /// here, so it keeps its default of 0.
     /// </summary>
     private int demoAnswerID;
 
@@ -68,8 +69,8 @@ public class Override_GP_Game_506_ChallengeController : ChallengeController
     }
 
     /// <summary>
-    /// Called when the question audio ends. Rounds after the first wait for a tap, and round 1
-    /// answers itself with demoAnswerID.
+    /// Called when the question audio ends. Rounds wait for a tap, except round 1 of a tutorial game
+    /// (GameData.IsFirstOppTutorial), which answers itself with demoAnswerID.
     /// </summary>
     public override void QuestionFinished()
     {
@@ -97,7 +98,7 @@ public class Override_GP_Game_506_ChallengeController : ChallengeController
 
         }
 
-        if (uniGameControllerInstance.CurrentChallengeId != 1)
+        if (!uniGameControllerInstance.GameData.IsFirstOppTutorial || uniGameControllerInstance.CurrentChallengeId != 1)
         {
             timeLineControllerInstance.Pause();
 
@@ -174,7 +175,7 @@ public class Override_GP_Game_506_ChallengeController : ChallengeController
 
             if (uniGameControllerInstance.GameData.TouchIncorrectOptionsMultipleTimes)
             {
-                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = false;
+                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = true;
             }
             correctAnsGivenForCurrentChallenge += 1;
 
@@ -296,7 +297,17 @@ public class Override_GP_Game_506_ChallengeController : ChallengeController
             uniGameControllerInstance.SuccessfullCompleteChallenges += 1;
             // Logs the skipped round with empty answer fields, then runs the timeout action for
             // the configured TimeoutType, which must have an entry in timeoutActionMap.
-            QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId, "", "");
+            if (uniGameControllerInstance.GameData.IsFirstOppTutorial)
+            {
+                if (uniGameControllerInstance.CurrentChallengeId != 1)
+                {
+                    QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId - 1, "", "");
+                }
+            }
+            else
+            {
+                QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId, "", "");
+            }
             timeoutActionMap[uniGameControllerInstance.GameData.TimeoutType]();
         }
         else
