@@ -45,8 +45,7 @@ public class Override_GP_Game_507_ChallengeController : ChallengeController
             tempOption.InteractionObject.transform.rotation = Quaternion.identity;
         }
 
-        // The first argument of SwitchFrames only sets how many options are looped over. The
-        // sprites always change on the current challenge's options.
+        // The sprites change on the current challenge's options.
         switch (uniGameControllerInstance.CurrentChallengeId)
         {
             case 1:
@@ -126,7 +125,7 @@ public class Override_GP_Game_507_ChallengeController : ChallengeController
 
             if (uniGameControllerInstance.GameData.TouchIncorrectOptionsMultipleTimes)
             {
-                challengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = false;
+                challengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = true;
             }
 
             // The counter is raised before the compare. With a total of 1, the first correct tap
@@ -196,9 +195,8 @@ public class Override_GP_Game_507_ChallengeController : ChallengeController
                 wrongAnsGivenCount++;
             }
 
-            // This condition is always true, so the count rises again on every wrong tap. A
-            // penalised wrong tap adds 2.
-            if(uniGameControllerInstance.GameData.ExperianceSet != GameData.ExperianceGroup.GuidedPractice || uniGameControllerInstance.GameData.ExperianceSet == GameData.ExperianceGroup.GuidedPractice)
+            // Wrong taps without a penalty are still counted here, so every wrong tap adds 1.
+            if(uniGameControllerInstance.GameData.ExperianceSet == GameData.ExperianceGroup.GuidedPractice && !challengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].GuidedPracticeData.IncorrectAnswerHasPenlty)
             {
                 wrongAnsGivenCount++;
             }
@@ -231,8 +229,8 @@ public class Override_GP_Game_507_ChallengeController : ChallengeController
         timeLineControllerInstance.Pause();
         await WaitForSecondAsync(.1f);
 
-        // The skip needs the count to be exactly 3. Because wrong taps here add 1 or 2, the count
-        // can step past 3, and then the skip never fires.
+        // The skip needs the count to be exactly 3. Each wrong tap adds 1, so it fires on the
+        // third wrong tap.
         if (uniGameControllerInstance.GameData.ShouldSkipAfter3WrongAns && wrongAnsGivenCount == 3)
         {
             if (effectManagerInstance.ShouldWrongAnswerShowBack)
@@ -298,7 +296,7 @@ public class Override_GP_Game_507_ChallengeController : ChallengeController
         {
             StopCoroutine(optionCoroutine);
             // A stopped wiggle could leave the object tilted, so its local rotation is restored.
-            WigglingObj.transform.localRotation = Quaternion.identity;
+            if (WigglingObj != null) WigglingObj.transform.localRotation = Quaternion.identity;
             optionCoroutine = null;
             WigglingObj = null;
         }
@@ -383,9 +381,7 @@ public class Override_GP_Game_507_ChallengeController : ChallengeController
     public void SwitchFrames(int currentchallengeId, Sprite sprite)
     {
 
-        // The count is read from challengeInfoHolder[currentchallengeId]. The same index must
-        // exist and have no more options than the current challenge.
-        for (int i = 0; i < challengeInfoHolder[currentchallengeId].OptionInfoHolder.Count; i++)
+        for (int i = 0; i < challengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder.Count; i++)
         {
             challengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[i].InteractionOptionData.OverrideFadingSprites[1].GetComponent<SpriteRenderer>().sprite = sprite;
         }
