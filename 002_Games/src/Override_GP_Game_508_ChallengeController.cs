@@ -137,7 +137,7 @@ public class Override_GP_Game_508_ChallengeController : ChallengeController
             }
             if (uniGameControllerInstance.GameData.TouchIncorrectOptionsMultipleTimes)
             {
-                challengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = false;
+                challengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = true;
             }
 
             if (++correctAnsGivenForCurrentChallenge >= uniGameControllerInstance.GameData.TotalCorrectOptionsInEachChallenge)
@@ -333,9 +333,9 @@ public class Override_GP_Game_508_ChallengeController : ChallengeController
             {
                 challengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[i].InteractionObject.transform.rotation = Quaternion.identity;
             }
-            // The wiggled option is always taken from challenge 1's list (index 0), whatever the
-            // current challenge is. The iterator is kept so ResetRotation can stop it.
-            infiniteOptionWiggle = effectManagerInstance.WiggleOption(challengeInfoHolder[0].OptionInfoHolder[continuouslyOptionRotationId].InteractionObject.transform,
+            // The wiggled option is taken from the current challenge's list. The iterator is kept
+            // so ResetRotation can stop it.
+            infiniteOptionWiggle = effectManagerInstance.WiggleOption(challengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[continuouslyOptionRotationId].InteractionObject.transform,
                 0.6f, 2, true);
             StartCoroutine(infiniteOptionWiggle);
         }
