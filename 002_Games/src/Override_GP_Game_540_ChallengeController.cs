@@ -41,8 +41,9 @@ public class Override_GP_Game_540_ChallengeController : ChallengeController
         // fires.
         await WaitForSecondAsync(0.05f);
         CallInitNextChallengeDelegate();
-        // Dropped without stopping any running wiggle; a later StopWiggleOptions would then hit a
-        // null WigglingObj if optionCoroutine is still set.
+        // Any wiggle still running from the previous challenge is stopped and its option set
+        // upright before the handle is dropped.
+        StopWiggleOptions();
         WigglingObj = null;
         if (effectManagerInstance.ShouldOptionsFadeInOnStart)
         {
@@ -68,8 +69,7 @@ public class Override_GP_Game_540_ChallengeController : ChallengeController
         switch (uniGameControllerInstance.CurrentChallengeId)
         {
             case 1:
-                // The first argument only bounds the loop count; the sprites that change are
-                // always those of the current challenge.
+                // The sprites that change are those of the current challenge.
                 SwitchFrames(1,YellowSprite);
                 break;
             case 2:
@@ -145,7 +145,7 @@ public class Override_GP_Game_540_ChallengeController : ChallengeController
             if (uniGameControllerInstance.GameData.TouchIncorrectOptionsMultipleTimes)
             {
                 challengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId]
-                    .TappedOnce = false;
+                    .TappedOnce = true;
             }
 
             correctAnsGivenForCurrentChallenge += 1;
@@ -228,10 +228,9 @@ public class Override_GP_Game_540_ChallengeController : ChallengeController
                 wrongAnsGivenCount++;
             }
 
-            // This condition is always true, so every wrong tap adds one more; a penalised tap
-            // adds 2 in total, an unpenalised one 1.
-            if (uniGameControllerInstance.GameData.ExperianceSet != GameData.ExperianceGroup.GuidedPractice ||
-                uniGameControllerInstance.GameData.ExperianceSet == GameData.ExperianceGroup.GuidedPractice)
+            // An unpenalised guided-practice tap adds one here, so every wrong tap adds 1 in total.
+            if (uniGameControllerInstance.GameData.ExperianceSet == GameData.ExperianceGroup.GuidedPractice &&
+                !challengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].GuidedPracticeData.IncorrectAnswerHasPenlty)
             {
                 wrongAnsGivenCount++;
             }
@@ -261,8 +260,7 @@ public class Override_GP_Game_540_ChallengeController : ChallengeController
 
         timeLineControllerInstance.Pause();
         await WaitForSecondAsync(0.1f);
-        // The skip runs only when the count equals exactly 3; since a penalised wrong tap adds 2,
-        // the count can go 2, 4 and jump past 3.
+        // The skip runs only when the count equals exactly 3; each wrong tap adds 1.
         if (uniGameControllerInstance.GameData.ShouldSkipAfter3WrongAns && wrongAnsGivenCount == 3)
         {
             if (effectManagerInstance.ShouldWrongAnswerShowBack)
@@ -438,12 +436,11 @@ public class Override_GP_Game_540_ChallengeController : ChallengeController
     }
 
     /// <summary>
-    /// currentchallengeId is used directly as an index, without subtracting 1, and only sets the
-    /// loop count; the current challenge's list needs at least that many options.
+    /// Sets the frame sprite, element 1 of OverrideFadingSprites, on the current challenge's options.
     /// </summary>
     public void SwitchFrames(int currentchallengeId,Sprite sprite)
     {
-        for (int i = 0; i < challengeInfoHolder[currentchallengeId ].OptionInfoHolder.Count; i++)
+        for (int i = 0; i < challengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder.Count; i++)
         {
             challengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[i]
                 .InteractionOptionData.OverrideFadingSprites[1].GetComponent<SpriteRenderer>().sprite =
