@@ -72,7 +72,7 @@ public class Override_GP_Game_544_ChallengeController : ChallengeController
             }
             if (uniGameControllerInstance.GameData.TouchIncorrectOptionsMultipleTimes)//Check if wrong option touchable multiple numbers of times.
             {
-                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = false;
+                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = true;
             }
             // The counter is incremented before the comparison. With
             // TotalCorrectOptionsInEachChallenge = 1, the first correct tap completes the
@@ -141,7 +141,13 @@ public class Override_GP_Game_544_ChallengeController : ChallengeController
         // right or wrong.
         uniChallengeViewInstance.MaintainVisibilityOfOptionsAfterAnswerCheck(itemSeqId, isVisibleAfterCheck);
 
-        uniGameControllerInstance.SuccessfullCompleteChallenges = 3;
+        // A challenge counts as a success only when it was finished without any miss; the tutorial
+        // challenge is never counted.
+        if (isCorrect && challengeCompleted && !wrongSelectedOnce &&
+            !(uniGameControllerInstance.GameData.IsFirstOppTutorial && uniGameControllerInstance.CurrentChallengeId == 1))
+        {
+            uniGameControllerInstance.SuccessfullCompleteChallenges++;
+        }
         CheckAnswer_OptionSelection(itemSeqId, isCorrect);
     }
 
