@@ -128,7 +128,7 @@ public class Override_GP_Game_545_ChallengeController : ChallengeController
             }
             if (uniGameControllerInstance.GameData.TouchIncorrectOptionsMultipleTimes)//Check if wrong option touchable multiple numbers of times.
             {
-                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = false;
+                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = true;
             }
             if (++correctAnsGivenForCurrentChallenge >= uniGameControllerInstance.GameData.TotalCorrectOptionsInEachChallenge)//Check if correct option touchable multiple numbers of times.
             {
@@ -187,8 +187,8 @@ public class Override_GP_Game_545_ChallengeController : ChallengeController
                 wrongSelectedOnce = true;
                 wrongAnsGivenCount += 1;
             }
-            if (uniGameControllerInstance.GameData.ExperianceSet != GameData.ExperianceGroup.GuidedPractice ||
-                uniGameControllerInstance.GameData.ExperianceSet == GameData.ExperianceGroup.GuidedPractice)
+            if (uniGameControllerInstance.GameData.ExperianceSet == GameData.ExperianceGroup.GuidedPractice &&
+                !ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].GuidedPracticeData.IncorrectAnswerHasPenlty)
             {
                 wrongAnsGivenCount += 1;
             }
@@ -434,7 +434,7 @@ public class Override_GP_Game_545_ChallengeController : ChallengeController
     /// <param name="sprite"></param>
     public void SwitchFrames(int currentchallengeId, Sprite sprite)
     {
-        for (var i = 0; i < challengeInfoHolder[currentchallengeId].OptionInfoHolder.Count; i++)
+        for (var i = 0; i < challengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder.Count; i++)
         {
             challengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[i].InteractionOptionData.OverrideFadingSprites[1].GetComponent<SpriteRenderer>().sprite = sprite;
         }
