@@ -52,13 +52,10 @@ public class Override_Game_551_ChallengeController : ChallengeController
                 QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId,"1",
                     (itemSeqId+1).ToString());
             }
-            if (uniGameControllerInstance.GameData.TouchIncorrectOptionsMultipleTimes)
-            {
-                // Clearing TappedOnce lets the option be tapped again when repeated taps are
-                // allowed.
-                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId]
-                    .TappedOnce = false;
-            }
+            // A correct option stays answered, so it cannot be tapped and counted again; only
+            // incorrect options may be tapped again when repeated taps are allowed.
+            ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId]
+                .TappedOnce = true;
 
             correctAnsGivenForCurrentChallenge += 1;
             // Completion needs TotalCorrectOptionsInEachChallenge correct picks; once reached,
