@@ -1,7 +1,8 @@
 using UnityEngine;
 /// <summary>
-/// Challenge controller for this game: challenge 1 plays a demo answer itself, and the controller
-/// tracks one short wiggle and one endless wiggle so each can be stopped and its rotation reset.
+/// Challenge controller for this game: challenge 1 of a tutorial game plays a demo answer itself,
+/// and the controller tracks one short wiggle and one endless wiggle so each can be stopped and
+/// its rotation reset.
 /// </summary>
 public class Override_Game_578_ChallengeController : ChallengeController
 {
@@ -60,9 +61,9 @@ public class Override_Game_578_ChallengeController : ChallengeController
         }
 
 
-        // Only challenges after the first wait for a tap. The inner test for challenge 1 can never
-        // pass inside this branch, so the tutorial hand is not shown from here.
-        if (uniGameControllerInstance.CurrentChallengeId != 1)
+        // Challenges wait for a tap, except challenge 1 of a tutorial game. Challenge 1 only gets
+        // here in a game without the tutorial, and then the tutorial hand shows.
+        if (!uniGameControllerInstance.GameData.IsFirstOppTutorial || uniGameControllerInstance.CurrentChallengeId != 1)
         {
             timeLineControllerInstance.Pause();
             StaticGameValues.CanClickGameOptions = true;
@@ -74,7 +75,8 @@ public class Override_Game_578_ChallengeController : ChallengeController
         }
         else
         {
-            // Challenge 1 answers itself with the demo option instead of waiting for input.
+            // Challenge 1 of a tutorial game answers itself with the demo option instead of
+            // waiting for input.
             CheckForCorrectAnswer(demoAnswerID);
         }
     }
@@ -117,7 +119,7 @@ public class Override_Game_578_ChallengeController : ChallengeController
 
 
             if (uniGameControllerInstance.GameData.TouchIncorrectOptionsMultipleTimes)
-                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = false;
+                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = true;
             if (++correctAnsGivenForCurrentChallenge >= uniGameControllerInstance.GameData.TotalCorrectOptionsInEachChallenge)
             {
                 challengeCompleted = true;
@@ -188,8 +190,8 @@ public class Override_Game_578_ChallengeController : ChallengeController
         }
         timeLineControllerInstance.Pause();
         await WaitForSecondAsync(0.1f);
-        // The skip marks the challenge as succeeded and records an empty result under the raw
-        // challenge id, without the tutorial offset used for answers.
+        // The skip marks the challenge as succeeded and records an empty result, with the tutorial
+        // offset used for answers.
         if (uniGameControllerInstance.GameData.ShouldSkipAfter3WrongAns && wrongAnsGivenCount == 3)
         {
             if (effectManagerInstance.ShouldWrongAnswerShowBack)
@@ -203,7 +205,17 @@ public class Override_Game_578_ChallengeController : ChallengeController
             CallOptionVisibilityDelegate();
             await WaitForSecondAsync(effectManagerInstance.FadeSpeed);
             uniGameControllerInstance.SuccessfullCompleteChallenges++;
-            QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId, "", "");
+            if (uniGameControllerInstance.GameData.IsFirstOppTutorial)
+            {
+                if (uniGameControllerInstance.CurrentChallengeId != 1)
+                {
+                    QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId - 1, "", "");
+                }
+            }
+            else
+            {
+                QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId, "", "");
+            }
 
             timeoutActionMap[uniGameControllerInstance.GameData.TimeoutType]();
 
@@ -270,14 +282,14 @@ public class Override_Game_578_ChallengeController : ChallengeController
         wigglingObj = null;
     }
     /// <summary>
-    /// Stops and straightens only when a different object is passed; for the same object it just
-    /// forgets the handle and the coroutine keeps running.
+    /// Stops the endless wiggle, if one is running, and straightens its object.
     /// </summary>
     public void StopInfinteWiggle(GameObject obj)
     {
-        if(infinitewigglingObj != obj)
+        if(infinteWiggle != null)
         {
-            infinitewigglingObj.transform.rotation = Quaternion.identity;
+            if (infinitewigglingObj != null)
+                infinitewigglingObj.transform.rotation = Quaternion.identity;
             StopCoroutine(infinteWiggle);
 
         }
