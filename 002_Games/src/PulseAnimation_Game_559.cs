@@ -18,6 +18,7 @@ public class PulseAnimation_Game_559 : MonoBehaviour
     Vector3 m_startSize;
     Vector3 m_targetSize;
     float m_scrollAmount;
+    Coroutine m_pulseRoutine;
 
 
     void InitPulseVariables()
@@ -30,28 +31,38 @@ public class PulseAnimation_Game_559 : MonoBehaviour
 
     public void PlayPulseAnimation(GameObject pulseObject)
     {
+        if (m_pulseRoutine != null)
+        {
+            StopCoroutine(m_pulseRoutine);
+            if (this.pulseObject != null)
+            {
+                this.pulseObject.transform.localScale = m_startSize;
+            }
+        }
         this.pulseObject = pulseObject;
         InitPulseVariables();
-        StartCoroutine(RunPulseAnimation());
+        m_pulseRoutine = StartCoroutine(RunPulseAnimation());
     }
 
     IEnumerator RunPulseAnimation()
     {
         float startTime = Time.time;
+        m_scrollAmount = 0f;
 
         while(Time.time < startTime+pulseDuration)
         {
-            // m_scrollAmount is never reset, so a second pulse on this component starts further
-            // along the curve than the first.
+            // m_scrollAmount is reset at the start of each pulse, so every pulse starts at the
+            // beginning of the curve.
             m_scrollAmount += Time.deltaTime * expandSpeed;
             float value = expandCurve.Evaluate(m_scrollAmount);
 
-            // Converting to Vector2 drops z, so the lerped scale gets z = 0 while the pulse runs.
-            pulseObject.transform.localScale = Vector2.Lerp(m_startSize, m_targetSize, value);
+            // Lerping as Vector3 keeps z scaling along with x and y while the pulse runs.
+            pulseObject.transform.localScale = Vector3.Lerp(m_startSize, m_targetSize, value);
             yield return null;
         }
 
         pulseObject.transform.localScale = m_startSize;
+        m_pulseRoutine = null;
     }
 
 
@@ -59,6 +70,7 @@ public class PulseAnimation_Game_559 : MonoBehaviour
     {
         // Stops every coroutine on this component, not just the pulse.
         StopAllCoroutines();
+        m_pulseRoutine = null;
 
         if (pulseObject != null)
         {
