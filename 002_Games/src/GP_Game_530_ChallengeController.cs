@@ -58,9 +58,9 @@ public class GP_Game_530_ChallengeController : ChallengeController
                 QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId, "1", (itemSeqId + 1).ToString());
 
 
-            // Clearing TappedOnce lets the same option be tapped again.
+            // Keeping TappedOnce set stops the same right option from being counted again.
             if (uniGameControllerInstance.GameData.TouchIncorrectOptionsMultipleTimes)
-                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = false;
+                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = true;
             // The challenge completes only once the configured number of correct options has been
             // tapped, e.g. 2 of 2; the colliders are then disabled so no further taps count.
             if (++correctAnsGivenForCurrentChallenge >= uniGameControllerInstance.GameData.TotalCorrectOptionsInEachChallenge)
@@ -114,8 +114,11 @@ public class GP_Game_530_ChallengeController : ChallengeController
                 wrongAnsGivenCount++;
         }
         uniChallengeViewInstance.MaintainVisibilityOfOptionsAfterAnswerCheck(itemSeqId, shouldStayVisible);
-        // This is set to the fixed value 3 on every answer, not incremented.
-        uniGameControllerInstance.SuccessfullCompleteChallenges = 3;
+        // A challenge counts as a success only when it was finished without any miss; the tutorial
+        // challenge is never counted.
+        if (tempIsCorrect && challengeCompleted && !wrongSelectedOnce &&
+            !(uniGameControllerInstance.GameData.IsFirstOppTutorial && uniGameControllerInstance.CurrentChallengeId == 1))
+            uniGameControllerInstance.SuccessfullCompleteChallenges++;
         CheckAnswer_OptionSelection(itemSeqId, tempIsCorrect);
     }
     /// <summary>
