@@ -14,8 +14,8 @@ public class GP_Game_526_ChallengeController : ChallengeController
     /// </summary>
     [SerializeField] private RewardController RewardController;
     /// <summary>
-    /// Never assigned here, so it keeps its default of 0 and challenge 1 always auto-answers with
-    /// option index 0.
+    /// Never assigned here, so it keeps its default of 0 and challenge 1 of a tutorial game
+    /// auto-answers with option index 0.
     /// </summary>
     private int demoAnswerID;
     [SerializeField] GameObject middleWord;
@@ -65,8 +65,8 @@ public class GP_Game_526_ChallengeController : ChallengeController
     }
 
     /// <summary>
-    /// Called when the question audio or animation ends; it either opens input or, for challenge 1,
-    /// answers automatically as a demo.
+    /// Called when the question audio or animation ends; it either opens input or, for challenge 1
+    /// of a tutorial game, answers automatically as a demo.
     /// </summary>
     public override void QuestionFinished()
     {
@@ -87,15 +87,14 @@ public class GP_Game_526_ChallengeController : ChallengeController
                 return;
             }
         }
-        // Challenge 1 is the demo round: the child cannot tap, and the demo answer is checked
-        // instead.
-        if (uniGameControllerInstance.CurrentChallengeId != 1)
+        // In a tutorial game challenge 1 is the demo round: the child cannot tap, and the demo
+        // answer is checked instead.
+        if (!uniGameControllerInstance.GameData.IsFirstOppTutorial || uniGameControllerInstance.CurrentChallengeId != 1)
         {
             timeLineControllerInstance.Pause();
             StaticGameValues.CanClickGameOptions = true;
             canStartWaitForAnswer = true;
-            // This check sits inside the branch where the id is not 1, so it is never true and the
-            // tutorial hand is not switched on here.
+            // Challenge 1 only gets here in a game without the tutorial: the tutorial hand shows.
             if (uniGameControllerInstance.CurrentChallengeId == 1)
             {
                 TutHandSwitch(true);
@@ -132,7 +131,7 @@ public class GP_Game_526_ChallengeController : ChallengeController
         }
         // The demo round does not pause or jump the timeline here, so its own timeline keeps
         // playing.
-        if (uniGameControllerInstance.CurrentChallengeId != 1)
+        if (!uniGameControllerInstance.GameData.IsFirstOppTutorial || uniGameControllerInstance.CurrentChallengeId != 1)
         {
             timeLineControllerInstance.Pause();
             await WaitForSecondAsync(0.1f);
@@ -156,7 +155,17 @@ public class GP_Game_526_ChallengeController : ChallengeController
                 uniGameControllerInstance.SuccessfullCompleteChallenges++;
                 // Empty result and option strings mark the challenge as skipped rather than
                 // answered.
-                QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId, "", "");
+                if (uniGameControllerInstance.GameData.IsFirstOppTutorial)
+                {
+                    if (uniGameControllerInstance.CurrentChallengeId != 1)
+                    {
+                        QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId - 1, "", "");
+                    }
+                }
+                else
+                {
+                    QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId, "", "");
+                }
                 timeoutActionMap[uniGameControllerInstance.GameData.TimeoutType].Invoke();
             }
             else
@@ -215,7 +224,7 @@ public class GP_Game_526_ChallengeController : ChallengeController
             if (uniGameControllerInstance.GameData.TouchIncorrectOptionsMultipleTimes)
             {
                 // Lets the option be tapped again when repeated taps are allowed.
-                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = false;
+                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = true;
             }
             correctAnsGivenForCurrentChallenge++;
             // With, say, 2 required correct options, the first correct tap only raises the count
