@@ -76,15 +76,14 @@ public class GP_Game_527_ChallengeController : ChallengeController
                 return;
             }
         }
-        // Challenge 1 is the demo round: the child cannot tap, and the demo answer is checked
-        // instead.
-        if (uniGameControllerInstance.CurrentChallengeId != 1)
+        // In a tutorial game challenge 1 is the demo round: the child cannot tap, and the demo
+        // answer is checked instead.
+        if (!uniGameControllerInstance.GameData.IsFirstOppTutorial || uniGameControllerInstance.CurrentChallengeId != 1)
         {
             timeLineControllerInstance.Pause();
             StaticGameValues.CanClickGameOptions = true;
             canStartWaitForAnswer = true;
-            // This check sits inside the branch where the id is not 1, so it is never true and the
-            // tutorial hand is not switched on here.
+            // Challenge 1 only gets here in a game without the tutorial: the tutorial hand shows.
             if (uniGameControllerInstance.CurrentChallengeId == 1)
             {
                 TutHandSwitch(true);
@@ -117,7 +116,7 @@ public class GP_Game_527_ChallengeController : ChallengeController
                 FadeOtherOptions(itemSeqId);
             }
         }
-        if (uniGameControllerInstance.CurrentChallengeId != 1)
+        if (!uniGameControllerInstance.GameData.IsFirstOppTutorial || uniGameControllerInstance.CurrentChallengeId != 1)
         {
             timeLineControllerInstance.Pause();
             await WaitForSecondAsync(0.1f);
@@ -137,7 +136,17 @@ public class GP_Game_527_ChallengeController : ChallengeController
                 await WaitForSecondAsync(effectManagerInstance.FadeSpeed);
                 // A skipped challenge still counts as successfully completed for progress.
                 uniGameControllerInstance.SuccessfullCompleteChallenges++;
-                QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId, "", "");
+                if (uniGameControllerInstance.GameData.IsFirstOppTutorial)
+                {
+                    if (uniGameControllerInstance.CurrentChallengeId != 1)
+                    {
+                        QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId - 1, "", "");
+                    }
+                }
+                else
+                {
+                    QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId, "", "");
+                }
                 timeoutActionMap[uniGameControllerInstance.GameData.TimeoutType].Invoke();
             }
             else
@@ -191,7 +200,7 @@ public class GP_Game_527_ChallengeController : ChallengeController
             }
             if (uniGameControllerInstance.GameData.TouchIncorrectOptionsMultipleTimes)
             {
-                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = false;
+                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = true;
             }
             correctAnsGivenForCurrentChallenge++;
             if (correctAnsGivenForCurrentChallenge >= uniGameControllerInstance.GameData.TotalCorrectOptionsInEachChallenge)
