@@ -65,9 +65,10 @@ public class Override_GP_Game_538_ChallengeController : ChallengeController
                 return;
             }
         }
-        // Challenge 1 never waits for input. It answers itself with demoAnswerID, which is never
-        // assigned here and stays at its default of 0, so option 0 is checked.
-        if (uniGameControllerInstance.CurrentChallengeId != 1)
+        // Challenge 1 of a tutorial game never waits for input. It answers itself with
+        // demoAnswerID, which is never assigned here and stays at its default of 0, so option 0 is
+        // checked.
+        if (!uniGameControllerInstance.GameData.IsFirstOppTutorial || uniGameControllerInstance.CurrentChallengeId != 1)
         {
             timeLineControllerInstance.Pause();
             StaticGameValues.CanClickGameOptions = true;
@@ -130,10 +131,10 @@ public class Override_GP_Game_538_ChallengeController : ChallengeController
             {
                 QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId, "1", (itemSeqId + 1).ToString());
             }
-            // Clearing TappedOnce lets the same option be tapped again.
+            // Keeping TappedOnce set stops the same right option from being counted again.
             if (uniGameControllerInstance.GameData.TouchIncorrectOptionsMultipleTimes)
             {
-                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = false;
+                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = true;
             }
 
             correctAnsGivenForCurrentChallenge++;
@@ -234,9 +235,9 @@ public class Override_GP_Game_538_ChallengeController : ChallengeController
                 FadeOtherOptions(itemSeqId);
             }
         }
-        // Challenge 1 does not pause the timeline or jump, so the demo flow keeps running on its
-        // own.
-        if (uniGameControllerInstance.CurrentChallengeId != 1)
+        // Challenge 1 of a tutorial game does not pause the timeline or jump, so the demo flow
+        // keeps running on its own.
+        if (!uniGameControllerInstance.GameData.IsFirstOppTutorial || uniGameControllerInstance.CurrentChallengeId != 1)
         {
             //Wait for Pause For PopDelay
             timeLineControllerInstance.Pause();
@@ -260,7 +261,17 @@ public class Override_GP_Game_538_ChallengeController : ChallengeController
                 // A timed-out challenge still adds to the success count. It is recorded with empty
                 // result and option strings.
                 uniGameControllerInstance.SuccessfullCompleteChallenges++;
-                QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId, "", "");
+                if (uniGameControllerInstance.GameData.IsFirstOppTutorial)
+                {
+                    if (uniGameControllerInstance.CurrentChallengeId != 1)
+                    {
+                        QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId - 1, "", "");
+                    }
+                }
+                else
+                {
+                    QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId, "", "");
+                }
                 timeoutActionMap[uniGameControllerInstance.GameData.TimeoutType].Invoke();
             }
             else
