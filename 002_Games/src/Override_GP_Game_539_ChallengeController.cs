@@ -67,7 +67,7 @@ public class Override_GP_Game_539_ChallengeController : ChallengeController
                 return;
             }
         }
-        if (uniGameControllerInstance.CurrentChallengeId != 1)
+        if (!uniGameControllerInstance.GameData.IsFirstOppTutorial || uniGameControllerInstance.CurrentChallengeId != 1)
         {
             timeLineControllerInstance.Pause();
             StaticGameValues.CanClickGameOptions = true;
@@ -134,7 +134,7 @@ public class Override_GP_Game_539_ChallengeController : ChallengeController
             }
             if (uniGameControllerInstance.GameData.TouchIncorrectOptionsMultipleTimes)
             {
-                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = false;
+                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = true;
             }
             correctAnsGivenForCurrentChallenge++;
             if (correctAnsGivenForCurrentChallenge >= uniGameControllerInstance.GameData.TotalCorrectOptionsInEachChallenge)
@@ -211,7 +211,7 @@ public class Override_GP_Game_539_ChallengeController : ChallengeController
     }
 
     /// <summary>
-    /// Unlike Game 538, this pause-and-jump step also runs for challenge 1.
+    /// Unlike Game 538, this pause-and-jump step also runs for the demo round (challenge 1).
     /// </summary>
     public override async void CheckAnswer_OptionSelection(int itemSeqId, bool tempIsCorrect)
     {
@@ -243,7 +243,17 @@ public class Override_GP_Game_539_ChallengeController : ChallengeController
             CallOptionVisibilityDelegate();
             await WaitForSecondAsync(effectManagerInstance.FadeSpeed);
             uniGameControllerInstance.SuccessfullCompleteChallenges++;
-            QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId, "", "");
+            if (uniGameControllerInstance.GameData.IsFirstOppTutorial)
+            {
+                if (uniGameControllerInstance.CurrentChallengeId != 1)
+                {
+                    QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId - 1, "", "");
+                }
+            }
+            else
+            {
+                QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId, "", "");
+            }
             timeoutActionMap[uniGameControllerInstance.GameData.TimeoutType].Invoke();
         }
         else
