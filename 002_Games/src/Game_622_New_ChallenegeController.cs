@@ -815,13 +815,19 @@ public class Game_622_New_ChallenegeController : ChallengeController
         audioManagerInstance.PlayAudioClipForLipSync(audioClip);
     }
 
+    Coroutine wiggleObjectCoroutine;
     public void WiggleObject(GameObject wiggleThis)
     {
-        StartCoroutine(WiggleOptionGame622(wiggleThis.transform));
+        wiggleObjectCoroutine = StartCoroutine(WiggleOptionGame622(wiggleThis.transform));
     }
     public void StopWiggle()
     {
-        StopCoroutine("WiggleOptionGame622");
+        // The wiggle is started by reference, so it is stopped by that reference.
+        if (wiggleObjectCoroutine != null)
+        {
+            StopCoroutine(wiggleObjectCoroutine);
+            wiggleObjectCoroutine = null;
+        }
     }
 
     /// <summary>
