@@ -415,7 +415,15 @@ public class Game_607ChallangeController : ChallengeController
         {
             challengeCompleted = true;
             reward.PlayRewardsWithAsync(targerOutline[uniGameControllerInstance.CurrentChallengeId - 1].transform.position);
-            QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId, "1", "1");
+            if (uniGameControllerInstance.GameData.IsFirstOppTutorial)
+            {
+                if (uniGameControllerInstance.CurrentChallengeId != 1)
+                    QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId - 1, "1", "1");
+            }
+            else
+            {
+                QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId, "1", "1");
+            }
             ManageOptionColliderActivation(false);
             FadeAllOptions(0.35f);
             // The challenge counts as a success only if the button was never pressed too early.
@@ -444,7 +452,15 @@ public class Game_607ChallangeController : ChallengeController
             }
             else
             {
-                QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId, "0", "0");
+                if (uniGameControllerInstance.GameData.IsFirstOppTutorial)
+                {
+                    if (uniGameControllerInstance.CurrentChallengeId != 1)
+                        QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId - 1, "0", "0");
+                }
+                else
+                {
+                    QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId, "0", "0");
+                }
                 JumpToSpecificTime(ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].ChallangeData.ChallangeFailedPromptTime);
             }
         }
