@@ -66,10 +66,10 @@ public class ChallengeTests : IDisposable
         Assert.InRange(scene.Director.time, prompt, prompt + 0.1);
     }
 
-    [Fact]
-    public void ThirdWrongAnswerSkipsTheChallenge()
+    /// <summary>Challenge 2 answered wrong three times, in a game whose wrong answers carry a penalty.</summary>
+    static Scene ThreeWrongAnswers(string game)
     {
-        var scene = Player.Start("GP_Game_514_ChallengeController", false, s => s.Wrong = 3);
+        var scene = Player.Start(game, false, s => s.Wrong = 3);
         var gc = scene.GameController;
         Assert.True(Host.RunUntil(() => gc.CurrentChallengeId == 2 && StaticGameValues.CanClickGameOptions, 60));
         var options = scene.Controller.ChallengeInfoHolder[1].OptionInfoHolder;
@@ -79,8 +79,73 @@ public class ChallengeTests : IDisposable
             Assert.True(Host.RunUntil(() => StaticGameValues.CanClickGameOptions || gc.CurrentChallengeId == 3, 30));
         }
         Assert.True(Host.RunUntil(() => gc.CurrentChallengeId == 3, 30));
+        return scene;
+    }
+
+    [Fact]
+    public void ThirdWrongAnswerSkipsTheChallenge()
+    {
+        ThreeWrongAnswers("GP_Game_514_ChallengeController");
 
         var records = LocalDB.Records.Where(r => r.ChallengeId == 2).Select(r => r.Result).ToArray();
         Assert.Equal(new[] { "0", "0", "0", "" }, records);
+    }
+
+    [Theory]
+    [InlineData("GP_Game_532_ChallengeController")]
+    [InlineData("Override_GP_Game_504_ChallengeController")]
+    [InlineData("Override_GP_Game_507_ChallengeController")]
+    [InlineData("Override_GP_Game_540_ChallengeController")]
+    [InlineData("Override_GP_Game_545_ChallengeController")]
+    public void PenalisedWrongAnswersCountOnceAndTheNextChallengeStillAnswers(string game)
+    {
+        var scene = ThreeWrongAnswers(game);
+        Assert.True(Host.RunUntil(() => StaticGameValues.CanClickGameOptions, 60));
+
+        var right = scene.Controller.ChallengeInfoHolder[2].OptionInfoHolder.First(o => o.InteractionOptionData.IsCorrect);
+        Host.Tap(right.InteractionObject.transform.position);
+        Assert.True(Host.RunUntil(() => LocalDB.Records.Any(r => r.ChallengeId == 3 && r.Result == "1"), 10));
+    }
+
+    [Theory]
+    [InlineData("Game_588_ChallengeController")]
+    [InlineData("Game_564_ChallengeController")]
+    public void IdleChallengeTimesOutAfterItsPrompt(string game)
+    {
+        var scene = Player.Start(game, false);
+
+        Assert.True(Host.RunUntil(() => scene.GameController.CurrentChallengeId == 2, 120));
+        Assert.Equal(new[] { "" }, LocalDB.Records.Where(r => r.ChallengeId == 1).Select(r => r.Result));
+    }
+
+    [Fact]
+    public void WrongOrderOnTheGreenButtonIsRecordedWrong()
+    {
+        var result = Player.Play("Game_626_ChallengeController", false, TextWriter.Null);
+
+        Assert.Equal(new[] { "0", "1" }, result.Records.Where(r => r.ChallengeId == 4).Select(r => r.Result));
+    }
+
+    [Theory]
+    [InlineData("Override_GP_Game_544_ChallengeController")]
+    [InlineData("GP_Game_530_ChallengeController")]
+    public void ChallengeWithAWrongPickIsNoSuccess(string game)
+    {
+        var result = Player.Play(game, false, TextWriter.Null);
+
+        Assert.True(result.Finished);
+        Assert.Equal(0, result.Successes);
+    }
+
+    [Fact]
+    public void EndSequenceKicksTheBallsLeftAndEnds()
+    {
+        var scene = Player.Start("Game_560_ChallengeController", false, s => s.Challenges = 1);
+        var manager = UnityEngine.Object.FindObjectOfType<Game_560_EndGameSequenceManager>();
+        Assert.True(Host.RunUntil(() => scene.GameController.IsGameEnding && scene.TimeLine.isTimelinePaused, 200));
+
+        manager.PlayUnplayedBallAnimation();
+
+        Assert.True(Host.RunUntil(() => scene.GameController.IsGameFinished, 30));
     }
 }
