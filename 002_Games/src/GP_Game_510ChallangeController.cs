@@ -25,7 +25,7 @@ public class GP_Game_510ChallangeController : ChallengeController
 
     public override void QuestionFinished()
     {
-        if(uniGameControllerInstance.CurrentChallengeId != 1)
+        if(!uniGameControllerInstance.GameData.IsFirstOppTutorial || uniGameControllerInstance.CurrentChallengeId != 1)
         {
             audioManagerInstance.ManageBgAudioUp();
             StaticGameValues.LastTouchTime = Time.time;
@@ -77,7 +77,7 @@ public class GP_Game_510ChallangeController : ChallengeController
             }
 
             if (uniGameControllerInstance.GameData.TouchIncorrectOptionsMultipleTimes)
-                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = false;
+                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = true;
 
             if (++correctAnsGivenForCurrentChallenge >= uniGameControllerInstance.GameData.TotalCorrectOptionsInEachChallenge)
             {
