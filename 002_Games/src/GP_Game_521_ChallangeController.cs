@@ -67,12 +67,12 @@ public class GP_Game_521_ChallangeController : ChallengeController
     #region OptionSelection
 
     /// <summary>
-    /// Challenge 1 skips the wait for a tap and judges option 0 at once, as a worked tutorial
-    /// answer.
+    /// Challenge 1 of a tutorial game skips the wait for a tap and judges option 0 at once, as a
+    /// worked tutorial answer.
     /// </summary>
     public override void QuestionFinished()
     {        
-        if (uniGameControllerInstance.CurrentChallengeId != 1)
+        if (!uniGameControllerInstance.GameData.IsFirstOppTutorial || uniGameControllerInstance.CurrentChallengeId != 1)
         {
             // Challenge 2 hints at OptionInfoHolder[1], so that challenge needs at least two
             // options.
@@ -111,8 +111,7 @@ public class GP_Game_521_ChallangeController : ChallengeController
             timeLineControllerInstance.Pause();
             StaticGameValues.CanClickGameOptions = true;
             canStartWaitForAnswer = true;
-            // This branch only runs when the challenge id is not 1, so the tutorial hand is never
-            // switched on from here.
+            // Challenge 1 only gets here in a game without the tutorial: the tutorial hand shows.
             if (uniGameControllerInstance.CurrentChallengeId == 1)
                 TutHandSwitch(true);
            
@@ -167,7 +166,7 @@ public class GP_Game_521_ChallangeController : ChallengeController
                 QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId, "1", (itemSeqId + 1).ToString());
 
             if (uniGameControllerInstance.GameData.TouchIncorrectOptionsMultipleTimes)            
-                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = false;
+                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = true;
 
             correctAnsGivenForCurrentChallenge++;
 
