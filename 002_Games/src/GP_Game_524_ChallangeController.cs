@@ -59,9 +59,9 @@ public class GP_Game_524_ChallangeController : ChallengeController
     /// </summary>
     public override void QuestionFinished()
     {
-        // Challenge 1 acts as a demo: it never waits for input and instead answers option 0
-        // itself.
-        if (uniGameControllerInstance.CurrentChallengeId != 1)
+        // Challenge 1 of a tutorial game acts as a demo: it never waits for input and instead
+        // answers option 0 itself.
+        if (!uniGameControllerInstance.GameData.IsFirstOppTutorial || uniGameControllerInstance.CurrentChallengeId != 1)
         {
             audioManagerInstance.ManageBgAudioUp();
             StaticGameValues.LastTouchTime = Time.time;
@@ -84,7 +84,7 @@ public class GP_Game_524_ChallangeController : ChallengeController
             StaticGameValues.CanClickGameOptions = true;
             canStartWaitForAnswer = true;
 
-            // Always false here, because this branch runs only when the id is not 1.
+            // True here only in a game without the tutorial.
             if (uniGameControllerInstance.CurrentChallengeId == 1)
             {
                 TutHandSwitch(true);                                // Call to start tut/retry loop
@@ -136,9 +136,9 @@ public class GP_Game_524_ChallangeController : ChallengeController
             }
             else QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId, "1", (itemSeqId + 1).ToString());
 
-            // Clearing TappedOnce lets the same card be tapped and scored again.
+            // Keeping TappedOnce set stops the same right card from being counted again.
             if (uniGameControllerInstance.GameData.TouchIncorrectOptionsMultipleTimes)
-                ChallengeInfoHolder[(uniGameControllerInstance.CurrentChallengeId) - 1].OptionInfoHolder[itemSeqId].TappedOnce = false;
+                ChallengeInfoHolder[(uniGameControllerInstance.CurrentChallengeId) - 1].OptionInfoHolder[itemSeqId].TappedOnce = true;
 
             correctAnsGivenForCurrentChallenge++;
             // Completion needs every correct option, e.g. 2 correct taps when
