@@ -49,8 +49,8 @@ public partial class GameSetup
             case "532":
             case "540":
             case "545": setup.Dress = Frames; break;
-            // Challenge 1 answers its option 0 itself (the demo), so that one is the right one.
-            case "538": setup.Dress = DemoFirst; break;
+            // Challenge 1 is the tutorial: it answers its option 0 itself (the demo), so that one is the right one.
+            case "538": setup.Tutorial = true; setup.Dress = DemoFirst; break;
             case "598":
                 setup.Correct = 4;
                 setup.Dress = s => s.AddTo<Game_598_AnimalInteraction>(((IEnumerable<CalculationBox>)Scene.Get(s.Controller, "calculationBox")).SelectMany(b => b.Animals));

@@ -37,8 +37,9 @@ public partial class GameSetup
                 Dress = WrongDropSegments;
                 break;
             case "527":
-                // The demo round answers option 0, so challenge 1 has its right option first; each option
-                // holds its round borders and the correct-answer border (child 3).
+                // Challenge 1 is the tutorial: the demo round answers option 0, so challenge 1 has its right
+                // option first; each option holds its round borders and the correct-answer border (child 3).
+                Tutorial = true;
                 Dress = s =>
                 {
                     DemoFirst(s);

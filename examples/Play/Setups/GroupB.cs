@@ -31,6 +31,8 @@ public partial class GameSetup
                 };
                 break;
             case "520":
+                // Challenge 1 is the tutorial, a demo.
+                Tutorial = true;
                 Dress = s =>
                 {
                     // The demo round's timeline ends a question per option: the demo answers each in turn.
