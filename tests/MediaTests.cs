@@ -95,7 +95,7 @@ public class MediaTests : IDisposable
         foreach (var (name, month) in new[] { ("Game_601", 3), ("Game_598", 1), ("Game_601", 2), ("Game_630", 4) })
         {
             var adding = log.AddInAddressableLoadLog(new AddressableLoadData { name = name, lastLoadTime = new DateTime(2026, month, 1) });
-            // The sort runs on a pool thread and comes back in a later frame.
+            // The add sorts the log before it completes.
             Assert.True(SpinWait.SpinUntil(() => { Host.Step(); return adding.IsCompleted; }, 5000));
         }
         Assert.Equal(new[] { "Game_598", "Game_601", "Game_630" }, log.loadLog.loadlog.Select(e => e.name));

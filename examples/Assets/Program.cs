@@ -26,7 +26,7 @@ public static class Program
             // A load leaves the game's content in its cache folder.
             Directory.CreateDirectory(Cache(args[i]));
             var adding = log.AddInAddressableLoadLog(new AddressableLoadData { name = args[i], lastLoadTime = now.AddSeconds(i) });
-            // The sort runs on a pool thread and comes back in a later frame.
+            // The add sorts the log before it completes.
             SpinWait.SpinUntil(() => { Host.Step(); return adding.IsCompleted; });
         }
         log.SaveLogToDisk();
