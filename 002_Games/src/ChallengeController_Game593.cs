@@ -52,11 +52,10 @@ public class ChallengeController_Game593 : ChallengeController
                                 (itemSeqId + 1).ToString());
             }
 
-            // When options may be touched many times, clearing TappedOnce lets the same option be
-            // chosen again.
+            // Keeping TappedOnce set stops the same right option from being counted again.
             if (uniGameControllerInstance.GameData.TouchIncorrectOptionsMultipleTimes)
             {
-                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = false;
+                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = true;
             }
    
             correctAnsGivenForCurrentChallenge++;
