@@ -456,7 +456,7 @@ public class Challenge_Controller_Game_578 : ChallengeController
             if (uniGameControllerInstance.GameData.TouchIncorrectOptionsMultipleTimes)
             {
                 ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1]
-                    .OptionInfoHolder[itemSeqId].TappedOnce = false;
+                    .OptionInfoHolder[itemSeqId].TappedOnce = true;
             }
 
              // The challenge is complete once the correct count reaches the configured total. This
