@@ -127,7 +127,7 @@ public class GP_Game_514_ChallengeController : ChallengeController
                 QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId, "1", (itemSeqId + 1).ToString());
 
             if (uniGameControllerInstance.GameData.TouchIncorrectOptionsMultipleTimes)
-                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = false;
+                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = true;
 
             // The counter is incremented before the comparison. With
             // TotalCorrectOptionsInEachChallenge = 2, the second correct tap completes the
