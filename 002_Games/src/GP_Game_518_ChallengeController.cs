@@ -114,7 +114,7 @@ public class GP_Game_518_ChallengeController : ChallengeController
                 QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId, "1", (itemSeqId + 1).ToString());
 
             if (uniGameControllerInstance.GameData.TouchIncorrectOptionsMultipleTimes)
-                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = false;
+                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = true;
 
             // The counter is pre-incremented, so completion happens on the tap that reaches the
             // total. Colliders are then switched off.
