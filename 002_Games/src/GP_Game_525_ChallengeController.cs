@@ -161,7 +161,7 @@ public class GP_Game_525_ChallengeController : ChallengeController
             else QuestionAnswerResult(uniGameControllerInstance.CurrentChallengeId, "1", (itemSeqId + 1).ToString());
 
             if (uniGameControllerInstance.GameData.TouchIncorrectOptionsMultipleTimes)
-                ChallengeInfoHolder[(uniGameControllerInstance.CurrentChallengeId) - 1].OptionInfoHolder[itemSeqId].TappedOnce = false;
+                ChallengeInfoHolder[(uniGameControllerInstance.CurrentChallengeId) - 1].OptionInfoHolder[itemSeqId].TappedOnce = true;
 
             correctAnsGivenForCurrentChallenge++;
             // The challenge finishes once the required number of correct options is reached; the
