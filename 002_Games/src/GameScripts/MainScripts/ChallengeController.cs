@@ -375,8 +375,6 @@ public class ChallengeController : MonoBehaviour
             uniGameControllerInstance.SwitchAvatar(true);
             activeAvatar?.GetComponent<AvatarController>()?.PlayAnimation("celebration");
             RecordAnswer(itemSeqId, "1");
-            if (uniGameControllerInstance.GameData.TouchIncorrectOptionsMultipleTimes)
-                option.TappedOnce = false;
             correctAnsGivenForCurrentChallenge++;
             if (correctAnsGivenForCurrentChallenge >= uniGameControllerInstance.GameData.TotalCorrectOptionsInEachChallenge)
             {
