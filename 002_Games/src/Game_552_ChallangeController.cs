@@ -103,8 +103,8 @@ public class Game_552_ChallangeController : ChallengeController
             // If players are able to select incorrect options again and again this should reflect here: again not give a star to those options.
             if (uniGameControllerInstance.GameData.TouchIncorrectOptionsMultipleTimes)
             {
-                // Clearing TappedOnce lets this option be tapped again.
-                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = false;
+                // Keeping TappedOnce set stops the same right option from being counted again.
+                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = true;
             }
 
             // Check whether the correct answer count is reached
