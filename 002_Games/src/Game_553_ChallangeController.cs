@@ -132,7 +132,7 @@ public class Game_553_ChallangeController : ChallengeController
             // If players are able to select incorrect options again and again this should reflect here: again not give a star to those options.
             if (uniGameControllerInstance.GameData.TouchIncorrectOptionsMultipleTimes)
             {
-                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = false;
+                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = true;
             }
 
             // Check whether the correct answer count is reached
