@@ -138,7 +138,7 @@ public class Game_560_ChallengeController : ChallengeController
 
             if (uniGameControllerInstance.GameData.TouchIncorrectOptionsMultipleTimes)
             {
-                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = false;
+                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = true;
             }
             
             correctAnsGivenForCurrentChallenge++;
