@@ -60,7 +60,7 @@ public class Game_562_ChallengeController : ChallengeController
 
             if (uniGameControllerInstance.GameData.TouchIncorrectOptionsMultipleTimes)
             {
-                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = false;
+                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = true;
             }
 
             correctAnsGivenForCurrentChallenge++;
