@@ -87,7 +87,7 @@ public class Game_572_ChallengeController : ChallengeController
             }
             if (uniGameControllerInstance.GameData.TouchIncorrectOptionsMultipleTimes)
             {
-                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = false;
+                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = true;
             }
             correctAnsGivenForCurrentChallenge++;
             // The challenge completes once the number of correct picks reaches the configured
