@@ -68,7 +68,7 @@ public class Game_Economic10_ChallengeController : ChallengeController
 
             if (uniGameControllerInstance.GameData.TouchIncorrectOptionsMultipleTimes)
             {
-                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = false;
+                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = true;
             }
 
             if ((++correctAnsGivenForCurrentChallenge) >= uniGameControllerInstance.GameData.TotalCorrectOptionsInEachChallenge)
