@@ -117,10 +117,8 @@ public class Game_IGN_24091_ChallengeController : ChallengeController
 
             }
 
-            if (uniGameControllerInstance.GameData.TouchIncorrectOptionsMultipleTimes)
-            {
-                ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = false;
-            }
+            // A correct option is counted once: TappedOnce stays set, so a second tap on it is ignored.
+            ChallengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId].TappedOnce = true;
 
             // The pre-increment counts this answer before the comparison: with a total of 2, the
             // second correct pick completes the challenge.
