@@ -135,7 +135,7 @@ public class Override_GP_Game_542_ChallengeController : ChallengeController
 			if (uniGameControllerInstance.GameData.TouchIncorrectOptionsMultipleTimes)
 			{
 				challengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[itemSeqId]
-					.TappedOnce = false;
+					.TappedOnce = true;
 			}
 			
 			correctAnsGivenForCurrentChallenge += 1;
