@@ -88,19 +88,19 @@ public partial class GameSetup
                 };
                 break;
         }
-        setup.ConfigureA(id);
-        setup.ConfigureB(id);
-        setup.ConfigureC(id);
-        setup.ConfigureD(id);
-        setup.ConfigureE(id);
-        setup.ConfigureF(id);
-        setup.ConfigureG(id);
+        setup.ConfigureGames527_557_572_583_599_629(id);
+        setup.ConfigureGames520_549_558_575_607_24091(id);
+        setup.ConfigureGames559_576_577_596_612_24099(id);
+        setup.ConfigureGames513_526_554_564_592_624(id);
+        setup.ConfigureGames560_578_602_605(id);
+        setup.ConfigureGames601_609_610_611_613_622(id);
+        setup.ConfigureGames578_579_603_626(id);
         setup.ConfigureKeys(id);
         setup.ConfigureEnd(id);
         setup.ConfigurePhases(id);
-        setup.ConfigureHandlersA(id);
-        setup.ConfigureHandlersB(id);
-        setup.ConfigureHandlersC(id);
+        setup.ConfigureHandlers549_554_555_557(id);
+        setup.ConfigureHandlers559_572_575_578(id);
+        setup.ConfigureHandlers610_611_622_623_625(id);
         setup.ConfigureStop(id);
         return setup;
     }
@@ -141,19 +141,19 @@ public partial class GameSetup
     }
 
     // Each group of games lays its own scene content in a file of its own under Setups/.
-    partial void ConfigureA(string id);
-    partial void ConfigureB(string id);
-    partial void ConfigureC(string id);
-    partial void ConfigureD(string id);
-    partial void ConfigureE(string id);
-    partial void ConfigureF(string id);
-    partial void ConfigureG(string id);
+    partial void ConfigureGames527_557_572_583_599_629(string id);
+    partial void ConfigureGames520_549_558_575_607_24091(string id);
+    partial void ConfigureGames559_576_577_596_612_24099(string id);
+    partial void ConfigureGames513_526_554_564_592_624(string id);
+    partial void ConfigureGames560_578_602_605(string id);
+    partial void ConfigureGames601_609_610_611_613_622(string id);
+    partial void ConfigureGames578_579_603_626(string id);
     partial void ConfigureKeys(string id);
     partial void ConfigureEnd(string id);
     partial void ConfigurePhases(string id);
-    partial void ConfigureHandlersA(string id);
-    partial void ConfigureHandlersB(string id);
-    partial void ConfigureHandlersC(string id);
+    partial void ConfigureHandlers549_554_555_557(string id);
+    partial void ConfigureHandlers559_572_575_578(string id);
+    partial void ConfigureHandlers610_611_622_623_625(string id);
     partial void ConfigureStop(string id);
 
     public static string GameId(string name) => Regex.Match(name, @"\d{3,5}").Value;

@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>The games' own tap and drag handlers in their scenes: games 559, 572, 575 and 578.</summary>
 public partial class GameSetup
 {
-    partial void ConfigureHandlersB(string id)
+    partial void ConfigureHandlers559_572_575_578(string id)
     {
         var earlier = Dress;
         switch (id)

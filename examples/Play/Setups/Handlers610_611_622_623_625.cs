@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>The games' own tap handlers in their scenes: games 610, 611, 622, 623 and 625.</summary>
 public partial class GameSetup
 {
-    partial void ConfigureHandlersC(string id)
+    partial void ConfigureHandlers610_611_622_623_625(string id)
     {
         var earlier = Dress;
         switch (id)

@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>Scene content of games 527, 557, 572, 583, 599 and 629.</summary>
 public partial class GameSetup
 {
-    partial void ConfigureA(string id)
+    partial void ConfigureGames527_557_572_583_599_629(string id)
     {
         switch (id)
         {

@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>The games' own tapped handlers: games 549, 554, 555 and 557.</summary>
 public partial class GameSetup
 {
-    partial void ConfigureHandlersA(string id)
+    partial void ConfigureHandlers549_554_555_557(string id)
     {
         var earlier = Dress;
         switch (id)

@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>Scene content of games 560, 578, 602 and 605.</summary>
 public partial class GameSetup
 {
-    partial void ConfigureE(string id)
+    partial void ConfigureGames560_578_602_605(string id)
     {
         var earlier = Dress;
         switch (id)

@@ -8,7 +8,7 @@ using UnityEngine.Rendering;
 /// <summary>Scene content of games 513, 526, 554, 564, 592 and 624.</summary>
 public partial class GameSetup
 {
-    partial void ConfigureD(string id)
+    partial void ConfigureGames513_526_554_564_592_624(string id)
     {
         switch (id)
         {

@@ -6,7 +6,7 @@ using UnityEngine;
 /// <summary>Scene content of games 578 (Challenge_Controller_Game_578), 579, 603 and 626.</summary>
 public partial class GameSetup
 {
-    partial void ConfigureG(string id)
+    partial void ConfigureGames578_579_603_626(string id)
     {
         var earlier = Dress;
         switch (id)

@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>Scene content of games 520, 549, 558, 575, 607 and 24091.</summary>
 public partial class GameSetup
 {
-    partial void ConfigureB(string id)
+    partial void ConfigureGames520_549_558_575_607_24091(string id)
     {
         switch (id)
         {

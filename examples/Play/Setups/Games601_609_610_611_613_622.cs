@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>Scene content of games 601, 609, 610, 611, 613 and 622.</summary>
 public partial class GameSetup
 {
-    partial void ConfigureF(string id)
+    partial void ConfigureGames601_609_610_611_613_622(string id)
     {
         switch (id)
         {

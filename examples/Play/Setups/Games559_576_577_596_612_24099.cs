@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>Scene content of games 559, 576, 577, 596, 612 and 24099.</summary>
 public partial class GameSetup
 {
-    partial void ConfigureC(string id)
+    partial void ConfigureGames559_576_577_596_612_24099(string id)
     {
         switch (id)
         {
