@@ -77,7 +77,6 @@ public class GP_Game_523ChallangeController : ChallengeController
         }
         else
         {
-            _ = challengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder[0];
             CheckForCorrectAnswer(0);
         }
     }

@@ -52,10 +52,7 @@ public class Game_548_OptionsSelectionUsingKeyBoard : KeyboardAccessibilityManag
 
                         case "ExtraOptionsDD":
                             UnHighlightSelectedSprite(tempHighlightedObject);
-                            if (!FunctionForIteration(tempHighlightedObject))
-                            {
-                                _ = isAnyColliderObjHasDiffScript;
-                            }
+                            FunctionForIteration(tempHighlightedObject);
                             tempIndex = -1;
                             tempHighlightedObject = null;
                             break;

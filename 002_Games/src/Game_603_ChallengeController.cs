@@ -733,7 +733,7 @@ public class Game_603_ChallengeController : ChallengeController
     IEnumerator PlaytimelineEgg(int time)
     {
         float starttime = Time.time;
-        float duration = (float)time;
+        float duration = time;
         // The wait ends after the given seconds or as soon as the break flag is set, and the
         // timeline always resumes afterward.
         while (Time.time < starttime + duration)
