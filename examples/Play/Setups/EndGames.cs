@@ -97,10 +97,7 @@ public partial class GameSetup
         if (s.Keyboard != null)
         {
             Scene.Set(s.Keyboard, "isAnyColliderObjHasDiffScript", true);
-            var list = new ChallengeIteration();
-            for (int i = 0; i < count; i++)
-                list.iteration.Add(new Option { currentOption = objects[i], leftSideOption = objects[(i + count - 1) % count], rightSideOption = objects[(i + 1) % count] });
-            s.Keyboard.currentChallenge[s.Keyboard.currentChallenge.Count - 1] = list;
+            EndList(s, objects);
         }
         return objects;
     }

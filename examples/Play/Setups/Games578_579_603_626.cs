@@ -178,7 +178,7 @@ public partial class GameSetup
                     {
                         Scene.Set(s.Keyboard, "isAnyColliderObjHasDiffScript", true);
                         KeysReach(s, 0, book);
-                        s.Keyboard.currentChallenge[4] = Iteration(round.OptionInfoHolder.Select(o => o.InteractionObject).Append(button));
+                        s.Keyboard.currentChallenge[4] = Scene.Iteration(round.OptionInfoHolder.Select(o => o.InteractionObject).Append(button));
                     }
                 };
                 break;

@@ -165,7 +165,7 @@ public partial class GameSetup
                         var manager = s.Make("Containers", typeof(Game_622_new_ContainerManager)).GetComponent<Game_622_new_ContainerManager>();
                         manager.game_622_GameContainerScripts = containers.ToArray();
                         ((Game_622_Keyboard_Accessibility)s.Keyboard)._ContainerManger = manager;
-                        s.Keyboard.currentChallenge[5] = Iteration(options.Select(o => o.InteractionObject));
+                        s.Keyboard.currentChallenge[5] = Scene.Iteration(options.Select(o => o.InteractionObject));
                     }
                 };
                 break;
@@ -224,21 +224,12 @@ public partial class GameSetup
     static void EndList(Scene s, IEnumerable<GameObject> objects)
     {
         if (s.Keyboard != null)
-            s.Keyboard.currentChallenge[s.Keyboard.currentChallenge.Count - 1] = Iteration(objects);
+            s.Keyboard.currentChallenge[s.Keyboard.currentChallenge.Count - 1] = Scene.Iteration(objects);
     }
 
     /// <summary>Keys reach the objects in keyboard list c, after the list's own objects.</summary>
     static void KeysReach(Scene s, int c, params GameObject[] objects) =>
-        s.Keyboard.currentChallenge[c] = Iteration(s.Keyboard.currentChallenge[c].iteration.Select(o => o.currentOption).Concat(objects));
-
-    static ChallengeIteration Iteration(IEnumerable<GameObject> objects)
-    {
-        var list = new ChallengeIteration();
-        var all = objects.ToList();
-        for (int i = 0; i < all.Count; i++)
-            list.iteration.Add(new Option { currentOption = all[i], leftSideOption = all[(i + all.Count - 1) % all.Count], rightSideOption = all[(i + 1) % all.Count] });
-        return list;
-    }
+        s.Keyboard.currentChallenge[c] = Scene.Iteration(s.Keyboard.currentChallenge[c].iteration.Select(o => o.currentOption).Concat(objects));
 
     /// <summary>An object made outside the blank pass, so its empty fields stay empty.</summary>
     static GameObject Bare(GameObject parent, string name, Vector2 at, params Type[] components)
