@@ -80,15 +80,14 @@ public class ChallengeController_Game593 : ChallengeController
         }
         else
         {
-            // In EntryExit mode a wrong tap ends the challenge. The correct sound plays and then
-            // the wrong one right after it.
+            // In EntryExit mode a wrong tap ends the challenge with the correct sound, as a right one does.
             if (uniGameControllerInstance.GameData.ExperianceSet == GameData.ExperianceGroup.EntryExit)
             {
                 challengeCompleted = true;
                 audioManagerInstance?.PlaySfxAudios(true);
             }
-
-            audioManagerInstance.PlaySfxAudios(false);
+            else
+                audioManagerInstance.PlaySfxAudios(false);
 
             StartCoroutine(effectManagerInstance.WiggleOption(optionInfHolder.InteractionObject.transform, 0.4f, 2, false));
             if (uniGameControllerInstance.GameData.IsFirstOppTutorial)
