@@ -193,10 +193,10 @@ namespace GameScripts.OtherScripts.Game_554
                                 return;
                             }
                         }
-                        else
+                        else if (i == wrongAnsSelfCount.Length - 1)
                         {
-                            // Runs for each option below 3, so the return move and the timeline
-                            // jump can repeat up to six times for a single miss.
+                            // Once the scan has found no option to place, the miss returns the
+                            // option and jumps the timeline.
                             MoveObjToAPositionWrongOp(effectManagerInstance.InitialObjPos, wrongOption,
                                 uniGameControllerInstance.GameData.CanClickDuringWrongAnswerPrompt);
                             // A TargetObjIntTime of 0 means there is no wrong-answer clip to jump
