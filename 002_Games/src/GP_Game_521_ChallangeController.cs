@@ -223,8 +223,9 @@ public class GP_Game_521_ChallangeController : ChallengeController
             if (StaticGameValues.ShouldWrongAnswerFade && uniGameControllerInstance.GameData.ExperianceSet != GameData.ExperianceGroup.EntryExit)
                 FadeOutOptionSprites(temp, effectManagerInstance.FadeSpeed, effectManagerInstance.FadeValue);            
 
-            // In this controller every wrong answer counts toward the three-wrong skip, whatever
-            // the experience.
+            // In this controller every wrong answer counts toward the three-wrong skip and keeps
+            // the challenge from counting as a success, whatever the experience.
+            wrongSelectedOnce = true;
             wrongAnsGivenCount++;
         }
 
@@ -348,11 +349,12 @@ public class GP_Game_521_ChallangeController : ChallengeController
     #region SkipChallenge
 
     /// <summary>
-    /// A skipped challenge is always counted as successfully completed here.
+    /// A skipped challenge is counted as successfully completed only with no earlier wrong pick.
     /// </summary>
     public async override void PlaySkipAnimation()
     {
-        uniGameControllerInstance.SuccessfullCompleteChallenges += 1;
+        if (!wrongSelectedOnce)
+            uniGameControllerInstance.SuccessfullCompleteChallenges += 1;
         IsChallengeTimeout = false;
         SetVariablesForSkipTime();
         CallOptionVisibilityDelegate();
