@@ -134,7 +134,8 @@ public class GP_Game_510ChallangeController : ChallengeController
 
     public override async void PlaySkipAnimation()
     {
-        uniGameControllerInstance.SuccessfullCompleteChallenges++;
+        if (!wrongSelectedOnce)
+            uniGameControllerInstance.SuccessfullCompleteChallenges++;
         SetVariablesForSkipTime();
         CallOptionVisibilityDelegate();
         for (int i = 0; i < challengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder.Count; i++)

@@ -188,7 +188,8 @@ public class GP_Game_513_Challenge_Controller : ChallengeController
             }
             CallOptionVisibilityDelegate();
             await WaitForSecondAsync(effectManagerInstance.FadeSpeed);
-            uniGameControllerInstance.SuccessfullCompleteChallenges++;
+            if (!wrongSelectedOnce)
+                uniGameControllerInstance.SuccessfullCompleteChallenges++;
             if (uniGameControllerInstance.GameData.IsFirstOppTutorial)
             {
                 if (uniGameControllerInstance.CurrentChallengeId != 1)

@@ -243,8 +243,10 @@ public class GP_Game_514_ChallengeController : ChallengeController
 
     public override async void PlaySkipAnimation()
     {
-        // A skipped challenge still adds to the successful count, just as a clean completion does.
-        uniGameControllerInstance.SuccessfullCompleteChallenges++;
+        // A skipped challenge adds to the successful count only with no earlier wrong pick, as a
+        // clean completion does.
+        if (!wrongSelectedOnce)
+            uniGameControllerInstance.SuccessfullCompleteChallenges++;
 
         if (uniGameControllerInstance.GameData.IsFirstOppTutorial)
         {

@@ -230,8 +230,9 @@ public class GP_Game_518_ChallengeController : ChallengeController
 
     public override async void PlaySkipAnimation()
     {
-        // Skipped challenges are still counted as successful.
-        uniGameControllerInstance.SuccessfullCompleteChallenges++;
+        // A skipped challenge counts as successful only with no earlier wrong pick.
+        if (!wrongSelectedOnce)
+            uniGameControllerInstance.SuccessfullCompleteChallenges++;
 
         if (uniGameControllerInstance.GameData.IsFirstOppTutorial)
         {

@@ -373,7 +373,8 @@ public class GP_Game_520_ChallengeController : ChallengeController
                 await WaitForSecondAsync(effectManagerInstance.FadeSpeed);
                 SkipAnimation();
                 await WaitForSecondAsync(2f);
-                uniGameControllerInstance.SuccessfullCompleteChallenges++;
+                if (!wrongSelectedOnce)
+                    uniGameControllerInstance.SuccessfullCompleteChallenges++;
 
                 QuestionAnswerResult(uniGameControllerInstance.GameData.IsFirstOppTutorial ? uniGameControllerInstance.CurrentChallengeId - 1 : uniGameControllerInstance.CurrentChallengeId, "", "");
                 

@@ -191,10 +191,11 @@ public class GP_Game_523ChallangeController : ChallengeController
 
 
         // The skip fires only when the count equals exactly 3, so a fourth wrong answer does not
-        // trigger it again. It also counts as a successful challenge.
+        // trigger it again. It counts as a successful challenge only with no penalised wrong pick.
         if (uniGameControllerInstance.GameData.ShouldSkipAfter3WrongAns && wrongAnsGivenCount == 3)
         {
-            uniGameControllerInstance.SuccessfullCompleteChallenges++;
+            if (!wrongSelectedOnce)
+                uniGameControllerInstance.SuccessfullCompleteChallenges++;
             if (effectManagerInstance.ShouldWrongAnswerShowBack)
             {
                 for (int i = 0; i < challengeInfoHolder[uniGameControllerInstance.CurrentChallengeId - 1].OptionInfoHolder.Count; i++)

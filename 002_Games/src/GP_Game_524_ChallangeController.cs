@@ -225,8 +225,9 @@ public class GP_Game_524_ChallangeController : ChallengeController
         // never again unless the counter is reset.
         if (uniGameControllerInstance.GameData.ShouldSkipAfter3WrongAns && wrongAnsGivenCount == 3)                                 // Conditioin added to jump timeline 
         {
-            // The skipped challenge is still counted as a success.
-            uniGameControllerInstance.SuccessfullCompleteChallenges++;
+            // The skipped challenge is counted as a success only with no penalised wrong pick.
+            if (!wrongSelectedOnce)
+                uniGameControllerInstance.SuccessfullCompleteChallenges++;
             if (effectManagerInstance.ShouldWrongAnswerShowBack)                                                                    // Show back cards after 3 wrong answer to show user correct options
             {
                 for (int i = 0; i < challengeInfoHolder[(uniGameControllerInstance.CurrentChallengeId) - 1].OptionInfoHolder.Count; i++)

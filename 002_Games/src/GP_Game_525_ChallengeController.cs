@@ -242,8 +242,8 @@ public class GP_Game_525_ChallengeController : ChallengeController
         if (uniGameControllerInstance.CurrentChallengeId != 1) timeLineControllerInstance.Pause();                                                                                         // Pause timeline to mege faster
         await WaitForSecondAsync(0.1f);
 
-        // Triggers only on exactly the third counted wrong tap; PlaySkipAnimation then adds the
-        // success and records an empty answer.
+        // Triggers only on exactly the third counted wrong tap; PlaySkipAnimation then records an
+        // empty answer.
         if (uniGameControllerInstance.GameData.ShouldSkipAfter3WrongAns && wrongAnsGivenCount == 3)                                 // Conditioin added to jump timeline 
         {
             if (effectManagerInstance.ShouldWrongAnswerShowBack)                                                                    // Show back cards after 3 wrong answer to show user correct options
@@ -271,9 +271,10 @@ public class GP_Game_525_ChallengeController : ChallengeController
     /// </summary>
     public override async void PlaySkipAnimation()
     {
-        // A skipped challenge counts as a success and records empty answer and option values,
-        // again shifted down one id when the tutorial is on.
-        uniGameControllerInstance.SuccessfullCompleteChallenges++;
+        // A skipped challenge counts as a success only with no earlier wrong pick, and records
+        // empty answer and option values, again shifted down one id when the tutorial is on.
+        if (!wrongSelectedOnce)
+            uniGameControllerInstance.SuccessfullCompleteChallenges++;
         if (uniGameControllerInstance.GameData.IsFirstOppTutorial)
         {
             if (uniGameControllerInstance.CurrentChallengeId != 1)

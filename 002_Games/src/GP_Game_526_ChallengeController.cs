@@ -151,8 +151,9 @@ public class GP_Game_526_ChallengeController : ChallengeController
                 // Waits one fade duration so the options are visible again before the timeout
                 // action takes over.
                 await WaitForSecondAsync(effectManagerInstance.FadeSpeed);
-                // A skipped challenge still counts as successfully completed for progress.
-                uniGameControllerInstance.SuccessfullCompleteChallenges++;
+                // A skipped challenge counts as successfully completed only with no penalised wrong pick.
+                if (!wrongSelectedOnce)
+                    uniGameControllerInstance.SuccessfullCompleteChallenges++;
                 // Empty result and option strings mark the challenge as skipped rather than
                 // answered.
                 if (uniGameControllerInstance.GameData.IsFirstOppTutorial)

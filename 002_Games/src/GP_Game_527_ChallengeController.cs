@@ -134,8 +134,9 @@ public class GP_Game_527_ChallengeController : ChallengeController
                 }
                 CallOptionVisibilityDelegate();
                 await WaitForSecondAsync(effectManagerInstance.FadeSpeed);
-                // A skipped challenge still counts as successfully completed for progress.
-                uniGameControllerInstance.SuccessfullCompleteChallenges++;
+                // A skipped challenge counts as successfully completed only with no penalised wrong pick.
+                if (!wrongSelectedOnce)
+                    uniGameControllerInstance.SuccessfullCompleteChallenges++;
                 if (uniGameControllerInstance.GameData.IsFirstOppTutorial)
                 {
                     if (uniGameControllerInstance.CurrentChallengeId != 1)

@@ -205,9 +205,10 @@ public class GP_Game_532_ChallengeController : ChallengeController
             CallOptionVisibilityDelegate();
             await WaitForSecondAsync(effectManagerInstance.FadeSpeed);
 
-            // Unlike the other skip path, a skip after three wrong answers is counted here as a
-            // successful completion.
-            uniGameControllerInstance.SuccessfullCompleteChallenges += 1;
+            // A skip after three wrong answers is counted as a successful completion only with no
+            // penalised wrong pick.
+            if (!wrongSelectedOnce)
+                uniGameControllerInstance.SuccessfullCompleteChallenges += 1;
             SkipAfter3WrongAns();
         }
         else

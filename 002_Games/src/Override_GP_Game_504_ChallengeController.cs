@@ -310,11 +310,12 @@ public class Override_GP_Game_504_ChallengeController : ChallengeController
 
             CallOptionVisibilityDelegate();
 
-            // Waits for the fade-in to finish before skipping. The skipped round is still added to
-            // SuccessfullCompleteChallenges.
+            // Waits for the fade-in to finish before skipping. The skipped round is added to
+            // SuccessfullCompleteChallenges only with no penalised wrong pick.
             await WaitForSecondAsync(effectManagerInstance.FadeSpeed);
 
-            uniGameControllerInstance.SuccessfullCompleteChallenges += 1;
+            if (!wrongSelectedOnce)
+                uniGameControllerInstance.SuccessfullCompleteChallenges += 1;
 
             SkipAfter3WrongAns();
         }

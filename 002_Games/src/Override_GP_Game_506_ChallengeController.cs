@@ -294,7 +294,8 @@ public class Override_GP_Game_506_ChallengeController : ChallengeController
 
             await WaitForSecondAsync(effectManagerInstance.FadeSpeed);
 
-            uniGameControllerInstance.SuccessfullCompleteChallenges += 1;
+            if (!wrongSelectedOnce)
+                uniGameControllerInstance.SuccessfullCompleteChallenges += 1;
             // Logs the skipped round with empty answer fields, then runs the timeout action for
             // the configured TimeoutType, which must have an entry in timeoutActionMap.
             if (uniGameControllerInstance.GameData.IsFirstOppTutorial)

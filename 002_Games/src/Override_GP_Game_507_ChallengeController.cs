@@ -245,8 +245,9 @@ public class Override_GP_Game_507_ChallengeController : ChallengeController
             CallOptionVisibilityDelegate();
             // This waits for the fade-in to finish before the skip starts.
             await WaitForSecondAsync(effectManagerInstance.FadeSpeed);
-            // A skipped challenge still adds to the success count.
-            uniGameControllerInstance.SuccessfullCompleteChallenges++;
+            // A skipped challenge adds to the success count only with no penalised wrong pick.
+            if (!wrongSelectedOnce)
+                uniGameControllerInstance.SuccessfullCompleteChallenges++;
             SkipAfter3WrongAns();
         }
         else

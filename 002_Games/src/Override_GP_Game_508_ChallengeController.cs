@@ -253,11 +253,13 @@ public class Override_GP_Game_508_ChallengeController : ChallengeController
     }
 
     /// <summary>
-    /// A skipped challenge logs empty answer fields and still counts as a success.
+    /// A skipped challenge logs empty answer fields and counts as a success only with no earlier
+    /// wrong pick.
     /// </summary>
     public override async void PlaySkipAnimation()
     {
-        uniGameControllerInstance.SuccessfullCompleteChallenges++;
+        if (!wrongSelectedOnce)
+            uniGameControllerInstance.SuccessfullCompleteChallenges++;
         if (uniGameControllerInstance.GameData.IsFirstOppTutorial)
         {
             if (uniGameControllerInstance.CurrentChallengeId != 1)

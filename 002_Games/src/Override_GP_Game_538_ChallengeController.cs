@@ -258,9 +258,10 @@ public class Override_GP_Game_538_ChallengeController : ChallengeController
                 // Waiting for the fade duration lets the options finish reappearing before the
                 // result is recorded and the timeout action runs.
                 await WaitForSecondAsync(effectManagerInstance.FadeSpeed);
-                // A timed-out challenge still adds to the success count. It is recorded with empty
-                // result and option strings.
-                uniGameControllerInstance.SuccessfullCompleteChallenges++;
+                // A skipped challenge adds to the success count only with no penalised wrong pick.
+                // It is recorded with empty result and option strings.
+                if (!wrongSelectedOnce)
+                    uniGameControllerInstance.SuccessfullCompleteChallenges++;
                 if (uniGameControllerInstance.GameData.IsFirstOppTutorial)
                 {
                     if (uniGameControllerInstance.CurrentChallengeId != 1)

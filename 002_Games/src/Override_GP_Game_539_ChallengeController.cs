@@ -242,7 +242,8 @@ public class Override_GP_Game_539_ChallengeController : ChallengeController
             }
             CallOptionVisibilityDelegate();
             await WaitForSecondAsync(effectManagerInstance.FadeSpeed);
-            uniGameControllerInstance.SuccessfullCompleteChallenges++;
+            if (!wrongSelectedOnce)
+                uniGameControllerInstance.SuccessfullCompleteChallenges++;
             if (uniGameControllerInstance.GameData.IsFirstOppTutorial)
             {
                 if (uniGameControllerInstance.CurrentChallengeId != 1)

@@ -273,8 +273,9 @@ public class Override_GP_Game_540_ChallengeController : ChallengeController
             }
             CallOptionVisibilityDelegate();
             await WaitForSecondAsync(effectManagerInstance.FadeSpeed);
-            // A skipped challenge still adds to the successful-challenge count.
-            uniGameControllerInstance.SuccessfullCompleteChallenges++;
+            // A skipped challenge adds to the successful-challenge count only with no penalised wrong pick.
+            if (!wrongSelectedOnce)
+                uniGameControllerInstance.SuccessfullCompleteChallenges++;
             SkipAfter3WrongAns();
         }
         else

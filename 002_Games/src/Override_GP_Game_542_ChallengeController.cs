@@ -258,12 +258,13 @@ public class Override_GP_Game_542_ChallengeController : ChallengeController
 	}
 	
 	/// <summary>
-	/// Records the skip with empty result fields, counts the challenge as successful, then finishes
-	/// after 1 s.
+	/// Records the skip with empty result fields, counts the challenge as successful only with no
+	/// earlier wrong pick, then finishes after 1 s.
 	/// </summary>
 	public override async void PlaySkipAnimation()
 	{
-		uniGameControllerInstance.SuccessfullCompleteChallenges++;
+		if (!wrongSelectedOnce)
+			uniGameControllerInstance.SuccessfullCompleteChallenges++;
 		if (uniGameControllerInstance.GameData.IsFirstOppTutorial)
 		{
 			if (uniGameControllerInstance.CurrentChallengeId != 1)

@@ -241,9 +241,10 @@ public class Override_GP_Game_545_ChallengeController : ChallengeController
             CallOptionVisibilityDelegate();
             await WaitForSecondAsync(effectManagerInstance.FadeSpeed);
 
-            // A challenge skipped after three mistakes still increments the completed-challenge
-            // count.
-            uniGameControllerInstance.SuccessfullCompleteChallenges += 1;
+            // A challenge skipped after three mistakes increments the completed-challenge count
+            // only with no penalised wrong pick.
+            if (!wrongSelectedOnce)
+                uniGameControllerInstance.SuccessfullCompleteChallenges += 1;
             SkipAfter3WrongAns();
         }
         else

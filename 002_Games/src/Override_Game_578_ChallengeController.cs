@@ -190,8 +190,8 @@ public class Override_Game_578_ChallengeController : ChallengeController
         }
         timeLineControllerInstance.Pause();
         await WaitForSecondAsync(0.1f);
-        // The skip marks the challenge as succeeded and records an empty result, with the tutorial
-        // offset used for answers.
+        // The skip marks the challenge as succeeded only with no penalised wrong pick, and records
+        // an empty result, with the tutorial offset used for answers.
         if (uniGameControllerInstance.GameData.ShouldSkipAfter3WrongAns && wrongAnsGivenCount == 3)
         {
             if (effectManagerInstance.ShouldWrongAnswerShowBack)
@@ -204,7 +204,8 @@ public class Override_Game_578_ChallengeController : ChallengeController
             }
             CallOptionVisibilityDelegate();
             await WaitForSecondAsync(effectManagerInstance.FadeSpeed);
-            uniGameControllerInstance.SuccessfullCompleteChallenges++;
+            if (!wrongSelectedOnce)
+                uniGameControllerInstance.SuccessfullCompleteChallenges++;
             if (uniGameControllerInstance.GameData.IsFirstOppTutorial)
             {
                 if (uniGameControllerInstance.CurrentChallengeId != 1)
