@@ -66,12 +66,13 @@ public class ChallengeTests : IDisposable
         Assert.InRange(scene.Director.time, prompt, prompt + 0.1);
     }
 
-    /// <summary>Challenge 2 answered wrong three times, in a game whose wrong answers carry a penalty.</summary>
+    /// <summary>Challenge 2 answered wrong three times, in a game whose wrong answers carry a penalty: it is skipped, and counts no success.</summary>
     static Scene ThreeWrongAnswers(string game)
     {
         var scene = Player.Start(game, false, s => s.Wrong = 3);
         var gc = scene.GameController;
         Assert.True(Host.RunUntil(() => gc.CurrentChallengeId == 2 && StaticGameValues.CanClickGameOptions, 60));
+        int successes = gc.SuccessfullCompleteChallenges;
         var options = scene.Controller.ChallengeInfoHolder[1].OptionInfoHolder;
         for (int i = 0; i < 3; i++)
         {
@@ -79,6 +80,7 @@ public class ChallengeTests : IDisposable
             Assert.True(Host.RunUntil(() => StaticGameValues.CanClickGameOptions || gc.CurrentChallengeId == 3, 30));
         }
         Assert.True(Host.RunUntil(() => gc.CurrentChallengeId == 3, 30));
+        Assert.Equal(successes, gc.SuccessfullCompleteChallenges);
         return scene;
     }
 
@@ -127,14 +129,48 @@ public class ChallengeTests : IDisposable
     }
 
     [Theory]
+    [InlineData("GP_Game_524_ChallangeController")]
+    [InlineData("Override_Game_578_ChallengeController")]
+    [InlineData("GP_Game_510ChallangeController")]
+    public void SkippedChallengeIsNoSuccess(string game)
+    {
+        ThreeWrongAnswers(game);
+    }
+
+    [Theory]
     [InlineData("Override_GP_Game_544_ChallengeController")]
     [InlineData("GP_Game_530_ChallengeController")]
+    [InlineData("GP_Game_521_ChallangeController")]
     public void ChallengeWithAWrongPickIsNoSuccess(string game)
     {
         var result = Player.Play(game, false, TextWriter.Null);
 
         Assert.True(result.Finished);
         Assert.Equal(0, result.Successes);
+    }
+
+    [Fact]
+    public void WrongTapInEntryExitPlaysOnlyTheCorrectSound()
+    {
+        var scene = Player.Start("ChallengeController_Game593", false);
+        scene.GameController.GameData.ExperianceSet = GameData.ExperianceGroup.EntryExit;
+        var audio = UnityEngine.Object.FindObjectOfType<AudioManager>();
+        Scene.Set(audio, "correctAnswerClip", new AudioClip { name = "correct" });
+        Scene.Set(audio, "wrongAnswerClip", new AudioClip { name = "wrong" });
+        Assert.True(Host.RunUntil(() => scene.GameController.CurrentChallengeId == 1 && StaticGameValues.CanClickGameOptions, 60));
+        var sounds = new System.Collections.Generic.List<string>();
+        Host.Noticed += sounds.Add;
+        try
+        {
+            var wrong = scene.Controller.ChallengeInfoHolder[0].OptionInfoHolder.First(o => !o.InteractionOptionData.IsCorrect);
+            Host.Tap(wrong.InteractionObject.transform.position);
+        }
+        finally
+        {
+            Host.Noticed -= sounds.Add;
+        }
+
+        Assert.Equal(new[] { "sound correct" }, sounds.Where(n => n.StartsWith("sound ")));
     }
 
     [Fact]
